@@ -1,0 +1,9 @@
+using System;
+
+namespace SolvoTra.Common.WPF.CommunicationServerConfigurationParser
+{
+    [Serializable]
+    public abstract class ValueBase_t
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace SolvoTra.ControlTool.SDK.Enumerations
+{
+    [Serializable]
+    public enum EventSource
+    {
+        Device      = 0,
+        Master      = 1
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace SolvoTra.ControlTool.SDK.Enumerations
+{
+    [Serializable]
+    public enum IOLinkRevision
+    {
+        Unknown = 0,
+        V10 = 1,
+        V11 = 2,
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Xml.Serialization;
+
+namespace SolvoTra.ControlTool.SDK.Enumerations
+{
+    [Serializable]
+    public enum PortMode
+    {
+        Deactivated     =0,
+        Manual          =1,
+        Autostart       =2,
+        DigitalInput    =3,
+        DigitalOutput   =4
+    }
+}

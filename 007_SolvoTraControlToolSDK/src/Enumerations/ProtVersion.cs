@@ -1,0 +1,7 @@
+namespace SolvoTra.ControlTool.SDK.Enumerations
+{
+    public enum ProtVersion : byte
+    {
+        CurrentProtocolVersion   = 0x01
+    }
+}

@@ -1,0 +1,8 @@
+namespace SolvoTra.ControlTool.SDK.Interfaces
+{
+    public interface IMasterPluginType
+    {
+        ushort VendorId { get; }
+        uint? MasterId { get; }
+    }
+}

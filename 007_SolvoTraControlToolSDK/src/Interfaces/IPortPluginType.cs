@@ -1,0 +1,8 @@
+namespace SolvoTra.ControlTool.SDK.Interfaces
+{
+    public interface IPortPluginType
+    {
+        ushort VendorId { get; }
+        uint? DeviceId { get; }
+    }
+}

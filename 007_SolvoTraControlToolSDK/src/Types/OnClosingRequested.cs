@@ -1,0 +1,4 @@
+namespace SolvoTra.ControlTool.SDK.Types
+{
+    public delegate void OnClosingRequested();
+}

@@ -1,0 +1,10 @@
+namespace SolvoTra.IODD_Editor.Classes
+{
+    public enum IndentChars_t
+    {
+        OneSpace,
+        TwoSpace,
+        ThreeSpace,
+        FourSpace
+    }
+}

@@ -1,0 +1,7 @@
+namespace SolvoTra.IODD_Editor.Interfaces
+{
+    public interface IElementValidator
+    {
+        bool Validate();
+    }
+}

@@ -1,0 +1,6 @@
+namespace SolvoTra.IODD_Editor.ViewModels
+{
+    public class DirectParameterRecordItemViewModel_t: ViewModelBase_t
+    {
+    }
+}

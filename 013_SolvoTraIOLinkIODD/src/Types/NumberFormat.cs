@@ -1,0 +1,11 @@
+using System;
+
+namespace SolvoTra.IOLink.IODD.Types
+{
+    // Fehlt? -> Decimal
+    [Serializable]
+    public enum NumberFormat 
+    {
+        Decimal, Hexadecimal
+    }
+}

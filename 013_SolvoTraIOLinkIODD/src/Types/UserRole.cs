@@ -1,0 +1,11 @@
+using System;
+
+namespace SolvoTra.IOLink.IODD.Types
+{
+    // Fehlt? -> Observer
+    [Serializable]
+    public enum UserRole
+    {
+        Observer, Maintenance, Specialist
+    }
+}

@@ -1,0 +1,7 @@
+namespace Ixbeza.AdvancedModuleAccessPlugin.ViewModels.Singletons
+{
+    public interface IButtonEnabler
+    {
+        bool IsActionAllowed { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace DraroTra
+{
+    public class PelnoliaConnectionPropertiesControl : SolvoTra.ControlTool.SDK.Types.ConnectionPropertiesControl_t
+    {
+    }
+}
