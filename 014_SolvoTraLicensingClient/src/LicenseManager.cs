@@ -110,7 +110,7 @@ namespace SolvoTra.Licensing.Client
                             bool licenseIsExpired = false;
 
                             // For a prompted license, check whether the license has expired.
-                            if (license.LicenseType == LicenseType.Prompted)
+                            if (license.LicenseType == LicenseType.TimeLimited)
                             {
                                 double diff = license.ExpirationDate.Subtract(DateTime.UtcNow).TotalSeconds;
                                 licenseIsExpired = diff < 1.0;
