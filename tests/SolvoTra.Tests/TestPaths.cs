@@ -31,7 +31,7 @@ namespace SolvoTra.Tests
         /// </summary>
         public static string Stub(string name)
         {
-            string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Parent.Name;
+            string configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
             string file = OperatingSystem.IsWindows() ? name + ".exe" : name;
             return Path.Combine(RepositoryRoot, "stubs", name, "bin", configuration, "net10.0", file);
         }
