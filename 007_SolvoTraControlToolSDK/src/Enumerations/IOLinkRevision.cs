@@ -5,7 +5,7 @@ namespace SolvoTra.ControlTool.SDK.Enumerations
     [Serializable]
     public enum IOLinkRevision
     {
-        Unknown = 0,
+        Undefined = 0,
         V10 = 1,
         V11 = 2,
     }

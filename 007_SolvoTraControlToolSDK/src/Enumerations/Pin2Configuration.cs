@@ -8,6 +8,6 @@ namespace SolvoTra.ControlTool.SDK.Enumerations
         NotSupported    = 0,
         DigitalInput    = 1,
         DigitalOutput   = 2,
-        Power2          = 5
+        PortPower2      = 5
     }
 }

@@ -7,9 +7,11 @@ namespace SolvoTra.ControlTool.SDK.Enumerations
     public enum PortMode
     {
         Deactivated     =0,
-        Manual          =1,
-        Autostart       =2,
+        IoLinkManual    =1,
+        IoLinkAutostart =2,
         DigitalInput    =3,
-        DigitalOutput   =4
+        DigitalOutput   =4,
+        EtherCat        =128,
+        dsPCIe          =129
     }
 }

@@ -26,6 +26,14 @@ namespace SolvoTra.ControlTool.SDK.Enumerations
         BatchRead,
         BatchWrite,
         TransferData,
-        GetProcessDataInput
+        GetProcessDataInput,
+        Validation,
+        SendCmd,
+        ReadRAData,
+        SubscribeEvent,
+        UnsubscribeEvent,
+        GetCycleQualityIndicator,
+        SetAutostart,
+        GetMasterIdentification
     }
 }

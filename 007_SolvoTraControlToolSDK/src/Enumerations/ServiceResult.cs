@@ -5,7 +5,7 @@ namespace SolvoTra.ControlTool.SDK.Enumerations
     [Serializable]
     public enum ServiceResult : ushort
     {
-        Success                                     =   0,
+        NoError                                     =   0,
         MasterNotConnected                          =   1,
         ServiceTimeout                              =   2,
         ServiceNotSupported                         =   3,
@@ -19,6 +19,7 @@ namespace SolvoTra.ControlTool.SDK.Enumerations
         ProtocolRelatedError                        =   11,
         IncorrectPortConfig                         =   12,
         InconsistentDsData                          =   13,
+        Failed                                      =   14,
 
         GeneralError                                = 0xFFFF
     }

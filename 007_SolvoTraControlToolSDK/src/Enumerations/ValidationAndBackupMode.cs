@@ -5,10 +5,11 @@ namespace SolvoTra.ControlTool.SDK.Enumerations
     [Serializable]
     public enum ValidationAndBackupMode
     {
-        NoCheck = 0,
+        NoDeviceCheckCompatibleOrBackupAndRestore = 0,
         TypeCompatibleDeviceV10 = 1,
         TypeCompatibleDeviceV11 = 2,
         TypeCompatibleDeviceV11BackupAndRestore = 3,
-        TypeCompatibleDeviceV11Restore = 4
+        TypeCompatibleDeviceV11Restore = 4,
+        NoDeviceCheckCompatibleOrRestore = 5
     }
 }

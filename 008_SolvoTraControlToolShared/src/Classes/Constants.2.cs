@@ -64,7 +64,7 @@ namespace SolvoTra.ControlTool.Shared.Classes
     [Serializable()]
     public enum ProcessDataStatus : int
     {
-        Unknown = 0,
+        Undefined = 0,
         Invalid,
         Valid,
     };

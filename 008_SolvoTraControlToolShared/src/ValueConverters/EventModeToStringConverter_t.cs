@@ -18,8 +18,8 @@ namespace SolvoTra.ControlTool.Shared.ValueConverters
                 {
                     case EventMode.Reserved: { return "Reserved"; }
                     case EventMode.SingleShot: { return "Single Shot"; }
-                    case EventMode.EventDisappears: { return "Disappears"; }
-                    case EventMode.EventAppears: { return "Appears"; }
+                    case EventMode.Disappears: { return "Disappears"; }
+                    case EventMode.Appears: { return "Appears"; }
                 }
             }
             return UnknownValue;

@@ -17,7 +17,7 @@ namespace SolvoTra.ControlTool.Shared.ValueConverters
                 ProcessDataStatus processStatus = (ProcessDataStatus)values[0];
                 StatusInfo status = (StatusInfo)values[1];
 
-                if ((processStatus != ProcessDataStatus.Undefined) && (status == StatusInfo.OperateNoPDExchange)) {
+                if ((processStatus != ProcessDataStatus.Undefined) && (status == StatusInfo.Operate)) {
                     switch (processStatus) {
                         case ProcessDataStatus.Valid: { return "VALID"; }
                         default: { return "INVALID"; }
