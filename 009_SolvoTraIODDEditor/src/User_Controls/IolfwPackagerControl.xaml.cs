@@ -346,11 +346,11 @@ namespace SolvoTra.IODD_Editor.User_Controls
 		{
 			#region Members
 
-			private readonly DescriptionT _description;
+			private readonly FwDescriptionT _description;
 
 			#endregion Members
 
-			public FirmwareDescriptorViewModel_t(DescriptionT description)
+			public FirmwareDescriptorViewModel_t(FwDescriptionT description)
 			{
 				_description = description ?? throw new ArgumentNullException(nameof(description));
 			}

@@ -206,12 +206,12 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                                 }
                             }
                             _collection.Remove(_firmwareDescriptorViewModel_T);
-                            _collection.Add(new FirmwareDescriptorViewModel_t(new IOLFWLibrary.Metadata_types.DescriptionT(LanguageComboBox.Text, DescriptionTextBox.Text)));
+                            _collection.Add(new FirmwareDescriptorViewModel_t(new IOLFWLibrary.Metadata_types.FwDescriptionT(LanguageComboBox.Text, DescriptionTextBox.Text)));
                         }
                         else
                         {
                             _collection.Remove(_firmwareDescriptorViewModel_T);
-                            _collection.Add(new FirmwareDescriptorViewModel_t(new IOLFWLibrary.Metadata_types.DescriptionT(LanguageComboBox.Text, DescriptionTextBox.Text)));
+                            _collection.Add(new FirmwareDescriptorViewModel_t(new IOLFWLibrary.Metadata_types.FwDescriptionT(LanguageComboBox.Text, DescriptionTextBox.Text)));
                         }
                     }
                     else
@@ -224,7 +224,7 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                                 return;
                             }
                         }
-                        _collection.Add(new FirmwareDescriptorViewModel_t(new IOLFWLibrary.Metadata_types.DescriptionT(LanguageComboBox.Text, DescriptionTextBox.Text)));
+                        _collection.Add(new FirmwareDescriptorViewModel_t(new IOLFWLibrary.Metadata_types.FwDescriptionT(LanguageComboBox.Text, DescriptionTextBox.Text)));
                     }
                     
                 }

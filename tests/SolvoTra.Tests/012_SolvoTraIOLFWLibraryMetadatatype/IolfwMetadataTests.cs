@@ -1,0 +1,64 @@
+using System;
+using System.Xml;
+using SolvoTra.IOLFWLibrary.Metadata_types;
+using SolvoTra.IOLFWLibrary.Utility;
+using Xunit;
+
+namespace SolvoTra.Tests.IolfwMetadata
+{
+    public class IolfwMetadataTests
+    {
+        private static XmlDocument LoadSample()
+        {
+            return Helper.LoadXml(TestPaths.Data("012_SolvoTraIOLFWLibraryMetadatatype", "Acme-Sensor1-20240105-IOLFW1.0.xml"));
+        }
+
+        [Fact]
+        public void MetadataIsReadAndWrittenBackUnchanged()
+        {
+            XmlDocument source = LoadSample();
+
+            IoLinkFwDataT data = new IoLinkFwDataT(source.DocumentElement);
+            XmlDocument written = new XmlDocument();
+            written.AppendChild(data.ToXmlNode(written));
+
+            Assert.Equal(new DateTime(2024, 1, 5), data.DocumentInfo.ReleaseDate);
+            Assert.True(data.MetaInfo.PasswordRequired);
+            Assert.Equal("de", data.MetaInfo.FwDescriptionCollection[1].Language);
+            Assert.Equal(source.DocumentElement.OuterXml, written.DocumentElement.OuterXml);
+        }
+
+        [Fact]
+        public void HardwareIdKeyWithInvalidPatternIsRefused()
+        {
+            XmlDocument source = LoadSample();
+            XmlElement key = (XmlElement)source.GetElementsByTagName(HardwareIdKeyT.NodeName)[1];
+            key.SetAttribute("idPattern", "3Acme-");
+
+            Assert.Throws<FormatException>(() => new IoLinkFwDataT(source.DocumentElement));
+        }
+
+        [Theory]
+        [InlineData("AcmeS1-HW2*", true)]
+        [InlineData("A_b-9", true)]
+        [InlineData("3Acme", false)]
+        [InlineData("Acme-", false)]
+        [InlineData("Ac me", false)]
+        public void IdPatternFollowsTheSpecificationRule(string idPattern, bool valid)
+        {
+            Assert.Equal(valid, HardwareIdKeyT.ValidateIdPattern(idPattern));
+        }
+
+        [Theory]
+        [InlineData("888", true)]
+        [InlineData("65535", true)]
+        [InlineData("0", false)]
+        [InlineData("65536", false)]
+        [InlineData("0x378", false)]
+        [InlineData("", false)]
+        public void VendorIdMustBeADecimalFrom1To65535(string vendorId, bool valid)
+        {
+            Assert.Equal(valid, MetaInfoT.ValidateVendorId(vendorId));
+        }
+    }
+}
