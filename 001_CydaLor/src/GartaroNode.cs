@@ -632,10 +632,10 @@ namespace CydaLor
       {
          var  accessName = new Dictionary<AccessType, string>
          {
-            {AccessType.access_none, "--" },
-            {AccessType.access_ro,   "RO" },
-            {AccessType.access_wo,   "WO" },
-            {AccessType.access_rw,   "RW" },
+            {AccessType.AMAACC_NOACC, "--" },
+            {AccessType.AMAACC_RO,    "RO" },
+            {AccessType.AMAACC_WO,    "WO" },
+            {AccessType.AMAACC_RW,    "RW" },
          };
 
          try
@@ -652,40 +652,40 @@ namespace CydaLor
       {
          var  dataTypeName = new Dictionary<Datatype, string>
          {
-            {Datatype.type_null,           "NULL" },
-            {Datatype.type_boolean,        "BOOLEAN" },
-            {Datatype.type_integer8,       "INTEGER8" },
-            {Datatype.type_integer16,      "INTEGER16" },
-            {Datatype.type_integer32,      "INTEGER32" },
-            {Datatype.type_unsigned8,      "UNSIGNED8" },
-            {Datatype.type_unsigned16,     "UNSIGNED16" },
-            {Datatype.type_unsigned32,     "UNSIGNED32" },
-            {Datatype.type_real32,         "REAL32" },
-            {Datatype.type_visibleString,  "VISIBLESTRING" },
-            {Datatype.type_octetString,    "OCTETSTRING" },
-            {Datatype.type_unicode_string, "UNICODE_STRING" },
-            {Datatype.type_time_of_day,    "TIME_OF_DAY" },
-            {Datatype.type_time_difference,"TIME_DIFFERENCE" },
-            {Datatype.type_domain,         "DOMAIN" },
-            {Datatype.type_integer24,      "INTEGER24" },
-            {Datatype.type_integer40,      "INTEGER40" },
-            {Datatype.type_integer48,      "INTEGER48" },
-            {Datatype.type_integer56,      "INTEGER56" },
-            {Datatype.type_integer64,      "INTEGER64" },
-            {Datatype.type_unsigned24,     "UNSIGNED24" },
-            {Datatype.type_real64,         "REAL64" },
-            {Datatype.type_unsigned40,     "UNSIGNED40" },
-            {Datatype.type_unsigned48,     "UNSIGNED48" },
-            {Datatype.type_unsigned56,     "UNSIGNED56" },
-            {Datatype.type_unsigned64,     "UNSIGNED64" },
-            {Datatype.type_pdoCommParam,   "PDOCOMMPARAM" },
-            {Datatype.type_pdoMapping,     "PDOMAPPING" },
-            {Datatype.type_sdoParam,       "SDOPARAM" },
-            {Datatype.type_identity,       "IDENTITY" },
-            {Datatype.type_blob,           "BLOB" },
-            {Datatype.type_dateTime,       "DATETIME" },
-            {Datatype.type_version,        "VERSION" },
-            {Datatype.type_notification_t, "NOTIFICATION" },
+            {Datatype.AMADT_NULL,           "NULL" },
+            {Datatype.AMADT_BOOLEAN,        "BOOLEAN" },
+            {Datatype.AMADT_INTEGER8,       "INTEGER8" },
+            {Datatype.AMADT_INTEGER16,      "INTEGER16" },
+            {Datatype.AMADT_INTEGER32,      "INTEGER32" },
+            {Datatype.AMADT_UNSIGNED8,      "UNSIGNED8" },
+            {Datatype.AMADT_UNSIGNED16,     "UNSIGNED16" },
+            {Datatype.AMADT_UNSIGNED32,     "UNSIGNED32" },
+            {Datatype.AMADT_REAL32,         "REAL32" },
+            {Datatype.AMADT_VISIBLESTRING,  "VISIBLESTRING" },
+            {Datatype.AMADT_OCTETSTRING,    "OCTETSTRING" },
+            {Datatype.AMADT_UNICODE_STRING, "UNICODE_STRING" },
+            {Datatype.AMADT_TIME_OF_DAY,    "TIME_OF_DAY" },
+            {Datatype.AMADT_TIME_DIFFERENCE,"TIME_DIFFERENCE" },
+            {Datatype.AMADT_DOMAIN,         "DOMAIN" },
+            {Datatype.AMADT_INTEGER24,      "INTEGER24" },
+            {Datatype.AMADT_INTEGER40,      "INTEGER40" },
+            {Datatype.AMADT_INTEGER48,      "INTEGER48" },
+            {Datatype.AMADT_INTEGER56,      "INTEGER56" },
+            {Datatype.AMADT_INTEGER64,      "INTEGER64" },
+            {Datatype.AMADT_UNSIGNED24,     "UNSIGNED24" },
+            {Datatype.AMADT_REAL64,         "REAL64" },
+            {Datatype.AMADT_UNSIGNED40,     "UNSIGNED40" },
+            {Datatype.AMADT_UNSIGNED48,     "UNSIGNED48" },
+            {Datatype.AMADT_UNSIGNED56,     "UNSIGNED56" },
+            {Datatype.AMADT_UNSIGNED64,     "UNSIGNED64" },
+            {Datatype.AMADT_PDOCOMMPARAM,   "PDOCOMMPARAM" },
+            {Datatype.AMADT_PDOMAPPING,     "PDOMAPPING" },
+            {Datatype.AMADT_SDOPARAM,       "SDOPARAM" },
+            {Datatype.AMADT_IDENTITY,       "IDENTITY" },
+            {Datatype.AMADT_BLOB,           "BLOB" },
+            {Datatype.AMADT_DATETIME,       "DATETIME" },
+            {Datatype.AMADT_VERSION,        "VERSION" },
+            {Datatype.AMADT_NOTIFICATION,   "NOTIFICATION" },
          };
          try
          {
@@ -701,13 +701,13 @@ namespace CydaLor
       {
          var  objCodeName = new Dictionary<ObjCode, string>
          {
-            {ObjCode.objCode_Null,        "NULL" },
-            {ObjCode.objCode_Domain,      "DOMAIN" },
-            {ObjCode.objCode_Datatype,    "DATATYPE" },
-            {ObjCode.objCode_Struct,      "STRUCT" },
-            {ObjCode.objCode_Var,         "VAR" },
-            {ObjCode.objCode_Array,       "ARRAY" },
-            {ObjCode.objCode_Record,      "RECORD" }
+            {ObjCode.AMAOBJC_NULL,        "NULL" },
+            {ObjCode.AMAOBJC_DOMAIN,      "DOMAIN" },
+            {ObjCode.AMAOBJC_DEFTYPE,     "DATATYPE" },
+            {ObjCode.AMAOBJC_DEFSTRUCT,   "STRUCT" },
+            {ObjCode.AMAOBJC_VAR,         "VAR" },
+            {ObjCode.AMAOBJC_ARRAY,       "ARRAY" },
+            {ObjCode.AMAOBJC_RECORD,      "RECORD" }
          };
          try
          {
@@ -729,11 +729,11 @@ namespace CydaLor
       public NodeInfo GetInfo()
       {
          NodeInfo info;
-         info.SerialNumber   = SdoReadString((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_INFO, 1);
-         info.ProductVersion = SdoReadString((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_INFO, 2);
-         info.OrderCode      = SdoReadString((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_INFO, 3);
-         info.LabelName      = SdoReadString((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_INFO, 4);
-         info.HwRevision     = SdoReadString((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_INFO, 5);
+         info.SerialNumber   = SdoReadString((ushort)GartaroStdObjects.IDENT, 1);
+         info.ProductVersion = SdoReadString((ushort)GartaroStdObjects.IDENT, 2);
+         info.OrderCode      = SdoReadString((ushort)GartaroStdObjects.IDENT, 3);
+         info.LabelName      = SdoReadString((ushort)GartaroStdObjects.IDENT, 4);
+         info.HwRevision     = SdoReadString((ushort)GartaroStdObjects.IDENT, 5);
 
          return info;
       }
@@ -760,18 +760,18 @@ namespace CydaLor
       public void GetDiagBuffer(out List<DiagEntry> diagEntries)
       {
          diagEntries = new List<DiagEntry>();
-         var entries   = (int) SdoReadByte((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_DIAG, 0);
+         var entries   = (int) SdoReadByte((ushort)GartaroStdObjects.DIAGBUFF, 0);
          if (entries == 0)
          {
             // No diag entries stored on device
             return;
          }
 
-         byte diagIndex     = SdoReadByte((ushort)((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_DIAG + 1), 1);
+         byte diagIndex     = SdoReadByte((ushort)((ushort)GartaroStdObjects.DIAGBUFF + 1), 1);
          byte readFrom      = diagIndex;
          while (readFrom < entries)
          {
-            var r = new GartaroFrameReader(new MemoryStream(SdoReadBytes((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_DIAG, (byte)(readFrom + 1))));
+            var r = new GartaroFrameReader(new MemoryStream(SdoReadBytes((ushort)GartaroStdObjects.DIAGBUFF, (byte)(readFrom + 1))));
             diagEntries.Add(new DiagEntry(r));
             readFrom++;
          }
@@ -779,7 +779,7 @@ namespace CydaLor
          readFrom = 1;
          while (readFrom <= diagIndex)
          {
-            var r = new GartaroFrameReader(new MemoryStream(SdoReadBytes((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_DIAG, readFrom)));
+            var r = new GartaroFrameReader(new MemoryStream(SdoReadBytes((ushort)GartaroStdObjects.DIAGBUFF, readFrom)));
             diagEntries.Add(new DiagEntry(r));
             readFrom++;
          }
@@ -791,7 +791,7 @@ namespace CydaLor
       /// <param name="mode">Additional device modes to activate</param>
       public void ActivateDeviceMode(DeviceMode mode)
       {
-         SdoWrite((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_CONTROL, (byte)SubidxControl.SDO_DEV_SUBIDX_CONTROL_ACTIVATE_MODE,
+         SdoWrite((ushort)GartaroStdObjects.MAINTENANCE, (byte)SubIdxMaintenance.ModeSet,
             (UInt32)mode);
          Thread.Sleep(500);  // Allow device some time to change modes, else a following command might fail
       }
@@ -802,8 +802,8 @@ namespace CydaLor
       /// <param name="mode">Additional device modes to deactivate</param>
       public void DeactivateDeviceMode(DeviceMode mode)
       {
-         SdoWrite((ushort) SdoReservedIndex.SDO_IDX_DEVNODE_CONTROL,
-                  (byte) SubidxControl.SDO_DEV_SUBIDX_CONTROL_DEACTIVATE_MODE,
+         SdoWrite((ushort) GartaroStdObjects.MAINTENANCE,
+                  (byte) SubIdxMaintenance.ModeClr,
                   (UInt32) mode);
          Thread.Sleep(500); // Allow device some time to change modes, else a following command might fail
       }
@@ -824,8 +824,8 @@ namespace CydaLor
       /// <returns>Device mode</returns>
       public UInt32 GetDeviceMode()
       {
-         return SdoReadUInt32((ushort) SdoReservedIndex.SDO_IDX_DEVNODE_CONTROL,
-                              (byte) SubidxControl.SDO_DEV_SUBIDX_CONTROL_DEVICE_MODE);
+         return SdoReadUInt32((ushort) GartaroStdObjects.MAINTENANCE,
+                              (byte) SubIdxMaintenance.ModeGet);
       }
 
       /// <summary>
@@ -950,7 +950,7 @@ namespace CydaLor
       /// <param name="activeTime">Locate active time</param>
       public void DoLocate(UInt32 activeTime)
       {
-         SdoWrite((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_CONTROL, (byte)SubidxControl.SDO_DEV_SUBIDX_CONTROL_LOCATE, activeTime);
+         SdoWrite((ushort)GartaroStdObjects.MAINTENANCE, (byte)SubIdxMaintenance.Locate, activeTime);
       }
 
       /// <summary>
@@ -960,7 +960,7 @@ namespace CydaLor
       {
          try
          {
-            SdoWrite((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_CONTROL, (byte)SubidxControl.SDO_DEV_SUBIDX_CONTROL_FACTORYRESET, FactoryResetMagic);
+            SdoWrite((ushort)GartaroStdObjects.MAINTENANCE, (byte)SubIdxMaintenance.FactoryReset, FactoryResetMagic);
          }
          catch (ResponseTimeoutException)
          {
@@ -1012,7 +1012,7 @@ namespace CydaLor
       {
          try
          {
-            BlobWrite((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_FIRMWARE, fwImg);
+            BlobWrite((ushort)GartaroStdObjects.FWUP, fwImg);
          }
          catch (SdoErrorException sdoEx)
          {
@@ -1038,7 +1038,7 @@ namespace CydaLor
       {
          try
          {
-            BlobWrite((ushort)SdoReservedIndex.SDO_IDX_DEVNODE_MX_IMAGE, mxImg);
+            BlobWrite((ushort)GartaroStdObjects.MXUP, mxImg);
          }
          catch (SdoErrorException sdoEx)
          {
@@ -1063,7 +1063,7 @@ namespace CydaLor
       {
          try
          {
-            return SdoReadByte((ushort) SdoReservedIndex.SDO_IDX_MODULAR_DEVNODE_INFO, 0);
+            return SdoReadByte((ushort) GartaroStdObjects.SUBMOD_ORDERCODE, 0);
          }
          catch (SdoErrorException sdoEx)
          {
@@ -1092,12 +1092,12 @@ namespace CydaLor
                throw new InvalidSubmoduleIndexException(submoduleIdx, subModuleCount);
             }
             
-            info.OrderCode            =            SdoReadString((ushort)SdoReservedIndex.SDO_IDX_MODULAR_DEVNODE_INFO,       submoduleIdx);
-            info.ProductVersion       =            SdoReadString((ushort)((ushort)SdoReservedIndex.SDO_IDX_MODULAR_DEVNODE_INFO + 1),   submoduleIdx);
-            info.SerialNumber         =            SdoReadString((ushort)((ushort)SdoReservedIndex.SDO_IDX_MODULAR_DEVNODE_INFO + 2),   submoduleIdx);
-            info.PortLabel            =            SdoReadString((ushort)((ushort)SdoReservedIndex.SDO_IDX_MODULAR_DEVNODE_INFO + 3),   submoduleIdx);
-            info.CommunicationChannel = (CommChannel)SdoReadUInt32((ushort)((ushort)SdoReservedIndex.SDO_IDX_MODULAR_DEVNODE_INFO + 4), submoduleIdx);
-            info.SubmoduleId          =            SdoReadByte((ushort)((ushort)SdoReservedIndex.SDO_IDX_MODULAR_DEVNODE_INFO + 5),     submoduleIdx);
+            info.OrderCode            =            SdoReadString((ushort)GartaroStdObjects.SUBMOD_ORDERCODE,       submoduleIdx);
+            info.ProductVersion       =            SdoReadString((ushort)((ushort)GartaroStdObjects.SUBMOD_ORDERCODE + 1),   submoduleIdx);
+            info.SerialNumber         =            SdoReadString((ushort)((ushort)GartaroStdObjects.SUBMOD_ORDERCODE + 2),   submoduleIdx);
+            info.PortLabel            =            SdoReadString((ushort)((ushort)GartaroStdObjects.SUBMOD_ORDERCODE + 3),   submoduleIdx);
+            info.CommunicationChannel = (CommChannel)SdoReadUInt32((ushort)((ushort)GartaroStdObjects.SUBMOD_ORDERCODE + 4), submoduleIdx);
+            info.SubmoduleId          =            SdoReadByte((ushort)((ushort)GartaroStdObjects.SUBMOD_ORDERCODE + 5),     submoduleIdx);
 
             return info;
          }
