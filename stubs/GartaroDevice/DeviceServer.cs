@@ -168,7 +168,7 @@ namespace GartaroDevice
         /// The response to one request frame: the request's header echoed (submodule, prot with the response bit,
         /// index and subindex or info service and its arguments), then the data or, with the error bit, the error code
         /// </summary>
-        public byte[] Answer(byte[] request)
+        private byte[] Answer(byte[] request)
         {
             byte subModule = request.Length > 0 ? request[0] : (byte)0;
             byte service = request.Length > 1 ? (byte)((request[1] >> 1) & 0x07) : (byte)0;

@@ -81,9 +81,6 @@ namespace GartaroDevice
         /// </summary>
         public uint Modes { get; private set; }
 
-        public BlobObject Firmware { get; }
-        public BlobObject MxImage { get; }
-
         /// <summary>
         /// Raised (under Sync) when a factory reset was written; objects registered later reset their state here
         /// </summary>
@@ -116,10 +113,8 @@ namespace GartaroDevice
                 .Add(11, new Entry(Datatype.Unsigned32, null, data => ChangeModes(Value.ToU32(data), true)))
                 .Add(12, new Entry(Datatype.Unsigned32, null, data => ChangeModes(Value.ToU32(data), false))));
 
-            Firmware = new BlobObject(FirmwareBlob, () => (Modes & FwUpdateMode) != 0, data => AcceptImage(data, DiagFirmwareUpdated));
-            MxImage = new BlobObject(MxBlob, () => (Modes & FwUpdateMode) != 0, data => AcceptImage(data, DiagMxUpdated));
-            Register(Firmware);
-            Register(MxImage);
+            Register(new BlobObject(FirmwareBlob, () => (Modes & FwUpdateMode) != 0, data => AcceptImage(data, DiagFirmwareUpdated)));
+            Register(new BlobObject(MxBlob, () => (Modes & FwUpdateMode) != 0, data => AcceptImage(data, DiagMxUpdated)));
             var testBlob = new BlobObject(TestBlob);
             Register(testBlob);
             resetActions.Add(() => testBlob.Content = new byte[0]);
