@@ -70,6 +70,13 @@ namespace SolvoTra.IOLink.IODD.Datatypes
         }
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="DatatypeRef_t"/> class without a datatype id.
+        /// </summary>
+        public DatatypeRef_t()
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="DatatypeRef_t"/> class with the given datatypeId.
         /// </summary>
         /// <param name="datatypeId">The datatype id.</param>

@@ -96,6 +96,14 @@ namespace SolvoTra.IOLink.IODD.Datatypes
             return string.IsNullOrEmpty(Id) == false;
         }
 
+        /// <summary>
+        /// Creates a deep copy of this datatype.
+        /// </summary>
+        public virtual Datatype_t Clone()
+        {
+            return Utility.Clone<Datatype_t>(this);
+        }
+
         public virtual List<SingleValue_t> GetSingleValues()
         {
             return new List<SingleValue_t>();

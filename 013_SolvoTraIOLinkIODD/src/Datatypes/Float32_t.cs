@@ -466,7 +466,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
 
         public static string ApplyFormatting(float value, DisplayFormat_t displayFormat = null, decimal offset = 0, decimal gradient = 1)
         {
-            if (displayFormat == null || displayFormat.Format == DisplayFormats_t.undefined ||
+            if (displayFormat == null || displayFormat.Format == DisplayFormats_t.Default ||
                 displayFormat.Format == DisplayFormats_t.Dec)
             {
                 if (offset != 0 || gradient != 1)
@@ -476,7 +476,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
                 }
                 return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
-            else if (displayFormat.Format >= DisplayFormats_t.D1 && displayFormat.Format <= DisplayFormats_t.D10)
+            else if (displayFormat.Format >= DisplayFormats_t.Dec0 && displayFormat.Format <= DisplayFormats_t.Dec9)
             {
                 if (offset != 0 || gradient != 1)
                 {

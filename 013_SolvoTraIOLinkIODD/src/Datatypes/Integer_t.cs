@@ -9,7 +9,6 @@ using SolvoTra.IOLink.IODD.Helper;
 using SolvoTra.IOLink.IODD.Interfaces;
 using SolvoTra.IOLink.IODD.Types;
 using SolvoTra.IOLink.Resources;
-using SolvoTra.IOLink.TextBuilder;
 
 namespace SolvoTra.IOLink.IODD.Datatypes
 {
@@ -632,7 +631,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
         public static string ApplyFormatting(long value, DisplayFormat_t displayFormat = null, decimal offset = 0, decimal gradient = 1) 
         {
             // Default display format (dec)
-            if (displayFormat == null || displayFormat.Format == DisplayFormats_t.Undefined || displayFormat.Format == DisplayFormats_t.Dec)
+            if (displayFormat == null || displayFormat.Format == DisplayFormats_t.Default || displayFormat.Format == DisplayFormats_t.Dec)
             {
                 if (offset != 0 || gradient != 1)
                     return ((decimal)value * gradient + offset).ToString(CultureInfo.InvariantCulture);
@@ -640,7 +639,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
             }
             
             // Decimal formats (0-9)
-            if (displayFormat.Format >= DisplayFormats_t.Float_1 && displayFormat.Format <= DisplayFormats_t.Float_10)
+            if (displayFormat.Format >= DisplayFormats_t.Dec0 && displayFormat.Format <= DisplayFormats_t.Dec9)
             {
                 if (offset != 0 || gradient != 1)
                     return Utility.TruncateDecimal((decimal)value * gradient + offset, displayFormat.DecimalPrecision).ToString(CultureInfo.InvariantCulture);

@@ -346,10 +346,10 @@ namespace SolvoTra.IOLink.IODD.Datatypes
             RecordItem_t recitem = _recordItems.Find(x => x.Subindex == subIndex);
             if (recitem != null)
             {
-                return recitem.GetValue() ?? UnkownValue;
+                return recitem.GetValue() ?? SimpleDatatype_t.UnkownValue;
             }
 
-            return UnkownValue;
+            return SimpleDatatype_t.UnkownValue;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using SolvoTra.IOLink.IODD.Events;
 
 namespace SolvoTra.IOLink.IODD.Models
 {

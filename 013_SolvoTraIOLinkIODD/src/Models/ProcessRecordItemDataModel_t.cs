@@ -2,7 +2,6 @@ namespace SolvoTra.IOLink.IODD.Models
 {
     using System;
     using System.Collections.Generic;
-    using SolvoTra.IOLink.Common;
     using SolvoTra.IOLink.IODD.Datatypes;
     using SolvoTra.IOLink.IODD.Types;
     using SolvoTra.IOLink.Resources;

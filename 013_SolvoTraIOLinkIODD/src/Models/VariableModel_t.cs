@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SolvoTra.IOLink.Resources;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Types;
-using SolvoTra.IOLink.IODD.Models.Helper;
 
 namespace SolvoTra.IOLink.IODD.Models
 {

@@ -17,7 +17,7 @@ namespace SolvoTra.IOLink.IODD.Types
         public override XmlNode ToXmlNode(XmlDocument xDoc, IODDVersion ioddVersion, String namespaceUri = "http://www.io-link.com/IODD/2010/10")
         {
             XmlNode n = null;
-            if (ioddVersion == IODDVersion.V101) {
+            if (ioddVersion == IODDVersion.V10) {
                 n = xDoc.CreateElement(StdDirectParameterRefNodeName, namespaceUri); //V1.0 format
             } else {
                 n = xDoc.CreateElement(DirectParameterOverlayNodeName, namespaceUri); //V1.1 format
