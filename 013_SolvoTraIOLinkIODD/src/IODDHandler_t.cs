@@ -75,7 +75,25 @@ namespace SolvoTra.IOLink.IODD
             var nsmgr = new XmlNamespaceManager(xDoc.NameTable);
 
             var iol = new IOLinkDeviceDescription_t();
-          
+
+            try
+            {
+                ParseSections(iol, ioddPath, out errorMessage);
+            }
+            catch (Exception ex)
+            {
+                errorMessage = ex.Message;
+                return null;
+            }
+
+            return iol;
+        }
+
+        /// <summary>
+        /// Builds the sections of the model from the loaded document, then reads the language files beside the IODD.
+        /// </summary>
+        private static void ParseSections(IOLinkDeviceDescription_t iol, string ioddPath, out string errorMessage)
+        {
             IOLinkDeviceDescriptionBase_t.ExternalTextCollection = new ExternalTextCollection_t(GetElementByName("ExternalTextCollection", xDoc), Languages.EN);
             iol.CommNetworkProfile = new CommNetworkProfile_t(GetElementByName("CommNetworkProfile", xDoc));
             iol.DatatypeCollection = GetElementByName("DatatypeCollection", xDoc) != null ? new DatatypeCollection_t(GetElementByName("DatatypeCollection", xDoc)) : new DatatypeCollection_t();
@@ -101,17 +119,15 @@ namespace SolvoTra.IOLink.IODD
 
             //External text files
 
-            var directory = new DirectoryInfo((Path.GetDirectoryName(ioddPath)));
+            var directory = new DirectoryInfo((Path.GetDirectoryName(Path.GetFullPath(ioddPath))));
             foreach (var file in directory.GetFiles())
             {
                 if (file.Name.Contains((Path.GetFileNameWithoutExtension(ioddPath)) + "-")
                     && Path.GetExtension(file.Name) == ".xml")
                 {
-                    ParseLanguageFile(string.Format("{0}\\{1}", Path.GetDirectoryName(ioddPath), file.Name));
+                    ParseLanguageFile(Path.Combine(Path.GetDirectoryName(ioddPath), file.Name));
                 }
             }
-
-            return iol;
         }
 
         public static void ParseStandardDefinition(string standard11, string standard10, string standardUnit11)

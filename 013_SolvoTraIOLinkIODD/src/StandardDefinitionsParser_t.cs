@@ -74,7 +74,7 @@ namespace SolvoTra.IOLink.IODD
                     var ec = new EventCollection_t(node);
                     foreach (var E in ec.Events)
                     {
-                       StandardEvents.Add(E.Code, E);                                                           
+                       StandardEvents.TryAdd(E.Code, E);                                                           
                     }
 
                 }                

@@ -320,7 +320,7 @@ namespace SolvoTra.IOLink.IODD.Helper
                                     var recordItemDatatype = (UInteger_t)recordItem.SimpleDatatype;
 
                                     recordItemDatatype.SingleValues.RemoveAll(x => !stdRecordItemref.StdSingleValueRefs.Any(y => y.Value == x.Value));
-                                    recordItemDatatype.ValueRanges.RemoveAll(x => !stdVariableRef.StdValueRangeRefs.Exists(y => y.LowerValue == x.LowerValue && y.UpperValue == x.UpperValue));
+                                    recordItemDatatype.ValueRanges.RemoveAll(x => !stdRecordItemref.StdValueRangeRefs.Exists(y => y.LowerValue == x.LowerValue && y.UpperValue == x.UpperValue));
                                     recordItemDatatype.SingleValues.AddRange(stdRecordItemref.SingleValues);
                                     recordItemDatatype.ValueRanges.AddRange(stdRecordItemref.ValueRanges);
                                 }
@@ -329,7 +329,7 @@ namespace SolvoTra.IOLink.IODD.Helper
                                     var recordItemDatatype = (Integer_t)recordItem.SimpleDatatype;
 
                                     recordItemDatatype.SingleValues.RemoveAll(x => !stdRecordItemref.StdSingleValueRefs.Any(y => y.Value == x.Value));
-                                    recordItemDatatype.ValueRanges.RemoveAll(x => !stdVariableRef.StdValueRangeRefs.Exists(y => y.LowerValue == x.LowerValue && y.UpperValue == x.UpperValue));
+                                    recordItemDatatype.ValueRanges.RemoveAll(x => !stdRecordItemref.StdValueRangeRefs.Exists(y => y.LowerValue == x.LowerValue && y.UpperValue == x.UpperValue));
                                     recordItemDatatype.SingleValues.AddRange(stdRecordItemref.SingleValues);
                                     recordItemDatatype.ValueRanges.AddRange(stdRecordItemref.ValueRanges);
                                 }
