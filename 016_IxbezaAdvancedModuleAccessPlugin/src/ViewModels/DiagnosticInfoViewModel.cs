@@ -11,6 +11,7 @@ using Microsoft.Win32;
 using SolvoTra.ControlTool.SDK.Communication;
 using SolvoTra.ControlTool.SDK.Interfaces;
 using SolvoTra.ControlTool.SDK.Types;
+using SolvoTra.ControlTool.Shared.Classes;
 using Ixbeza.AdvancedModuleAccessPlugin.Models;
 using Ixbeza.AdvancedModuleAccessPlugin.ViewModels.Commands;
 using Ixbeza.AdvancedModuleAccessPlugin.ViewModels.Singletons;

@@ -11,7 +11,8 @@ using SolvoTra.ControlTool.SDK.Types;
 using Ixbeza.AdvancedModuleAccessPlugin.Models;
 using SolvoTra.ControlTool.SDK.Communication;
 using SolvoTra.ControlTool.SDK.Enumerations;
-using Ixbeza.AdvancedModuleAccessPlugin.Models.Enumerations;
+using static Ixbeza.AdvancedModuleAccessPlugin.Models.Enumerations;
+using MasterParameterCmd_t = Ixbeza.AdvancedModuleAccessPlugin.Models.Enumerations.MasterParameterCmd;
 using Ixbeza.AdvancedModuleAccessPlugin.ViewModels.Commands;
 using Ixbeza.AdvancedModuleAccessPlugin.ViewModels.Singletons;
 
