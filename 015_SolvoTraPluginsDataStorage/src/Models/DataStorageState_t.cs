@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using SolvoTra.ControlTool.SDK.Types;
 using System;
 using System.Collections.Generic;
 
