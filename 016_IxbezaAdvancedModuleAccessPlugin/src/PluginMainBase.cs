@@ -30,9 +30,9 @@ namespace Ixbeza.AdvancedModuleAccessPlugin
         private const string GeneralSettingName = "General";
         private const string ProcessDataSettingName = "ProcessData";
 
-        internal readonly PluginMainViewModel _mainViewModel = new PluginMainViewModel();
-        internal readonly GeneralViewModel _generalViewModel = new GeneralViewModel();
-        internal readonly DiagnosticInfoViewModel _diagnosticInfoViewModel = new DiagnosticInfoViewModel();
+        private protected readonly PluginMainViewModel _mainViewModel = new PluginMainViewModel();
+        private protected readonly GeneralViewModel _generalViewModel = new GeneralViewModel();
+        private protected readonly DiagnosticInfoViewModel _diagnosticInfoViewModel = new DiagnosticInfoViewModel();
         private ProcessDataViewModel _processDataViewModel;
         private Setting_t _processDataSettings;
         private byte _numberOfPorts;
@@ -219,7 +219,7 @@ namespace Ixbeza.AdvancedModuleAccessPlugin
         /// <summary>
         /// The view model of the Process Data tab page, created on first use with the port count and settings kept so far.
         /// </summary>
-        internal ProcessDataViewModel ProcessData
+        private protected ProcessDataViewModel ProcessData
         {
             get
             {
