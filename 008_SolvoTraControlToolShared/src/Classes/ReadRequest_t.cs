@@ -36,7 +36,7 @@ namespace SolvoTra.ControlTool.Shared.Classes
 
             if (element is ParameterElement_t pParam)
             {
-                Subindex = pParam.ParameterBase.GetAccessRights() == IOLink.IODD.Types.Access.ReadWrite ? (byte)0x00 : element.GetSubindex();
+                Subindex = pParam.ParameterBase.GetAccessRights() == IOLink.IODD.Types.Access.SubidexAccessDenied ? (byte)0x00 : element.GetSubindex();
             }
             else
             {

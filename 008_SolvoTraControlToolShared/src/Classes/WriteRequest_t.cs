@@ -64,7 +64,7 @@ namespace SolvoTra.ControlTool.Shared.Classes
 
             if (element is ParameterElement_t pParam)
             {
-                if (pParam.ParameterBase.GetAccessRights() == IOLink.IODD.Types.Access.ReadWrite) //complex datatype fix according to iolink spec
+                if (pParam.ParameterBase.GetAccessRights() == IOLink.IODD.Types.Access.SubidexAccessDenied) //complex datatype fix according to iolink spec
                 {
                     Subindex = 0x00;
                     if (pParam.ParameterBase is IOLink.IODD.Models.RecordItemModel_t recItem)
