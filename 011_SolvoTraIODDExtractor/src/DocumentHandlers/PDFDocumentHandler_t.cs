@@ -1,8 +1,8 @@
 namespace SolvoTra.IODDExtractor.DocumentHandlers
 {
-    using MigraDoc.DocumentObjectModel;
-    using MigraDoc.DocumentObjectModel.Tables;
-    using MigraDoc.Rendering;
+    using MigraDocCore.DocumentObjectModel;
+    using MigraDocCore.DocumentObjectModel.Tables;
+    using MigraDocCore.Rendering;
     using System;
     using System.Collections.Generic;
     using System.Windows;
@@ -46,8 +46,8 @@ namespace SolvoTra.IODDExtractor.DocumentHandlers
 
         public void Create(string fileName)
         {
-            Document document = new MigraDoc.DocumentObjectModel.Document();
-            MigraDoc.DocumentObjectModel.Tables.Row row = new MigraDoc.DocumentObjectModel.Tables.Row();
+            Document document = new MigraDocCore.DocumentObjectModel.Document();
+            MigraDocCore.DocumentObjectModel.Tables.Row row = new MigraDocCore.DocumentObjectModel.Tables.Row();
 
             Section section = document.AddSection();
 
@@ -64,7 +64,7 @@ namespace SolvoTra.IODDExtractor.DocumentHandlers
             tbl.AddColumn("2cm");
             tbl.AddColumn("3cm");
 
-            MigraDoc.DocumentObjectModel.Tables.Cell cell = new MigraDoc.DocumentObjectModel.Tables.Cell();
+            MigraDocCore.DocumentObjectModel.Tables.Cell cell = new MigraDocCore.DocumentObjectModel.Tables.Cell();
 
             // Header
             row = tbl.AddRow();
@@ -92,7 +92,7 @@ namespace SolvoTra.IODDExtractor.DocumentHandlers
             cell = row.Cells[5];
             paragraph = cell.AddParagraph();
             paragraph.AddFormattedText("Default value", "Normal");
-            row.Shading.Color = MigraDoc.DocumentObjectModel.Colors.LightGray;
+            row.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.LightGray;
             
 
             for (int i = 0; i < this.documentHandlers.Count; i++)
@@ -124,7 +124,7 @@ namespace SolvoTra.IODDExtractor.DocumentHandlers
 
                 if ((i + 1) % 2 == 0)
                 {
-                    row.Shading.Color = MigraDoc.DocumentObjectModel.Colors.LightBlue; 
+                    row.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.LightBlue; 
                 }
             }
 
@@ -138,8 +138,17 @@ namespace SolvoTra.IODDExtractor.DocumentHandlers
             }
             catch (Exception ex)
             {
-                MessageBox.Show($"Cannot save the file. Message: {ex.Message}", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                ShowSaveError(ex);
             }
+        }
+
+        /// <summary>
+        /// Shows why the file could not be saved. A method of its own, so that the WPF message box is only
+        /// loaded when saving fails (the rest of Create runs without the desktop framework).
+        /// </summary>
+        private static void ShowSaveError(Exception ex)
+        {
+            MessageBox.Show($"Cannot save the file. Message: {ex.Message}", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
         public IDocumentHandler AppendBaseDeviceInfo(string ioddName, ushort vendorId, uint deviceId)
