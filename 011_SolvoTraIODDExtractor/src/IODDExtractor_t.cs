@@ -24,6 +24,8 @@ namespace SolvoTra.IODDExtractor
             if (null == this.IODD) return;
             var vars = IODD.VariableCollection.Variables;
 
+            DocumentHandler.AppendBaseDeviceInfo(IODD.DeviceBasicInfo.DeviceName, IODD.DeviceBasicInfo.VendorId, IODD.DeviceBasicInfo.DeviceId);
+
             foreach (Variable_t variable in vars)
             {
                 var name = variable.Name.Value;
@@ -44,6 +46,7 @@ namespace SolvoTra.IODDExtractor
                     byte subindex = 0;
                     foreach (RecordItem_t recordItems in recordDatatype.RecordItems)
                     {
+                        type = recordItems.SimpleDatatype.GetTypeInfo();
                         if (recordItems.SimpleDatatype.GetTypeInfo() == "Unsigned Integer")  type = "UIntegerT";
                         if (recordItems.SimpleDatatype.GetTypeInfo() == "String")  type = "StringT";     
                         if (recordItems.SimpleDatatype.GetTypeInfo() == "Integer")  type = "IntegerT";                       

@@ -65,7 +65,7 @@ table tbody tr:nth-child(odd) {
 } tr.subi td { padding-left: 15px; font-weight: normal; }</style></head><body>";
 
 
-            html += $"<h1></h1>";
+            html += $"<h1>{System.Net.WebUtility.HtmlEncode(IoddName)}</h1>";
 
             html += "<table border='1'>";
             html += $"<thead><tr><td>Parameter</td><td>Index</td><td>Subindex</td><td>Datatype</td><td>Bit length</td><td>Default value</td></tr></thead>";
