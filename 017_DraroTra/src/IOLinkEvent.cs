@@ -32,7 +32,7 @@ namespace DraroTra
 
         public Event_t GetIoLinkEvent()
         {
-            EventMode mode = EventMode.Single;
+            EventMode mode = EventMode.SingleShot;
             EventType type = EventType.Notification;
             EventInstance instance = EventInstance.Application;
             EventSource source = EventSource.Device;

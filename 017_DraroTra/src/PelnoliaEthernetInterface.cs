@@ -9,6 +9,7 @@ using SolvoTra.ControlTool.SDK.Enumerations;
 using SolvoTra.ControlTool.SDK.Interfaces;
 using SolvoTra.ControlTool.SDK.Types;
 using DraroTra.Interfaces;
+using SolvoTra.ControlTool.SDK;
 using CydaLor;
 using CydaLor.Connection;
 using CydaLor.Frame;
@@ -19,6 +20,8 @@ namespace DraroTra
     {
         public const int DEFAULT_JOB_TIMEOUT = 1000;
         public const int ONREQUEST_JOB_TIMEOUT = 20000;
+        // Beispiel für Trace initialisieren: um Logs für alle Projektbestandteile einheitlich zu lösen, Aufruf von InitTrace in einer unserer Core-Klassen
+        static bool TraceInitialized =false;
         private PelnoliaEthernetConnectionConfiguration m_connectionConfiguration = new PelnoliaEthernetConnectionConfiguration();
         private readonly byte m_clientId;
         private readonly SmiThread m_smiHandler;
@@ -26,10 +29,34 @@ namespace DraroTra
 
         public PelnoliaEthernetInterface()
         {
-            PelnoliaEthernetPropertiesControl.InitTrace();
+            InitTrace();
             Trace.WriteLine($"Create {this}");
             m_clientId = (byte)1;
             m_smiHandler = new SmiThread(this);
+        }
+
+        /// <summary>
+        /// Initialisiert den Tracekanal, so daß die Klasse ohne weitere Voraussetzung direkt genutzt werden kann.
+        /// Sollten mehrere Klassen in diesem Projekt Trace verwenden, so sind diese in einer der Klassen zu initialisieren und dann von deren Kontruktor aus oder von einer nachfolgenden Instanzenerzeugung aus InitTrace aufzurufen.
+        /// </summary>
+        public static void InitTrace()
+        {
+            if (TraceInitialized) return;
+            string logPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "DraroTra.trace.log");
+            try
+            {
+                System.IO.File.Open(logPath, System.IO.FileMode.Truncate).Close();
+            }
+            catch (Exception)
+            {
+                // Log file büsy
+            }
+            System.Diagnostics.TextWriterTraceListener w = new System.Diagnostics.TextWriterTraceListener(logPath, "DraroTra");
+            System.Diagnostics.Trace.Listeners.Add(w);
+            System.Diagnostics.Trace.Listeners.Remove("Default");
+            System.Diagnostics.Trace.AutoFlush = true;
+            System.Diagnostics.Trace.WriteLine("Trace initialized");
+            TraceInitialized = true;
         }
 
         public bool IsConnected
@@ -103,7 +130,8 @@ namespace DraroTra
             IPAddress ipAddr = m_connectionConfiguration.GetIpAddress();
             ushort ipPort = m_connectionConfiguration.GetIpPort();
             byte slot = m_connectionConfiguration.GetSlot();
-            Log($"Communication lost {ipAddr} {ipPort} {slot}", MessageType.Warn);
+            Log($"Communication lost {ipAddr} {ipPort} {slot}", MessageType.Warning);
+            m_smiHandler.Terminate();
             NodeManager.Disconnect(m_IolinkMasterNode);
 
             CommunicationLost?.Invoke();
@@ -111,7 +139,7 @@ namespace DraroTra
 
         public void EventOccured(byte port, Event_t evt)
         {
-            Log($"Event occured on port {port} code 0x{evt.Code:X} {evt.Mode}", MessageType.Info);
+            Log($"Event occured on port {port} code 0x{evt.Code:X} {evt.Mode}", MessageType.Notification);
             EventOccurred?.Invoke(port, evt);
         }
 
@@ -202,7 +230,7 @@ namespace DraroTra
             }
 
             Trace.WriteLine($"IOLink-Master is in normal mode {ipAddr} {ipPort} {slot}");
-            Log($"Connected to {m_IolinkMasterNode.Id.Id()}", MessageType.Message);
+            Log($"Connected to {m_IolinkMasterNode.Id.Id()}", MessageType.Notification);
             m_smiHandler.Start(m_IolinkMasterNode);
             m_IolinkMasterNode.EnableNoficationHandling();
             masterIdentification = GetMasterIdentification();
@@ -219,8 +247,9 @@ namespace DraroTra
         {
             Trace.WriteLine($"Disconnect {m_IolinkMasterNode.Id.Id()}");
             Thread.Sleep(250);
+            m_smiHandler.Terminate();
             NodeManager.Disconnect(m_IolinkMasterNode);
-            Log($"Disconnected to {m_IolinkMasterNode.Id.Id()}", MessageType.Message);
+            Log($"Disconnected to {m_IolinkMasterNode.Id.Id()}", MessageType.Notification);
             return Result_t.SuccessResult;
         }
 
@@ -228,7 +257,10 @@ namespace DraroTra
         {
             job = new SmiJob(request);
             m_smiHandler.AddJob(job);
-            return job.WaitDone(jobTimeout);
+            if (job.WaitDone(jobTimeout))
+                return true;
+            job.Done(); // given up: the SMI thread stops waiting for its response
+            return false;
         }
 
         private Result_t HandleJobError(string prefix, SmiMessage response, out ushort errorCode, byte port = byte.MaxValue)
@@ -298,7 +330,7 @@ namespace DraroTra
             else
             {
                 Log($"Get CQInput failed port {port} , service timeout");
-                return new Result_t(ServiceResult.Timeout, null);
+                return new Result_t(ServiceResult.ServiceTimeout, null);
             }
         }
 
@@ -321,7 +353,7 @@ namespace DraroTra
             else
             {
                 Log($"Get GetCQOutput failed port {port} , service timeout");
-                return new Result_t(ServiceResult.Timeout, null);
+                return new Result_t(ServiceResult.ServiceTimeout, null);
             }
         }
 
@@ -336,7 +368,6 @@ namespace DraroTra
                 {
                     case SmiMessageMasterIdent masterIdent:
                         masterIdentification = masterIdent.Payload;
-                        masterIdentification.PortPowerOnOff = false;
                         NodeInfo nodeInfo = m_IolinkMasterNode.GetInfo();
                         masterIdentification.AdditionalProperties.Add(new MasterInfoProperty_t("Order code", nodeInfo.OrderCode));
                         masterIdentification.AdditionalProperties.Add(new MasterInfoProperty_t("Product version", nodeInfo.ProductVersion));
@@ -369,7 +400,7 @@ namespace DraroTra
                         return HandleJobError("GetPortConfiguration", job.Response, port);
                 }
             }
-            return new Result_t(ServiceResult.Timeout, null);
+            return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t GetPortStatus(byte port, out PortStatus_t portStatus, out List<Event_t> diagEntries)
@@ -389,7 +420,7 @@ namespace DraroTra
                         return HandleJobError("GetPortStatus", job.Response, port);
                 }
             }
-            return new Result_t(ServiceResult.Timeout, null);
+            return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t GetProcessData(byte port, out ProcessDataInput_t processDataInput, out ProcessData_t processDataOutput)
@@ -421,7 +452,7 @@ namespace DraroTra
                 }
             }
             else
-                return new Result_t(ServiceResult.Timeout, null);
+                return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t GetSupportedServices(out List<Service> supportedServices)
@@ -430,9 +461,9 @@ namespace DraroTra
             {
                 Service.Validation,
                 Service.SendCmd,
-                Service.ReadParam,
+                Service.ReadParameter,
                 Service.ReadRAData,
-                Service.WriteParam,
+                Service.WriteParameter,
                 Service.SubscribeEvent,
                 Service.UnsubscribeEvent,
                 Service.GetCycleQualityIndicator,
@@ -472,7 +503,7 @@ namespace DraroTra
                 }
             }
             else
-                return new Result_t(ServiceResult.Timeout, null);
+                return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t SetCQOutput(byte port, bool state)
@@ -491,7 +522,7 @@ namespace DraroTra
                 }
             }
             else
-                return new Result_t(ServiceResult.Timeout, null);
+                return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t SetPortConfiguration(byte port, AbstractPortConfiguration_t portConfiguration)
@@ -509,7 +540,7 @@ namespace DraroTra
                 }
             }
             else
-                return new Result_t(ServiceResult.Timeout, null);
+                return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t SetPowerMode(byte port, bool powerOn)
@@ -527,7 +558,7 @@ namespace DraroTra
                 }
             }
             else
-                return new Result_t(ServiceResult.Timeout, null);
+                return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t SetProcessDataOutput(byte port, byte[] data, bool validity)
@@ -545,7 +576,7 @@ namespace DraroTra
                 }
             }
             else
-                return new Result_t(ServiceResult.Timeout, null);
+                return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t WriteParameter(byte port, UInt16 index, byte subindex, byte[] data, out UInt16 errorCode)
@@ -574,7 +605,7 @@ namespace DraroTra
                         return HandleJobError("WriteParameter", job.Response, out errorCode, port);
                 }
             }
-            return new Result_t(ServiceResult.Timeout, null);
+            return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t GetPortMapping(byte port, out byte offsetIn, out byte lengthIn, out byte offsetOut, out byte lengthOut)
@@ -599,7 +630,7 @@ namespace DraroTra
                         return HandleJobError("GetPortMapping", job.Response, port);
                 }
             }
-            return new Result_t(ServiceResult.Timeout, null);
+            return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t SetPortMapping(byte port, byte offsetIn, byte lengthIn, byte offsetOut, byte lengthOut)
@@ -617,7 +648,7 @@ namespace DraroTra
                 }
             }
             else
-                return new Result_t(ServiceResult.Timeout, null);
+                return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t GetSupportedModes(out List<OperateMode_t> modes)
@@ -727,17 +758,18 @@ namespace DraroTra
                         deviceMode = DeviceMode.Diagnosis;
                         break;
                     case GartaroMode.FirmwareUpdate:
-                        deviceMode = DeviceMode.FWUpdate;
+                        deviceMode = DeviceMode.FwUpdate;
                         break;
                     case GartaroMode.Calibration:
-                        deviceMode = DeviceMode.Calibration;
+                        deviceMode = DeviceMode.Calibrate;
                         break;
                     case GartaroMode.Testing:
-                        deviceMode = DeviceMode.Test;
+                        deviceMode = DeviceMode.Testing;
                         break;
                     default:
                         return Result_t.GeneralErrorResult;
                 }
+                enabled = m_IolinkMasterNode.IsModeActivated(deviceMode);
             }
             catch (SdoErrorException)
             {
@@ -747,8 +779,6 @@ namespace DraroTra
             {
                 return Result_t.ServiceTimeoutResult;
             }
-
-            enabled = m_IolinkMasterNode.IsModeActivated(deviceMode);
 
             return Result_t.SuccessResult;
         }
@@ -768,7 +798,7 @@ namespace DraroTra
                         return HandleJobError("IsPQIEnabled", job.Response);
                 }
             }
-            return new Result_t(ServiceResult.Timeout, null);
+            return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         private Result_t SwitchPQI(bool enable)
@@ -785,7 +815,7 @@ namespace DraroTra
                         return HandleJobError("SwitchPQI", job.Response);
                 }
             }
-            return new Result_t(ServiceResult.Timeout, null);
+            return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t EnablePQI()
@@ -847,7 +877,7 @@ namespace DraroTra
                         return HandleJobError("ActivateMasterParameter", job.Response);
                 }
             }
-            return new Result_t(ServiceResult.Timeout, null);
+            return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t SetToggleBitInterval(uint interval)
@@ -864,7 +894,7 @@ namespace DraroTra
                         return HandleJobError("SetToggleBitInterval", job.Response);
                 }
             }
-            return new Result_t(ServiceResult.Timeout, null);
+            return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t GetToggleBitInterval(out uint interval)
@@ -883,7 +913,7 @@ namespace DraroTra
                         return HandleJobError("GetToggleBitInterval", job.Response);
                 }
             }
-            return new Result_t(ServiceResult.Timeout, null);
+            return new Result_t(ServiceResult.ServiceTimeout, null);
         }
 
         public Result_t GetDiagEntries(out List<DiagEntry_t> diagEntries)

@@ -10,9 +10,6 @@ namespace DraroTra
     /// </summary>
     public partial class PelnoliaEthernetPropertiesControl : PelnoliaConnectionPropertiesControl
     {
-        // Beispiel für Trace initialisieren: um Logs für alle Projektbestandteile einheitlich zu lösen, Aufruf von InitTrace in einer unserer Core-Klassen
-        static bool TraceInitialized =false;
-
         #region Public properties
 
         /// <summary>
@@ -53,7 +50,7 @@ namespace DraroTra
         /// </summary>
         public PelnoliaEthernetPropertiesControl()
         {
-            InitTrace();
+            PelnoliaEthernetInterface.InitTrace();
 
             System.Diagnostics.Trace.WriteLine(string.Format("Create {0} {1:X8}", this, this.GetHashCode()));
 
@@ -94,29 +91,5 @@ namespace DraroTra
             }
         }
         #endregion
-
-        /// <summary>
-        /// Initialisiert den Tracekanal, so daß die Klasse ohne weitere Voraussetzung direkt genutzt werden kann.
-        /// Sollten mehrere Klassen in diesem Projekt Trace verwenden, so sind diese in einer der Klassen zu initialisieren und dann von deren Kontruktor aus oder von einer nachfolgenden Instanzenerzeugung aus InitTrace aufzurufen.
-        /// </summary>
-        public static void InitTrace()
-        {
-            if (TraceInitialized) return;
-            string logPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "DraroTra.trace.log");
-            try
-            {
-                System.IO.File.Open(logPath, System.IO.FileMode.Truncate).Close();
-            }
-            catch (Exception)
-            {
-                // Log file büsy
-            }
-            System.Diagnostics.TextWriterTraceListener w = new System.Diagnostics.TextWriterTraceListener(logPath, "DraroTra");
-            System.Diagnostics.Trace.Listeners.Add(w);
-            System.Diagnostics.Trace.Listeners.Remove("Default");
-            System.Diagnostics.Trace.AutoFlush = true;
-            System.Diagnostics.Trace.WriteLine("Trace initialized");
-            TraceInitialized = true;
-        }
     }
 }

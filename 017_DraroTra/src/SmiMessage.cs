@@ -143,16 +143,16 @@ namespace DraroTra
                     if (isRequest)
                     {
                         if (inversed)
-                            service = SmiService.DSRead;
+                            service = SmiService.DSToParServ;
                         else
-                            service = SmiService.DSWrite;
+                            service = SmiService.ParServToDS;
                     }
                     else
                     {
                         if (inversed)
-                            service = SmiService.DSWrite;
+                            service = SmiService.ParServToDS;
                         else
-                            service = SmiService.DSRead;
+                            service = SmiService.DSToParServ;
                     }
                     break;
 
@@ -185,16 +185,16 @@ namespace DraroTra
                     if (isRequest)
                     {
                         if (inversed)
-                            service = SmiService.MasterConfig;
+                            service = SmiService.PortConfiguration;
                         else
-                            service = SmiService.DeviceConfig;
+                            service = SmiService.ReadBackConfiguration;
                     }
                     else
                     {
                         if (inversed)
-                            service = SmiService.DeviceConfig;
+                            service = SmiService.ReadBackConfiguration;
                         else
-                            service = SmiService.MasterConfig;
+                            service = SmiService.PortConfiguration;
                     }
                     break;
 
@@ -222,16 +222,16 @@ namespace DraroTra
                     if (isRequest)
                     {
                         if (inversed)
-                            service = SmiService.ToggleIntervalWrite;
+                            service = SmiService.SetToggleInterval;
                         else
-                            service = SmiService.ToggleIntervalRead;
+                            service = SmiService.GetToggleInterval;
                     }
                     else
                     {
                         if (inversed)
-                            service = SmiService.ToggleIntervalRead;
+                            service = SmiService.GetToggleInterval;
                         else
-                            service = SmiService.ToggleIntervalWrite;
+                            service = SmiService.SetToggleInterval;
                     }
                     break;
 

@@ -60,7 +60,7 @@ namespace DraroTra
 
             for (byte i = 0; i < m_numberOfPorts; i++)
             {
-                var portCaps = new PortCapability_t {PortType = m_PortTypes[i]};
+                var portCaps = new PortCapability_t {PortType = (SolvoTra.ControlTool.SDK.Enumerations.PortType)m_PortTypes[i]};
                 ret.PortCapabilities.Add(portCaps);
             }
 
@@ -72,8 +72,8 @@ namespace DraroTra
             switch (masterType)
             {
                 case MasterType.Unspecific: return SolvoTra.ControlTool.SDK.Enumerations.MasterType.Unspecific;
-                case MasterType.MasterAccordingV113: return SolvoTra.ControlTool.SDK.Enumerations.MasterType.MasterAccordingV11;
-                case MasterType.FsMaster: return SolvoTra.ControlTool.SDK.Enumerations.MasterType.FsMaster;
+                case MasterType.MasterAccordingV113: return SolvoTra.ControlTool.SDK.Enumerations.MasterType.AccordingToV113;
+                case MasterType.FsMaster: return SolvoTra.ControlTool.SDK.Enumerations.MasterType.FailsafeMaster;
                 case MasterType.WirelessMaster: return SolvoTra.ControlTool.SDK.Enumerations.MasterType.WirelessMaster;
                 default: return SolvoTra.ControlTool.SDK.Enumerations.MasterType.Unspecific;
             }

@@ -28,7 +28,7 @@ namespace DraroTra
         {
             m_portConfig = new PortMode
             {
-                Mode = ConvertPortMode(portConfig.Mode),
+                Mode = ConvertPortMode(portConfig.PortMode),
                 Validation = ConvertValidation(portConfig.ValidationAndBackup),
                 IqBehaviour = ConvertIqBehaviour(portConfig.Pin2Configuration),
                 PortCycleTime = CycleTime.FromMicroseconds(portConfig.CycleTime),
@@ -64,7 +64,7 @@ namespace DraroTra
             ValidationAndBackup = ConvertValidation(m_portConfig.Validation),
             VendorId = m_portConfig.VendorId,
             DeviceId = m_portConfig.DeviceId,
-            CycleTime = (uint) m_portConfig.PortCycleTime.Code
+            CycleTime = m_portConfig.PortCycleTime.Microseconds
         };
 
         private SolvoTra.ControlTool.SDK.Enumerations.PortMode ConvertPortMode(byte mode)
@@ -97,11 +97,11 @@ namespace DraroTra
         {
             switch (behaviour)
             {
-                case 0: return Pin2Configuration.DiOrDoCq;
-                case 1: return Pin2Configuration.DigitalOutput;
-                case 2: return Pin2Configuration.PortPower2;
-                case 5: return Pin2Configuration.DigitalInput;
-                default: return Pin2Configuration.DiOrDoCq;
+                case 0: return Pin2Configuration.NotSupported;
+                case 1: return Pin2Configuration.DigitalInput;
+                case 2: return Pin2Configuration.DigitalOutput;
+                case 5: return Pin2Configuration.PortPower2;
+                default: return Pin2Configuration.NotSupported;
             }
         }
 
@@ -109,10 +109,10 @@ namespace DraroTra
         {
             switch (behaviour)
             {
-                case Pin2Configuration.DiOrDoCq: return 0;
-                case Pin2Configuration.DigitalOutput: return 1;
-                case Pin2Configuration.PortPower2: return 2;
-                case Pin2Configuration.DigitalInput: return 5;
+                case Pin2Configuration.NotSupported: return 0;
+                case Pin2Configuration.DigitalInput: return 1;
+                case Pin2Configuration.DigitalOutput: return 2;
+                case Pin2Configuration.PortPower2: return 5;
                 default: return 0;
             }
         }
@@ -122,10 +122,10 @@ namespace DraroTra
             switch (validation)
             {
                 case ValidationAndBackupMode.NoDeviceCheckCompatibleOrBackupAndRestore: return 0;
-                case ValidationAndBackupMode.TypeCompatibleDevV10: return 1;
-                case ValidationAndBackupMode.TypeCompatibleDevV11: return 2;
-                case ValidationAndBackupMode.TypeCompatibleBackupAndRestore: return 3;
-                case ValidationAndBackupMode.Enhanced_V11: return 4;
+                case ValidationAndBackupMode.TypeCompatibleDeviceV10: return 1;
+                case ValidationAndBackupMode.TypeCompatibleDeviceV11: return 2;
+                case ValidationAndBackupMode.TypeCompatibleDeviceV11BackupAndRestore: return 3;
+                case ValidationAndBackupMode.TypeCompatibleDeviceV11Restore: return 4;
                 default: return 5;
             }
         }
@@ -135,10 +135,10 @@ namespace DraroTra
             switch (validation)
             {
                 case 0: return ValidationAndBackupMode.NoDeviceCheckCompatibleOrBackupAndRestore;
-                case 1: return ValidationAndBackupMode.TypeCompatibleDevV10;
-                case 2: return ValidationAndBackupMode.TypeCompatibleDevV11;
-                case 3: return ValidationAndBackupMode.TypeCompatibleBackupAndRestore;
-                case 4: return ValidationAndBackupMode.Enhanced_V11;
+                case 1: return ValidationAndBackupMode.TypeCompatibleDeviceV10;
+                case 2: return ValidationAndBackupMode.TypeCompatibleDeviceV11;
+                case 3: return ValidationAndBackupMode.TypeCompatibleDeviceV11BackupAndRestore;
+                case 4: return ValidationAndBackupMode.TypeCompatibleDeviceV11Restore;
                 default: return ValidationAndBackupMode.NoDeviceCheckCompatibleOrRestore;
             }
         }

@@ -108,11 +108,11 @@ namespace DraroTra
             {
                 case PortStatusInfo.NoDevice: return StatusInfo.NoDevice;
                 case PortStatusInfo.Deactivated: return StatusInfo.Deactivated;
-                case PortStatusInfo.PortDiag: return StatusInfo.PortDiag;
+                case PortStatusInfo.PortDiag: return StatusInfo.PortDiagnosis;
                 case PortStatusInfo.Preoperate: return StatusInfo.Preoperate;
                 case PortStatusInfo.Operate: return StatusInfo.Operate;
-                case PortStatusInfo.DI_CQ: return StatusInfo.DI_CQ;
-                case PortStatusInfo.DO_CQ: return StatusInfo.DO_CQ;
+                case PortStatusInfo.DI_CQ: return StatusInfo.DigitalInput;
+                case PortStatusInfo.DO_CQ: return StatusInfo.DigitalOutput;
                 case PortStatusInfo.PortPowerOff: return StatusInfo.PortPowerOff;
                 case PortStatusInfo.NotAvailable: return StatusInfo.NotAvailable;
                 default: return StatusInfo.NotAvailable;
@@ -133,7 +133,7 @@ namespace DraroTra
         {
             switch ((eventQualifier >> 6) & 0x3)
             {
-                case 0x01: return EventMode.Single;
+                case 0x01: return EventMode.SingleShot;
                 case 0x02: return EventMode.Disappears;
                 case 0x03: return EventMode.Appears;
                 default: return EventMode.Reserved;
@@ -158,13 +158,13 @@ namespace DraroTra
                 case 0x00: return EventInstance.Unknown;
                 case 0x04: return EventInstance.Application;
                 case 0x05: return EventInstance.System;
-                default: return EventInstance.System_Runtime;
+                default: return EventInstance.Reserved;
             }
         }
 
         private EventSource GetEventSource(byte eventQualifier)
         {
-            return ((eventQualifier & 0x08) != 0) ? EventSource.FromDevice : EventSource.ToDevice;
+            return ((eventQualifier & 0x08) != 0) ? EventSource.Master : EventSource.Device;
         }
     }
 }

@@ -25,6 +25,8 @@ namespace DraroTra
 
         public void Start(CydaLor.GartaroNode gartaroNode)
         {
+            Terminate();
+            m_termSignal.Reset();
             m_ConnectionHandler = gartaroNode;
             m_thread = new Thread(ThreadProc)
             {
@@ -37,6 +39,10 @@ namespace DraroTra
         public void Terminate()
         {
             m_termSignal.Set();
+            if (m_thread != null && m_thread != Thread.CurrentThread)
+            {
+                m_thread.Join();
+            }
         }
 
         public void AddJob(SmiJob job)
@@ -69,7 +75,7 @@ namespace DraroTra
                 catch (CydaLor.Frame.SdoErrorException ex)
                 {
                     // 0x06020000    Object does not exist in the object dictionary.
-                    tryLargeSmi = ex.ErrorCode == 0x06020000;
+                    tryLargeSmi = ex.ErrorCode == CydaLor.Frame.GartaroErrorCode.AMAERR_OBJ_NOT_EXIST;
                 }
             }
             if (tryLargeSmi)
@@ -104,7 +110,7 @@ namespace DraroTra
                 catch (CydaLor.Frame.SdoErrorException ex)
                 {
                     // 0x06020000    Object does not exist in the object dictionary.
-                    tryLargeSmi = ex.ErrorCode == 0x06020000;
+                    tryLargeSmi = ex.ErrorCode == CydaLor.Frame.GartaroErrorCode.AMAERR_OBJ_NOT_EXIST;
                 }
 
                 if (tryLargeSmi)
@@ -131,13 +137,15 @@ namespace DraroTra
         {
             var runningJobs = new List<SmiJob>();
 
-            while (!m_termSignal.IsSet)
+            while (!m_termSignal.IsSet && m_thread == Thread.CurrentThread)
             {
                 try
                 {
                     if (m_newJobs.TryDequeue(out var reqJob))
                     {
-                        var reqSuccess = m_ConnectionHandler.ClientConnection.Connected() ? SendSmiRequest(reqJob) : false;
+                        if (!m_ConnectionHandler.ClientConnection.Connected())
+                            throw new CydaLor.ResponseTimeoutException(); // the connection is gone: communication lost
+                        var reqSuccess = SendSmiRequest(reqJob);
 
                         if (reqSuccess)
                         {
