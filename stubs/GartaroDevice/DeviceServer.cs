@@ -41,18 +41,23 @@ namespace GartaroDevice
 
         public Module Head => modules[0];
 
+        /// <summary>
+        /// The IO-Link master of the default node (slot 1), null for other nodes
+        /// </summary>
+        public IoLinkMaster Master { get; private set; }
+
         public DeviceServer(Module head)
         {
             modules[0] = head;
         }
 
         /// <summary>
-        /// The node as the Pelnolia Ethernet master comes: a gateway head node with the IO-Link master in slot 1
+        /// The node as the Pelnolia Ethernet master comes: a gateway head node with the IO-Link master in slot 1 (see IoLinkMaster)
         /// </summary>
         public static DeviceServer CreateDefault()
         {
             var server = new DeviceServer(new Module("04201GW01", "Gartaro Ethernet gateway", "10000001"));
-            server.AddSubmodule(new Module("04211IO04", "Pelnolia IO-Link master 4 ports", "10000002"));
+            server.Master = new IoLinkMaster(server[server.AddSubmodule(new Module("04211IO04", "Pelnolia IO-Link master 4 ports", "10000002"))]);
             return server;
         }
 
