@@ -10,6 +10,8 @@ namespace SolvoTra.IODDCatalogWpf.Views
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
+    using IODDCheckerWrapper;
+    using IODDCheckerWrapper.Types;
     using Microsoft.Win32;
     using Models;
     using Resources;
@@ -115,7 +117,7 @@ namespace SolvoTra.IODDCatalogWpf.Views
             {
                 try
                 {
-                    ImportIodd(dialog.FileName, MainWindow.Settings.CopyIodd, false, true);
+                    ImportIodd(dialog.FileName, false, MainWindow.Settings.CopyIodd, true);
                     BuildIoddTree();
                 }
                 catch (NullReferenceException ex)
@@ -386,7 +388,7 @@ namespace SolvoTra.IODDCatalogWpf.Views
             {
                 this.ioddTreeView.Dispatcher.Invoke(new Action(() =>
                     {
-                        (Application.Current.MainWindow as MainWindow)?.EnableUI(false);
+                        (Window.GetWindow(this) as MainWindow)?.EnableUI(false);
                     }));
                 var iodddatabasePath = System.IO.Path.Combine(
                     Environment.GetFolderPath(Environment.SpecialFolder.Personal),
@@ -417,7 +419,7 @@ namespace SolvoTra.IODDCatalogWpf.Views
                 }
                 this.ioddTreeView.Dispatcher.Invoke(new Action(() =>
                     {
-                        (Application.Current.MainWindow as MainWindow)?.EnableUI(true);
+                        (Window.GetWindow(this) as MainWindow)?.EnableUI(true);
                     }));
             }));
         }
@@ -451,6 +453,9 @@ namespace SolvoTra.IODDCatalogWpf.Views
             {
                 return true;
             }
+            IODDChecker.IoddV101CheckerPath = MainWindow.Settings.IoddCheckerV101Path;
+            IODDChecker.IoddV11CheckerPath = MainWindow.Settings.IoddCheckerV11Path;
+            IODDChecker.IoddV113CheckerPath = MainWindow.Settings.IoddCheckerV113Path;
             try
             {
                 if ((MainWindow.Settings.IoddValidation & IoddImportValidation.Checked) == IoddImportValidation.Checked)
@@ -487,9 +492,6 @@ namespace SolvoTra.IODDCatalogWpf.Views
         /// <param name="newerIoddChecker">if set to <c>true</c> [newer iodd checker].</param>
         private int ValidateIodd(string ioddPath, bool newerIoddChecker)
         {
-            Process process = new Process();
-            ProcessStartInfo processStartInfo = new ProcessStartInfo();
-
             var requiredChecker = Utility.GetRequiredChecker(ioddPath);
             if (requiredChecker == IODDCheckerVersion.V113)
             {
@@ -497,7 +499,6 @@ namespace SolvoTra.IODDCatalogWpf.Views
                 {
                     throw new FileNotFoundException();
                 }
-                processStartInfo.FileName = MainWindow.Settings.IoddCheckerV113Path;
             }
             else if (requiredChecker == IODDCheckerVersion.V11)
             {
@@ -505,7 +506,6 @@ namespace SolvoTra.IODDCatalogWpf.Views
                 {
                     throw new FileNotFoundException();
                 }
-                processStartInfo.FileName = MainWindow.Settings.IoddCheckerV11Path;
             }
             else
             {
@@ -513,24 +513,9 @@ namespace SolvoTra.IODDCatalogWpf.Views
                 {
                     throw new FileNotFoundException();
                 }
-                processStartInfo.FileName = MainWindow.Settings.IoddCheckerV101Path;
             }
 
-            processStartInfo.Arguments = "\"" + ioddPath + "\"";
-            processStartInfo.UseShellExecute = false;
-            processStartInfo.RedirectStandardInput = true;
-            processStartInfo.RedirectStandardOutput = true;
-            processStartInfo.CreateNoWindow = true;
-
-            process.StartInfo = processStartInfo;
-            process.Start();
-            #region ignored
-            while (!process.StandardOutput.EndOfStream)
-            {
-                process.StandardOutput.ReadLine();
-            }
-            #endregion //ignored
-            return process.ExitCode;
+            return (int)IODDChecker.Validate(ioddPath, new CheckerProperties { OutputTestCases = false }, Enum.Parse<CheckerVersion>(requiredChecker.ToString()), out _);
         }
 
         /// <summary>
@@ -731,28 +716,28 @@ namespace SolvoTra.IODDCatalogWpf.Views
                                 }
                                 var distPath = Path.GetDirectoryName(fileName);
                                 var vendorLogoPath = device.DeviceBasicInfo.VendorLogo;
-                                File.Copy(fileName, String.Format("{0}\\{1}.xml", newPath, Path.GetFileNameWithoutExtension(fileName)), true);
-                                File.Copy(String.Format("{0}\\{1}", distPath, vendorLogoPath), String.Format("{0}\\{1}", newPath, vendorLogoPath), true);
+                                File.Copy(fileName, Path.Combine(newPath, Path.GetFileNameWithoutExtension(fileName) + ".xml"), true);
+                                File.Copy(Path.Combine(distPath, vendorLogoPath), Path.Combine(newPath, vendorLogoPath), true);
 
                                 foreach (var deviceVariant in device.DeviceIdentity.DeviceVariantCollection.DeviceVariants)
                                 {
                                     var icon = deviceVariant.DeviceIcon;
                                     if (!String.IsNullOrEmpty(icon))
                                     {
-                                        File.Copy(String.Format("{0}\\{1}", distPath, icon), String.Format("{0}\\{1}", newPath, icon), true);
+                                        File.Copy(Path.Combine(distPath, icon), Path.Combine(newPath, icon), true);
                                     }
 
                                     var symbol = deviceVariant.DeviceSymbol;
                                     if (!String.IsNullOrEmpty(symbol))
                                     {
-                                        File.Copy(String.Format("{0}\\{1}", distPath, symbol), String.Format("{0}\\{1}", newPath, symbol), true);
+                                        File.Copy(Path.Combine(distPath, symbol), Path.Combine(newPath, symbol), true);
                                     }
 
                                     var connection = device.CommNetworkProfile.TransportLayers.PhysicalLayer.Connections.Find(x => x.ProductRefs.Contains(deviceVariant.ProductId));
                                     var connectionSymbol = connection != null ? connection.ConnectionSymbol : string.Empty;
                                     if (!string.IsNullOrEmpty(connectionSymbol))
                                     {
-                                        File.Copy(String.Format("{0}\\{1}", distPath, connectionSymbol), String.Format("{0}\\{1}", newPath, connectionSymbol), true);
+                                        File.Copy(Path.Combine(distPath, connectionSymbol), Path.Combine(newPath, connectionSymbol), true);
                                     }
                                 }
 
@@ -760,7 +745,7 @@ namespace SolvoTra.IODDCatalogWpf.Views
                                 {
                                     _deviceViewModel.Repository.Delete(items[0]);
                                 }
-                                var itemIodd = new BasicEntity_t(String.Format("{0}\\{1}.xml", newPath, Path.GetFileNameWithoutExtension(fileName)), 0, "", 0, 0, default(DateTime));
+                                var itemIodd = new BasicEntity_t(Path.Combine(newPath, Path.GetFileNameWithoutExtension(fileName) + ".xml"), 0, "", 0, 0, default(DateTime));
                                 _deviceViewModel.Repository.Create(itemIodd);
                                 return;
                             }
@@ -855,28 +840,28 @@ namespace SolvoTra.IODDCatalogWpf.Views
                             }
                             var distPath = Path.GetDirectoryName(fileName);
                             var vendorLogoPath = device.DeviceBasicInfo.VendorLogo;
-                            File.Copy(fileName, String.Format("{0}\\{1}.xml", filePath, Path.GetFileNameWithoutExtension(fileName)), true);
-                            File.Copy(String.Format("{0}\\{1}", distPath, vendorLogoPath), String.Format("{0}\\{1}", filePath, vendorLogoPath), true);
+                            File.Copy(fileName, Path.Combine(filePath, Path.GetFileNameWithoutExtension(fileName) + ".xml"), true);
+                            File.Copy(Path.Combine(distPath, vendorLogoPath), Path.Combine(filePath, vendorLogoPath), true);
 
                             foreach (var deviceVariant in device.DeviceIdentity.DeviceVariantCollection.DeviceVariants)
                             {
                                 var icon = deviceVariant.DeviceIcon;
                                 if (!String.IsNullOrEmpty(icon))
                                 {
-                                    File.Copy(String.Format("{0}\\{1}", distPath, icon), String.Format("{0}\\{1}", filePath, icon), true);
+                                    File.Copy(Path.Combine(distPath, icon), Path.Combine(filePath, icon), true);
                                 }
 
                                 var symbol = deviceVariant.DeviceSymbol;
                                 if (!String.IsNullOrEmpty(symbol))
                                 {
-                                    File.Copy(String.Format("{0}\\{1}", distPath, symbol), String.Format("{0}\\{1}", filePath, symbol), true);
+                                    File.Copy(Path.Combine(distPath, symbol), Path.Combine(filePath, symbol), true);
                                 }
 
                                 var connection = device.CommNetworkProfile.TransportLayers.PhysicalLayer.Connections.Find(x => x.ProductRefs.Contains(deviceVariant.ProductId));
                                 var connectionSymbol = connection != null ? connection.ConnectionSymbol : string.Empty;
                                 if (!string.IsNullOrEmpty(connectionSymbol))
                                 {
-                                    File.Copy(String.Format("{0}\\{1}", distPath, connectionSymbol), String.Format("{0}\\{1}", filePath, connectionSymbol), true);
+                                    File.Copy(Path.Combine(distPath, connectionSymbol), Path.Combine(filePath, connectionSymbol), true);
                                 }
                             }
 
@@ -884,7 +869,7 @@ namespace SolvoTra.IODDCatalogWpf.Views
                             {
                                 _deviceViewModel.Repository.Delete(items[0]);
                             }
-                            var itemIodd = new BasicEntity_t(String.Format("{0}\\{1}.xml", filePath, Path.GetFileNameWithoutExtension(fileName)), 0, "", 0, 0, default(DateTime));
+                            var itemIodd = new BasicEntity_t(Path.Combine(filePath, Path.GetFileNameWithoutExtension(fileName) + ".xml"), 0, "", 0, 0, default(DateTime));
                             _deviceViewModel.Repository.Create(itemIodd);
                             ioddFileDiscovery.ImportState = ImportState.Imported;
                             return true;

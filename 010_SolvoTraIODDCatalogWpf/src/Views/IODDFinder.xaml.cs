@@ -147,7 +147,7 @@ namespace SolvoTra.IODDCatalogWpf.Views
         {
             return Task.Factory.StartNew(() =>
             {
-                string uri = string.Format("https://ioddfinder.io-link.com/api/drivers?vendorId={0}&deviceId={1}", vendorId.ToString(),
+                string uri = MainWindow.Settings.IoddFinderBaseAddress + string.Format("drivers?vendorId={0}&deviceId={1}", vendorId.ToString(),
                     deviceId.ToString());
                 if (ioLinkRevision.Equals("1.0"))
                     uri = string.Format("{0}&ioLinkRev=1.0", uri);
@@ -187,7 +187,7 @@ namespace SolvoTra.IODDCatalogWpf.Views
             ViewModel.DeviceIdString = deviceId.ToString();
             ViewModel.ProductId = productId ?? string.Empty;
             ViewModel.ProductName = string.Empty;
-            if (version == SolvoTra.IOLink.IODD.Types.IODDVersion.IODD_V11)
+            if (version == SolvoTra.IOLink.IODD.Types.IODDVersion.V11)
                 ComboBoxIOLinkRevision.SelectedIndex = 2;
             else
                 ComboBoxIOLinkRevision.SelectedIndex = 1;
@@ -280,8 +280,8 @@ namespace SolvoTra.IODDCatalogWpf.Views
 
                     try
                     {
-                        string uri = string.Format(
-                            "https://ioddfinder.io-link.com/api/ioddarchive?vendorId={0}&deviceId={1}&ioLinkRev={2}",
+                        string uri = MainWindow.Settings.IoddFinderBaseAddress + string.Format(
+                            "ioddarchive?vendorId={0}&deviceId={1}&ioLinkRev={2}",
                             device.VendorId.ToString(), device.DeviceId.ToString(), device.IOLinkRevision);
                         byte[] dataBuffer = webClient.DownloadData(uri);
                         string fileName = Path.GetFileName(webClient.ResponseHeaders["Content-Disposition"]
@@ -338,6 +338,7 @@ namespace SolvoTra.IODDCatalogWpf.Views
                 vendors.Sort((x, y) => x.Name.CompareTo(y.Name));
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
+                    if (Vendors.Count > 0) return;
                     foreach (var vendor in vendors)
                     {
                         Vendors.Add(vendor);
@@ -430,12 +431,12 @@ namespace SolvoTra.IODDCatalogWpf.Views
                 FeedbackAvailable?.Invoke(null, "Querying devices...");
                 while (moreResult)
                 {
-                    uri = string.Format("https://ioddfinder.io-link.com/api/drivers?vendorId={0}&page={1}",
+                    uri = MainWindow.Settings.IoddFinderBaseAddress + string.Format("drivers?vendorId={0}&page={1}",
                         ViewModel.VendorId.ToString(), page.ToString());
 
                     if (!string.IsNullOrEmpty(ViewModel.ProductId))
                     {
-                        uri = string.Format("https://ioddfinder.io-link.com/api/drivers?vendorId={0}&productId={1}",
+                        uri = MainWindow.Settings.IoddFinderBaseAddress + string.Format("drivers?vendorId={0}&productId={1}",
                             ViewModel.VendorId.ToString(), ViewModel.ProductId);
                     }
 
