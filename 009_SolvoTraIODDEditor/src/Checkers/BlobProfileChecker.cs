@@ -1,14 +1,11 @@
-using MahApps.Metro.Controls.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Types;
-using SolvoTra.IODD_Editor.Attributes;
 using SolvoTra.IODD_Editor.Checkers;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Dialogs;
 
 namespace SolvoTra.IODD_Editor.Checkers
 {
@@ -297,9 +294,9 @@ namespace SolvoTra.IODD_Editor.Checkers
                 }
                 if (variableCollection.Variables.Exists(x => x.Index == 17341))
                 {
-                    issues.AddRange(CheckIndex(17341, new AccessRightsRestriction_t(false, true), "V_FW-Password", new String_t { FixedLength = 16 }, StringEncoding.Utf8, 16, "TN_FW-Password", "Firmware password", variableCollection, datatypeCollection, Path));
+                    issues.AddRange(CheckIndex(17341, new AccessRightsRestriction_t(false, true), "V_FW-Password", new String_t { FixedLength = 16 }, StringEncoding.UTF8, 16, "TN_FW-Password", "Firmware password", variableCollection, datatypeCollection, Path));
                 }
-                issues.AddRange(CheckIndex(17342, new AccessRightsRestriction_t(true, false), "V_HW_ID_Key", new String_t { FixedLength = 16 }, StringEncoding.Utf8, 1, 64, 16, "TN_HW_ID_Key", "Hardware Identification Key", variableCollection, datatypeCollection, Path));
+                issues.AddRange(CheckIndex(17342, new AccessRightsRestriction_t(true, false), "V_HW_ID_Key", new String_t { FixedLength = 16 }, StringEncoding.UTF8, 1, 64, 16, "TN_HW_ID_Key", "Hardware Identification Key", variableCollection, datatypeCollection, Path));
                 issues.AddRange(CheckIndex(17343, new AccessRightsRestriction_t(true, false), "V_BootmodeStatus", new UInteger_t(), null, 8, "TN_BootmodeStatus", "Bootmode status", variableCollection, datatypeCollection, Path));
                 Variable_t v_bootmodeStatus = variableCollection.Variables.Find(x => (x.Index == 17343));
                 if (v_bootmodeStatus != null)

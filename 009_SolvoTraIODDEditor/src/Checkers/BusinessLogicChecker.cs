@@ -4,7 +4,6 @@ using System.Linq;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Types;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Modules;
 
 namespace SolvoTra.IODD_Editor.Checkers
 {
@@ -281,7 +280,7 @@ namespace SolvoTra.IODD_Editor.Checkers
             #region ExternalTextCollection
             if (externalTextCollection != null)
             {
-                if (externalTextCollection.PrimaryLanguage.Language != Languages.English)
+                if (externalTextCollection.PrimaryLanguage.Language != Languages.EN)
                 {
                     result.Add(
                         new Issue_t()

@@ -3,6 +3,7 @@ using System.Linq;
 using SolvoTra.IOLink.IODD.Types;
 using SolvoTra.IODD_Editor.Classes;
 using static SolvoTra.IOLink.IODD.Helper.Utility;
+using SolvoTra.Common.Utility.Extensions;
 
 namespace SolvoTra.IODD_Editor.Checkers
 {
@@ -21,12 +22,12 @@ namespace SolvoTra.IODD_Editor.Checkers
 
             switch (connection.ConnectionType)
             {
-                case ConnectionTypes.InternalUnshielded:
-                case ConnectionTypes.InternalShielded:
-                case ConnectionTypes.M12:
-                case ConnectionTypes.M12multCh:
+                case ConnectionTypes.M5ConnectionT:
+                case ConnectionTypes.M8ConnectionT:
+                case ConnectionTypes.M12_4ConnectionT:
+                case ConnectionTypes.M12_5ConnectionT:
 
-                    if (wire.Function != WireFunction.Lplus_NonswitchedPowerSupplyL)
+                    if (wire.Function != WireFunction.Power_supply_positive)
                     {
                         issueList.Add(new Issue_t() { Id = IssueId.COM_015, Module = path, Message = string.Format("The wire's function must be L+.") });
                     }
@@ -42,8 +43,8 @@ namespace SolvoTra.IODD_Editor.Checkers
                     }
                     break;
 
-                case ConnectionTypes.ProfibusDB9:
-                case ConnectionTypes.Custom:
+                case ConnectionTypes.CableConnectionT:
+                case ConnectionTypes.OtherConnectionT:
                     if (wire.Name == null || string.IsNullOrEmpty(wire.Name.Value) == true)
                     {
                         issueList.Add(new Issue_t() { Id = IssueId.COM_014, Module = path, Message = string.Format("The name must be specified.") });
@@ -59,9 +60,9 @@ namespace SolvoTra.IODD_Editor.Checkers
 
             switch (connection.ConnectionType)
             {
-                case ConnectionTypes.InternalUnshielded:
-                case ConnectionTypes.InternalShielded:
-                case ConnectionTypes.M12:
+                case ConnectionTypes.M5ConnectionT:
+                case ConnectionTypes.M8ConnectionT:
+                case ConnectionTypes.M12_4ConnectionT:
 
                     if (wire.Function != WireFunction.NC && wire.Function != WireFunction.Other)
                     {
@@ -74,8 +75,8 @@ namespace SolvoTra.IODD_Editor.Checkers
                     }
                     break;
 
-                case ConnectionTypes.M12multCh:
-                    if (wire.Function != WireFunction.NC && wire.Function != WireFunction.P24_NonswitchedPowerSupply24V && wire.Function != WireFunction.Other)
+                case ConnectionTypes.M12_5ConnectionT:
+                    if (wire.Function != WireFunction.NC && wire.Function != WireFunction.P24 && wire.Function != WireFunction.Other)
                     {
                         issueList.Add(new Issue_t() { Id = IssueId.COM_025, Module = path, Message = string.Format("The wire's function must be NC (Not Connected) or Other or P24.") });
                     }
@@ -86,8 +87,8 @@ namespace SolvoTra.IODD_Editor.Checkers
                     }
                     break;
 
-                case ConnectionTypes.ProfibusDB9:
-                case ConnectionTypes.Custom:
+                case ConnectionTypes.CableConnectionT:
+                case ConnectionTypes.OtherConnectionT:
                     if (wire.Name == null || string.IsNullOrEmpty(wire.Name.Value) == true)
                     {
                         issueList.Add(new Issue_t() { Id = IssueId.COM_014, Module = path, Message = string.Format("The name must be specified.") });
@@ -103,11 +104,11 @@ namespace SolvoTra.IODD_Editor.Checkers
 
             switch (connection.ConnectionType)
             {
-                case ConnectionTypes.InternalUnshielded:
-                case ConnectionTypes.InternalShielded:
-                case ConnectionTypes.M12:
-                case ConnectionTypes.M12multCh:
-                    if (wire.Function != WireFunction.L_NonswitchedPowerSupplyL)
+                case ConnectionTypes.M5ConnectionT:
+                case ConnectionTypes.M8ConnectionT:
+                case ConnectionTypes.M12_4ConnectionT:
+                case ConnectionTypes.M12_5ConnectionT:
+                    if (wire.Function != WireFunction.Power_supply_negative)
                     {
                         issueList.Add(new Issue_t() { Id = IssueId.COM_020, Module = path, Message = string.Format("The wire's function must be L-.") });
                     }
@@ -123,8 +124,8 @@ namespace SolvoTra.IODD_Editor.Checkers
                     }
                     break;
 
-                case ConnectionTypes.ProfibusDB9:
-                case ConnectionTypes.Custom:
+                case ConnectionTypes.CableConnectionT:
+                case ConnectionTypes.OtherConnectionT:
                     if (wire.Name == null || string.IsNullOrEmpty(wire.Name.Value) == true)
                     {
                         issueList.Add(new Issue_t() { Id = IssueId.COM_014, Module = path, Message = string.Format("The name must be specified.") });
@@ -140,11 +141,11 @@ namespace SolvoTra.IODD_Editor.Checkers
 
             switch (connection.ConnectionType)
             {
-                case ConnectionTypes.InternalUnshielded:
-                case ConnectionTypes.InternalShielded:
-                case ConnectionTypes.M12:
-                case ConnectionTypes.M12multCh:
-                    if (wire.Function != WireFunction.CQ_C_C)
+                case ConnectionTypes.M5ConnectionT:
+                case ConnectionTypes.M8ConnectionT:
+                case ConnectionTypes.M12_4ConnectionT:
+                case ConnectionTypes.M12_5ConnectionT:
+                    if (wire.Function != WireFunction.CQ)
                     {
                         issueList.Add(new Issue_t() { Id = IssueId.COM_022, Module = path, Message = string.Format("The wire's function must be C/Q.") });
                     }
@@ -160,8 +161,8 @@ namespace SolvoTra.IODD_Editor.Checkers
                     }
                     break;
 
-                case ConnectionTypes.ProfibusDB9:
-                case ConnectionTypes.Custom:
+                case ConnectionTypes.CableConnectionT:
+                case ConnectionTypes.OtherConnectionT:
                     if (wire.Name == null || string.IsNullOrEmpty(wire.Name.Value) == true)
                     {
                         issueList.Add(new Issue_t() { Id = IssueId.COM_014, Module = path, Message = string.Format("The name must be specified.") });
@@ -177,22 +178,22 @@ namespace SolvoTra.IODD_Editor.Checkers
 
             switch (connection.ConnectionType)
             {
-                case ConnectionTypes.InternalUnshielded:
-                case ConnectionTypes.InternalShielded:
-                case ConnectionTypes.M12:
+                case ConnectionTypes.M5ConnectionT:
+                case ConnectionTypes.M8ConnectionT:
+                case ConnectionTypes.M12_4ConnectionT:
                     issueList.Add(new Issue_t() { Id = IssueId.COM_027, Module = path, Message = string.Format("The wire is not allowed for the connection type: '{0}'.", connection.ConnectionType.ToString()) });
                     break;
 
-                case ConnectionTypes.M12multCh:
+                case ConnectionTypes.M12_5ConnectionT:
 
-                    if (wire.Function != WireFunction.NC && wire.Function != WireFunction.N24_Profibus)
+                    if (wire.Function != WireFunction.NC && wire.Function != WireFunction.N24)
                     {
                         issueList.Add(new Issue_t() { Id = IssueId.COM_024, Module = path, Message = string.Format("The wire's function must be NC (Not Connected) or N24.") });
                     }
                     break;
 
-                case ConnectionTypes.ProfibusDB9:
-                case ConnectionTypes.Custom:
+                case ConnectionTypes.CableConnectionT:
+                case ConnectionTypes.OtherConnectionT:
                     if (wire.Name == null || string.IsNullOrEmpty(wire.Name.Value) == true)
                     {
                         issueList.Add(new Issue_t() { Id = IssueId.COM_014, Module = path, Message = string.Format("The name must be specified.") });
@@ -208,15 +209,15 @@ namespace SolvoTra.IODD_Editor.Checkers
 
             switch (connection.ConnectionType)
             {
-                case ConnectionTypes.InternalUnshielded:
-                case ConnectionTypes.InternalShielded:
-                case ConnectionTypes.M12:
-                case ConnectionTypes.M12multCh:
+                case ConnectionTypes.M5ConnectionT:
+                case ConnectionTypes.M8ConnectionT:
+                case ConnectionTypes.M12_4ConnectionT:
+                case ConnectionTypes.M12_5ConnectionT:
                     issueList.Add(new Issue_t() { Id = IssueId.COM_027, Module = path, Message = string.Format("The wire is not allowed for the connection type: '{0}'.", connection.ConnectionType.ToString()) });
                     break;
 
-                case ConnectionTypes.ProfibusDB9:
-                case ConnectionTypes.Custom:
+                case ConnectionTypes.CableConnectionT:
+                case ConnectionTypes.OtherConnectionT:
                     if (wire.Name == null || string.IsNullOrEmpty(wire.Name.Value) == true)
                     {
                         issueList.Add(new Issue_t() { Id = IssueId.COM_014, Module = path, Message = string.Format("The name must be specified.") });
@@ -262,7 +263,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
             if (connection.Description == null || string.IsNullOrEmpty(connection.Description.Value) == true)
             {
-                if (connection.ConnectionType == ConnectionTypes.Custom)
+                if (connection.ConnectionType == ConnectionTypes.OtherConnectionT)
                 {
                     issueList.Add(new Issue_t() { Id = IssueId.COM_006, Module = actPath, Message = "If the connection type is OtherConnection the description must be specified for the connection." });
                 }
@@ -276,19 +277,19 @@ namespace SolvoTra.IODD_Editor.Checkers
                 issueList.AddRange(GenericChecker.CheckDescrptionTextRef(connection.Description, actPath));
             }
 
-            if (connection.ConnectionType == ConnectionTypes.Custom || connection.ConnectionType == ConnectionTypes.ProfibusDB9)
+            if (connection.ConnectionType == ConnectionTypes.OtherConnectionT || connection.ConnectionType == ConnectionTypes.CableConnectionT)
             {
-                if (connection.Wires.FindAll(x => x.Function == WireFunction.CQ_C_C).Count == 0)
+                if (connection.Wires.FindAll(x => x.Function == WireFunction.CQ).Count == 0)
                 {
                     issueList.Add(new Issue_t() { Id = IssueId.COM_009, Module = actPath, Message = "The connection must define a wire/pin with function C/Q." });
                 }
 
-                if (connection.Wires.FindAll(x => x.Function == WireFunction.Lplus_NonswitchedPowerSupplyL).Count == 0)
+                if (connection.Wires.FindAll(x => x.Function == WireFunction.Power_supply_positive).Count == 0)
                 {
                     issueList.Add(new Issue_t() { Id = IssueId.COM_010, Module = actPath, Message = "The connection must define a wire/pin with function L+." });
                 }
 
-                if (connection.Wires.FindAll(x => x.Function == WireFunction.L_NonswitchedPowerSupplyL).Count == 0)
+                if (connection.Wires.FindAll(x => x.Function == WireFunction.Power_supply_negative).Count == 0)
                 {
                     issueList.Add(new Issue_t() { Id = IssueId.COM_011, Module = actPath, Message = "The connection must define a wire/pin with function L-." });
                 }
@@ -376,7 +377,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
             if (connection.Description == null || string.IsNullOrEmpty(connection.Description.Value) == true)
             {
-                if (connection.ConnectionType == ConnectionTypes.Custom)
+                if (connection.ConnectionType == ConnectionTypes.OtherConnectionT)
                 {
                     issueList.Add(new Issue_t() { Id = IssueId.COM_006, Module = actPath, Message = "If the connection type is OtherConnection the description must be specified for the connection." });
                 }
@@ -390,7 +391,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                 issueList.AddRange(GenericChecker.CheckDescrptionTextRef(connection.Description, actPath));
             }
 
-            if (connection.ConnectionType != ConnectionTypes.Custom)
+            if (connection.ConnectionType != ConnectionTypes.OtherConnectionT)
             {
                 issueList.Add(new Issue_t() { Id = IssueId.COM_040, Module = actPath, Message = "The defined connection type for wireless (Bridge) Device must be 'OtherConnection'." });
             }
@@ -560,7 +561,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         issueList.Add(new Issue_t() { Id = IssueId.COM_034, Module = path, Message = string.Format("It is highly recommended for Devices not to use TYPE_0 (in OPERATE mode) thus improving error discovery when Master restarts communication.") });
                         break;
 
-                    case OperateModeType.Type_1_1:
+                    case OperateModeType.Type_Interleaved:
                         if (pd_inLen < 3 && pd_outLen < 3)
                         {
                             issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Either the process data input or output length must be at least 3 octet for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
@@ -579,7 +580,18 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                         break;
 
-                    case OperateModeType.Type_1_V:
+                    case OperateModeType.Type_1_V_8OD:
+                        if (pd_inLen > 0)
+                        {
+                            issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Process data input definition is not allowed for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
+                        }
+                        if (pd_outLen > 0)
+                        {
+                            issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Process data output definition is not allowed for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
+                        }
+                        break;
+
+                    case OperateModeType.Type_1_V_32OD:
                         if (pd_inLen > 0)
                         {
                             issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Process data input definition is not allowed for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
@@ -591,17 +603,6 @@ namespace SolvoTra.IODD_Editor.Checkers
                         break;
 
                     case OperateModeType.Type_2_1:
-                        if (pd_inLen > 0)
-                        {
-                            issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Process data input definition is not allowed for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
-                        }
-                        if (pd_outLen > 0)
-                        {
-                            issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Process data output definition is not allowed for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
-                        }
-                        break;
-
-                    case OperateModeType.Type_2_2:
                         if (pd_inLen != 1)
                         {
                             issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Process data input length must be between 1..8bit for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
@@ -612,7 +613,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                         break;
 
-                    case OperateModeType.Type_2_3:
+                    case OperateModeType.Type_2_2:
                         if (pd_inLen != 2)
                         {
                             issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Process data input length must be between 9..16bit for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
@@ -623,7 +624,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                         break;
 
-                    case OperateModeType.Type_2_4:
+                    case OperateModeType.Type_2_3:
                         if (pd_outLen != 1)
                         {
                             issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Process data output length must be between 1..8bit for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
@@ -634,7 +635,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                         break;
 
-                    case OperateModeType.Type_2_5:
+                    case OperateModeType.Type_2_4:
                         if (pd_outLen != 2)
                         {
                             issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Process data output length must be between 9..16bit for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
@@ -645,7 +646,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                         break;
 
-                    case OperateModeType.Type_2_V:
+                    case OperateModeType.Type_2_5:
                         if (pd_inLen != 1)
                         {
                             issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Process data input length must be between 1..8bit for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
@@ -656,7 +657,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                         break;
 
-                    case OperateModeType.Type_TB1:
+                    case OperateModeType.Type_2_6:
                         if (pd_inLen > 2)
                         {
                             issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("Process data input length must be less or equal than 2 byte for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });
@@ -671,7 +672,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                         break;
 
-                    case OperateModeType.Type_TB2:
+                    case OperateModeType.Type_2_V_1OD:
 
                         if (pd_inLen == 0 || pd_outLen == 0)
                         {
@@ -690,9 +691,9 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                         break;
 
-                    case OperateModeType.Type_1_2_V_1_1:
-                    case OperateModeType.Type_2_V_2_2:
-                    case OperateModeType.Type_OD:
+                    case OperateModeType.Type_2_V_2OD:
+                    case OperateModeType.Type_2_V_8OD:
+                    case OperateModeType.Type_2_V_32OD:
                         if (pd_inLen == 0 && pd_outLen == 0)
                         {
                             issueList.Add(new Issue_t() { Id = IssueId.COM_031, Module = path, Message = string.Format("At least the process data input or output must be defined for the used Operate M-sequence Type ({0}).", operateModeType.GetEnumDescription()) });

@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using SolvoTra.IODD_Editor.Classes;
 using SolvoTra.IOLink.IODD.Types;
-using SolvoTra.IODD_Editor.CustomControls;
 using static SolvoTra.IODD_Editor.Classes.Utility;
 
 namespace SolvoTra.IODD_Editor.Checkers

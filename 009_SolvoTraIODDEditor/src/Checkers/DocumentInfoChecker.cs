@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using SolvoTra.IODD_Editor.Classes;
 using SolvoTra.IOLink.IODD.Types;
-using SolvoTra.IODD_Editor.CustomControls;
 using static SolvoTra.IODD_Editor.Classes.Utility;
 using System.Windows;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SolvoTra.IODD_Editor.Classes;
 using SolvoTra.IOLink.IODD.Types;
-using SolvoTra.IODD_Editor.CustomControls;
 using static SolvoTra.IODD_Editor.Classes.Utility;
 using System.Windows;
 

@@ -3,6 +3,7 @@ using System.Linq;
 using SolvoTra.IODD_Editor.Classes;
 using SolvoTra.IOLink.IODD.Helper;
 using SolvoTra.IOLink.IODD.Types;
+using SolvoTra.Common.Utility.Extensions;
 
 namespace SolvoTra.IODD_Editor.Checkers
 {
@@ -26,7 +27,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                 var detailName = Classes.Utility.Combine(moduleName, textCollection.Language.ToString());
 
                 // Defined language → ensure no empty values
-                if (textCollection.Language != Languages.undefined)
+                if (textCollection.Language != Languages.Undefined)
                 {
                     foreach (var textItem in textCollection.TextCollection)
                     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Classes.Profiles;
+using static SolvoTra.IODD_Editor.Classes.Profiles;
 using SolvoTra.IOLink.IODD.Types;
 
 namespace SolvoTra.IODD_Editor.Checkers

@@ -364,6 +364,8 @@ namespace SolvoTra.IODD_Editor.Checkers
         ME_047 = 0x927,
         [Description("Standard Variable 'V_DeviceAccessLocks' with read-write access right and not excluded from data storage is not used in specialist role or has access right restriction read-only.")]
         ME_048 = 0x928,
+        [Description("The number of defined menus exceeds the allowed maximum.")]
+        ME_020 = 0x929,
 
         #endregion
 

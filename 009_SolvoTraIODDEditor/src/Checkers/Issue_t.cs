@@ -1,4 +1,5 @@
 using SolvoTra.IOLink.IODD.Helper;
+using SolvoTra.Common.Utility.Extensions;
 
 namespace SolvoTra.IODD_Editor.Checkers
 {

@@ -490,7 +490,7 @@ namespace SolvoTra.IODD_Editor.Checkers
             {
                 case IOLink.IODD.Datatypes.Boolean_t _:
                 {
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         issues.Add(new Issue_t
                         {
@@ -500,7 +500,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
 
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         issues.Add(new Issue_t
                         {
@@ -544,7 +544,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case UInteger_t _:
                 {
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         if (parameterRef.Gradient != 1)
                         {
@@ -567,7 +567,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
 
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         if (parameterRef.Gradient != 1)
                         {
@@ -590,7 +590,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
 
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         if (parameterRef.Gradient != 1)
                         {
@@ -618,7 +618,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case Integer_t _:
                 {
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         if (parameterRef.Gradient != 1)
                         {
@@ -641,7 +641,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
 
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         if (parameterRef.Gradient != 1)
                         {
@@ -669,7 +669,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case Float32_t _:
                 {
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         issues.Add(new Issue_t
                         {
@@ -699,7 +699,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
 
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         issues.Add(new Issue_t
                         {
@@ -734,7 +734,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case String_t _:
                 {
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         issues.Add(new Issue_t
                         {
@@ -744,7 +744,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
 
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         issues.Add(new Issue_t
                         {
@@ -762,7 +762,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                             Message = string.Format("The type string cannot be displayed as Dec.x."),
                         });
                     }
-                    else if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Decimal)
+                    else if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Dec)
                     {
                         issues.Add(new Issue_t
                         {
@@ -807,7 +807,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case OctetString_t _:
                 {
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         issues.Add(new Issue_t
                         {
@@ -817,7 +817,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
 
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         issues.Add(new Issue_t
                         {
@@ -835,7 +835,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                             Message = string.Format("The type OctetString cannot be displayed as Dec.x."),
                         });
                     }
-                    else if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Decimal)
+                    else if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Dec)
                     {
                         issues.Add(new Issue_t
                         {
@@ -880,7 +880,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case Time_t _:
                 {
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         issues.Add(new Issue_t
                         {
@@ -890,7 +890,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
 
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         issues.Add(new Issue_t
                         {
@@ -908,7 +908,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                             Message = string.Format("The type Time cannot be displayed as Dec.x."),
                         });
                     }
-                    else if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Decimal)
+                    else if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Dec)
                     {
                         issues.Add(new Issue_t
                         {
@@ -953,7 +953,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case TimeSpan_t _:
                 {
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         issues.Add(new Issue_t
                         {
@@ -963,7 +963,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
 
-                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         issues.Add(new Issue_t
                         {
@@ -981,7 +981,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                             Message = string.Format("The type TimeSpan cannot be displayed as Dec.x."),
                         });
                     }
-                    else if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Decimal)
+                    else if (parameterRef.DisplayFormat.Format == DisplayFormats_t.Dec)
                     {
                         issues.Add(new Issue_t
                         {
@@ -1126,7 +1126,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
 
-                    if (parameterRef.DisplayFormat.Format != DisplayFormats_t.None)
+                    if (parameterRef.DisplayFormat.Format != DisplayFormats_t.Default)
                     {
                         issues.Add(new Issue_t
                         {
@@ -1591,7 +1591,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                 {
                     if (processDataRef.DisplayFormat != null)
                     {
-                        if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                        if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                         {
                             issues.Add(new Issue_t
                             {
@@ -1601,7 +1601,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                             });
                         }
 
-                        if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                        if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                         {
                             issues.Add(new Issue_t
                             {
@@ -1646,7 +1646,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case UInteger_t _:
                 {
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         if (processDataRef.Gradient != 1)
                         {
@@ -1669,7 +1669,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
 
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         if (processDataRef.Gradient != 1)
                         {
@@ -1692,7 +1692,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
 
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         if (processDataRef.Gradient != 1)
                         {
@@ -1720,7 +1720,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case Integer_t _:
                 {
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         if (processDataRef.Gradient != 1)
                         {
@@ -1743,7 +1743,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
 
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         if (processDataRef.Gradient != 1)
                         {
@@ -1771,7 +1771,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case Float32_t _:
                 {
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         issues.Add(new Issue_t
                         {
@@ -1801,7 +1801,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
 
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         issues.Add(new Issue_t
                         {
@@ -1836,7 +1836,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case String_t _:
                 {
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         issues.Add(new Issue_t
                         {
@@ -1846,7 +1846,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
 
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         issues.Add(new Issue_t
                         {
@@ -1864,7 +1864,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                             Message = string.Format("The type string cannot be displayed as Dec.x."),
                         });
                     }
-                    else if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Decimal)
+                    else if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Dec)
                     {
                         issues.Add(new Issue_t
                         {
@@ -1909,7 +1909,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case OctetString_t _:
                 {
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         issues.Add(new Issue_t
                         {
@@ -1919,7 +1919,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
 
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         issues.Add(new Issue_t
                         {
@@ -1937,7 +1937,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                             Message = string.Format("The type OctetString cannot be displayed as Dec.x."),
                         });
                     }
-                    else if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Decimal)
+                    else if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Dec)
                     {
                         issues.Add(new Issue_t
                         {
@@ -1982,7 +1982,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case Time_t _:
                 {
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         issues.Add(new Issue_t
                         {
@@ -1992,7 +1992,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
 
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         issues.Add(new Issue_t
                         {
@@ -2010,7 +2010,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                             Message = string.Format("The type Time cannot be displayed as Dec.x."),
                         });
                     }
-                    else if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Decimal)
+                    else if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Dec)
                     {
                         issues.Add(new Issue_t
                         {
@@ -2055,7 +2055,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                 case TimeSpan_t _:
                 {
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Binary)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Bin)
                     {
                         issues.Add(new Issue_t
                         {
@@ -2065,7 +2065,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
 
-                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hexadecimal)
+                    if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Hex)
                     {
                         issues.Add(new Issue_t
                         {
@@ -2083,7 +2083,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                             Message = string.Format("The type TimeSpan cannot be displayed as Dec.x."),
                         });
                     }
-                    else if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Decimal)
+                    else if (processDataRef.DisplayFormat.Format == DisplayFormats_t.Dec)
                     {
                         issues.Add(new Issue_t
                         {
@@ -2208,7 +2208,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
 
-                    if (processDataRef.DisplayFormat != null && processDataRef.DisplayFormat.Format != DisplayFormats_t.None)
+                    if (processDataRef.DisplayFormat != null && processDataRef.DisplayFormat.Format != DisplayFormats_t.Default)
                     {
                         issues.Add(new Issue_t
                         {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Classes.Enums;
+using static SolvoTra.IODD_Editor.Classes.Enums;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Helper;
 using SolvoTra.IOLink.IODD.Types;
@@ -21,10 +21,10 @@ namespace SolvoTra.IODD_Editor.Checkers
 
             switch (operateModeType)
             {
-                case OperateModeType.IOL_Type0:
-                case OperateModeType.IOL_Type2_1_V10:
-                case OperateModeType.IOL_Type2_2_V10:
-                case OperateModeType.IOL_Type2_3_V10:
+                case OperateModeType.Type_0:
+                case OperateModeType.Type_1_2:
+                case OperateModeType.Type_1_V_8OD:
+                case OperateModeType.Type_1_V_32OD:
                     if (!(processDataModel.ProcessDataIn is null))
                     {
                         fails.Add(new Issue_t
@@ -44,7 +44,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
                     break;
-                case OperateModeType.IOL_Type1_1:
+                case OperateModeType.Type_2_1:
                     if (processDataModel.ProcessDataIn is null)
                     {
                         fails.Add(new Issue_t
@@ -81,7 +81,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
                     break;
-                case OperateModeType.IOL_Type1_2:
+                case OperateModeType.Type_2_2:
                     if (processDataModel.ProcessDataIn is null)
                     {
                         fails.Add(new Issue_t
@@ -118,7 +118,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
                     break;
-                case OperateModeType.IOL_Type1_V11_ISDU_Ext:
+                case OperateModeType.Type_2_3:
                     if (!(processDataModel.ProcessDataIn is null))
                     {
                         fails.Add(new Issue_t
@@ -155,7 +155,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
                     break;
-                case OperateModeType.IOL_Type1_V11_ISDU_Flow:
+                case OperateModeType.Type_2_4:
                     if (!(processDataModel.ProcessDataIn is null))
                     {
                         fails.Add(new Issue_t
@@ -192,7 +192,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
                     break;
-                case OperateModeType.IOL_Type1_V11_ISDU_Mix:
+                case OperateModeType.Type_2_5:
                     if (processDataModel.ProcessDataIn is null)
                     {
                         fails.Add(new Issue_t
@@ -246,7 +246,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
                     break;
-                case OperateModeType.IOL_Type1_V11_Combined:
+                case OperateModeType.Type_2_6:
                     var inputLength = 0;
                     var outputLength = 0;
                     if (processDataModel.ProcessDataIn is null)
@@ -311,7 +311,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
                     break;
-                case OperateModeType.IOL_Type2_4_V10:
+                case OperateModeType.Type_Interleaved:
                     int analyzedInLenth = 0;
                     int analyzedOutLength = 0;
                     if (!(processDataModel.ProcessDataIn is null))
@@ -355,7 +355,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         }
                     }
                     break;
-                case OperateModeType.IOL_Type2_4_V11:
+                case OperateModeType.Type_2_V_1OD:
                     int inLength = 0;
                     int outLength = 0;
                     if (!(processDataModel.ProcessDataIn is null))
@@ -384,7 +384,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
                     break;
-                case OperateModeType.PreOperate:
+                case OperateModeType.Type_2_V_2OD:
                     if (processDataModel.ProcessDataIn is null && processDataModel.ProcessDataOut is null)
                     {
                         fails.Add(new Issue_t
@@ -395,7 +395,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
                     break;
-                case OperateModeType.Operate:
+                case OperateModeType.Type_2_V_8OD:
                     if (processDataModel.ProcessDataIn is null && processDataModel.ProcessDataOut is null)
                     {
                         fails.Add(new Issue_t
@@ -406,7 +406,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         });
                     }
                     break;
-                case OperateModeType.OperateWithCompleteParameter:
+                case OperateModeType.Type_2_V_32OD:
                     if (processDataModel.ProcessDataIn is null && processDataModel.ProcessDataOut is null)
                     {
                         fails.Add(new Issue_t
@@ -755,7 +755,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                 }
             }
 
-            if (networkType == NetworkType.IO_Link)
+            if (networkType == NetworkType.Wired)
             {
                 fails.AddRange(CheckProcessDataMsequenceType(processData, datatypeCollection, operateModeType, path));
             }

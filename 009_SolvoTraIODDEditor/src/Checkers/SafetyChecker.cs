@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Classes.Checker;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Types;
 

@@ -118,7 +118,8 @@ namespace SolvoTra.IODD_Editor.Classes
         {
             Blob,
             FirmwareDownload,
-            CommonProfileDevice
+            CommonProfileDevice,
+            None
         }
 
         /// <summary>

@@ -256,7 +256,7 @@ namespace SolvoTra.IODD_Editor.Classes {
         /// <returns></returns>
         public static string ListToString(this List<byte> source, NumberFormat numberFormat, string separator = ", ") {
             // Format: 11, 12, 13, 14 Etc.
-            if(numberFormat == NumberFormat.Dec) {
+            if(numberFormat == NumberFormat.Decimal) {
                 return string.Join(",", source);
             }
             // Hex otherwise
@@ -560,7 +560,7 @@ namespace SolvoTra.IODD_Editor.Classes {
             var finalCollection = new VariableCollection_t();
 
             foreach(var sv in variables.StandardVariables) {
-                SolvoTra.IOLink.IODD.Helper.Utility.MergeWithVariable(sv, IODDVersion.V110);
+                SolvoTra.IOLink.IODD.Helper.Utility.MergeWithVariable(sv, IODDVersion.V11);
                 finalCollection.StandardVariables.Add(sv);
                 finalCollection.Variables.Add(sv.Variable);
             }

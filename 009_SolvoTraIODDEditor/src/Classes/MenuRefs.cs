@@ -216,7 +216,7 @@ namespace SolvoTra.IODD_Editor.Classes
         {
             XmlNode node = xDoc.CreateElement(this.Subindex == 0 ? VariableRefNodeName : RecordItemRefNodeName, namespaceUri);
 
-            if (version == IODDVersion.IODD11)
+            if (version == IODDVersion.V11)
                 node.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeVariableId, this.VariableId));
             else
             {
@@ -236,7 +236,7 @@ namespace SolvoTra.IODD_Editor.Classes
 
             if (Button != null)
             {
-                if (version == IODDVersion.IODD10) // IODD Version 1.0
+                if (version == IODDVersion.V10) // IODD Version 1.0
                 {
                     DisplayFormat_t displayFormat_t = new DisplayFormat_t() { Format = DisplayFormats_t.Button };
                     XmlAttribute displayFormatAttribute = displayFormat_t.ToXmlAttribute(xDoc, version);

@@ -29,7 +29,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
         {
             get
             {
-                return _singleValueModel.ToBoolean() ? 1 : 0;
+                return _singleValueModel.ToBoolean() != 0 ? 1 : 0;
             }
             set
             {
@@ -50,7 +50,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
         {
             get
             {
-                if (_singleValueModel.ToBoolean())
+                if (_singleValueModel.ToBoolean() != 0)
                 {
                     return "True";
                 }

@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using SolvoTra.IOLink.IODD.Types;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Classes.Enums;
+using static SolvoTra.IODD_Editor.Classes.Enums;
 
 // ReSharper disable InconsistentNaming
 

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using SolvoTra.IOLink.IODD.Types;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Classes.Enums;
+using static SolvoTra.IODD_Editor.Classes.Enums;
 // ReSharper disable InconsistentNaming
 // ReSharper disable InconsistentlyNamedIntegerLambdaParameter
 

@@ -70,7 +70,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
                 DatatypeComboboxItems.Clear();
                 switch (value)
                 {
-                    case EditorType.Parameter:
+                    case EditorType.Datatype:
                         IsDefaultValueVisible = false;
                         IsDatatypeIdVisible = true;
                         IsNotVariableEditing = true;

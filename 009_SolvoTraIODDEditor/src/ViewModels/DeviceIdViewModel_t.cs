@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows;
 using SolvoTra.IODD_Editor.Classes;
-using MahApps.Metro.IconPacks;
 
 namespace SolvoTra.IODD_Editor.ViewModels
 {

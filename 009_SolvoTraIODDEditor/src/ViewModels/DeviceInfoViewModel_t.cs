@@ -388,9 +388,9 @@ namespace SolvoTra.IODD_Editor.ViewModels
             _additionalDeviceIds = new ObservableCollection<DeviceIdViewModel_t>();
 
             // Read vendor logo
-            if (!string.IsNullOrEmpty(_deviceIdentity.VendorLogo) && File.Exists(global::IODD_Editor.MainWindow.FolderPath + @"\" + _deviceIdentity.VendorLogo))
+            if (!string.IsNullOrEmpty(_deviceIdentity.VendorLogo) && imageDatabase != null && File.Exists(Path.Combine(imageDatabase.DirectoryPath, _deviceIdentity.VendorLogo)))
             {
-                _vendorLogo = Utility.OpenImage(global::IODD_Editor.MainWindow.FolderPath + @"\" + _deviceIdentity.VendorLogo);
+                _vendorLogo = Utility.OpenImage(Path.Combine(imageDatabase.DirectoryPath, _deviceIdentity.VendorLogo));
                 _deviceIdentity.VendorLogo = _deviceIdentity.VendorLogo.Replace("-logo.png", string.Empty);
             }
             else

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Classes.Enums;
+using static SolvoTra.IODD_Editor.Classes.Enums;
 using SolvoTra.IOLink.IODD.Types;
 
 namespace SolvoTra.IODD_Editor.ViewModels

@@ -3,7 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.IO;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Classes.Enums;
+using static SolvoTra.IODD_Editor.Classes.Enums;
 
 namespace SolvoTra.IODD_Editor.ViewModels
 {

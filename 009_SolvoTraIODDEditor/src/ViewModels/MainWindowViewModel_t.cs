@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using SolvoTra.IODD_Editor.Classes;
 using SolvoTra.IODD_Editor.Views;
-using IODDCheckLibrary;
 using SolvoTra.Common.Utility;
 using SolvoTra.IOLink.IODD;
 

@@ -143,39 +143,10 @@ namespace SolvoTra.IODD_Editor.ViewModels
         {
             get {
 
-                if (_parameterRefModel.DisplayFormat != null && _parameterRefModel.DisplayFormat.Format != DisplayFormats_t._Empty_)
+                // The combo box lists the display formats in the order of DisplayFormats_t (0 = Default, 14 = Button).
+                if (_parameterRefModel.DisplayFormat != null)
                 {
-                    switch (_parameterRefModel.DisplayFormat.Format)
-                    {
-                        case DisplayFormats_t.Button:
-                            return 1;
-                        case DisplayFormats_t.BinaryCoded:
-                            return 2;
-                        case DisplayFormats_t.Bitfield:
-                            return 3;
-                        case DisplayFormats_t.Hex:
-                            return 4;
-                        case DisplayFormats_t.ASCII:
-                            return 5;
-                        case DisplayFormats_t.TimeAbsolute:
-                            return 6;
-                        case DisplayFormats_t.TimeSpan:
-                            return 7;
-                        case DisplayFormats_t.TimeOfDay:
-                            return 8;
-                        case DisplayFormats_t.Date:
-                            return 9;
-                        case DisplayFormats_t.BooleanT:
-                            return 10;
-                        case DisplayFormats_t.BooleanF:
-                            return 11;
-                        case DisplayFormats_t.Dint:
-                            return 12;
-                        case DisplayFormats_t.Gradient:
-                            return 13;
-                        case DisplayFormats_t.Offset:
-                            return 14;
-                    }
+                    return (int)_parameterRefModel.DisplayFormat.Format;
                 }
 
                 return 0;
@@ -187,65 +158,24 @@ namespace SolvoTra.IODD_Editor.ViewModels
                     return;
                 }
 
-                switch (value)
+                DisplayFormats_t format = (DisplayFormats_t)value;
+                if (format == DisplayFormats_t.Default)
                 {
-                    case 0:
-                        _parameterRefModel.DisplayFormat = null;
-                        break;
-                    case 1:
+                    _parameterRefModel.DisplayFormat = null;
+                }
+                else
+                {
+                    if (format == DisplayFormats_t.Button || format == DisplayFormats_t.Bin || format == DisplayFormats_t.Hex)
+                    {
                         this.UnitCode = string.Empty;
                         this.Gradient = "1";
                         this.Offset = "0";
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.Button }; 
+                    }
+                    _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = format };
+                    if (format == DisplayFormats_t.Button)
+                    {
                         _parameterRefModel.Button = new Button_t(string.Empty);
-                        break;
-                    case 2:
-                        this.UnitCode = string.Empty;
-                        this.Gradient = "1";
-                        this.Offset = "0";
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.BinaryCoded };
-                        break;
-                    case 3:
-                        this.UnitCode = string.Empty;
-                        this.Gradient = "1";
-                        this.Offset = "0";
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.Bitfield };
-                        break;
-                    case 4:
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.Hex };
-                        break;
-                    case 5:
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.ASCII };
-                        break;
-                    case 6:
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.TimeAbsolute };
-                        break;
-                    case 7:
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.TimeSpan };
-                        break;
-                    case 8:
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.TimeOfDay };
-                        break;
-                    case 9:
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.Date };
-                        break;
-                    case 10:
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.BooleanT };
-                        break;
-                    case 11:
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.BooleanF };
-                        break;
-                    case 12:
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.Dint };
-                        break;
-                    case 13:
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.Gradient };
-                        break;
-                    case 14:
-                        _parameterRefModel.DisplayFormat = new DisplayFormat_t() { Format = DisplayFormats_t.Offset };
-                        break;
-                    default:
-                        break;
+                    }
                 }
 
                 OnPropertyChanged(nameof(DisplatFormatSelectedIndex));
@@ -409,11 +339,8 @@ namespace SolvoTra.IODD_Editor.ViewModels
             {
                 if (_parameterRefModel.DisplayFormat != null)
                 {
-                    if ((_parameterRefModel.DisplayFormat.Format < DisplayFormats_t.ASCII || _parameterRefModel.DisplayFormat.Format > DisplayFormats_t.Offset)
-                        && _parameterRefModel.DisplayFormat.Format != DisplayFormats_t.Hex)
-                    {
-                        return _parameterRefModel.DisplayFormat.Format == DisplayFormats_t._Empty_;
-                    }
+                    // gradient and offset apply to the decimal formats only
+                    return _parameterRefModel.DisplayFormat.Format == DisplayFormats_t.Default || _parameterRefModel.DisplayFormat.Format >= DisplayFormats_t.Dec && _parameterRefModel.DisplayFormat.Format <= DisplayFormats_t.Dec9;
                 }
                 return true;
             }

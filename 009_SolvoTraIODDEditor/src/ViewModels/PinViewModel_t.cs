@@ -94,7 +94,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
         public PinViewModel_t()
         {
             _isEnabled = true;
-            _wire = new Wire_t(WireColor.WH, WireFunction.PIN) { WireName = WireType._Empty_ };
+            _wire = new Wire_t(WireColor.WH, WireFunction.Other) { WireName = WireType.Wire1 };
         }
     }
 }

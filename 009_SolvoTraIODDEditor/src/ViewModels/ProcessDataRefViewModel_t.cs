@@ -34,7 +34,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
         {
             get
             {
-                if (ApplicationSettings_t.GetInstance().UserSettings.NumberFormat == NumberFormat.Hex)
+                if (ApplicationSettings_t.GetInstance().UserSettings.NumberFormat == NumberFormat.Hexadecimal)
                 {
                     return string.Format("0x{0}", _processDataRefModel.Subindex.ToString("X2"));
                 }
@@ -65,155 +65,35 @@ namespace SolvoTra.IODD_Editor.ViewModels
             }
         }
 
-        // 0 - Default
-        // 1 - Binary
-        // 2 - OctDec
-        // 3 - Decimal
-        // 4 - OctHex
-        // 5 - Hex
-        // 6 - RawBits
-        // 7 - Boolean
-        // 8 - Ascii
-        // 9 - Char
-        // 10 - UInt
-        // 11 - Iutf8
-        // 12 - DateAscii
-        // 13 - TimeOfDayAscii
-        // 14 - TimeDiffAscii
+        // The combo box lists the display formats in the order of DisplayFormats_t: 0 - Default, 1 - Bin, 2 - Hex,
+        // 3 - Dec, 4..13 - Dec.0..Dec.9 (Button is no display format of process data).
         public int DisplayFormatSelectedIndex
         {
             get
             {
-                if (_processDataRefModel.DisplayFormat == null || _processDataRefModel.DisplayFormat.Format == DisplayFormats_t.Default)
+                if (_processDataRefModel.DisplayFormat == null || _processDataRefModel.DisplayFormat.Format == DisplayFormats_t.Button)
                 {
                     return 0;
                 }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.Binary)
-                {
-                    return 1;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.OctDec)
-                {
-                    return 2;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.Decimal)
-                {
-                    return 3;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.OctHex)
-                {
-                    return 4;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.Hex)
-                {
-                    return 5;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.RawBits)
-                {
-                    return 6;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.Boolean)
-                {
-                    return 7;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.Ascii)
-                {
-                    return 8;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.Char)
-                {
-                    return 9;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.UInt)
-                {
-                    return 10;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.Iutf8)
-                {
-                    return 11;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.DateAscii)
-                {
-                    return 12;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.TimeOfDayAscii)
-                {
-                    return 13;
-                }
-                if (_processDataRefModel.DisplayFormat.Format == DisplayFormats_t.TimeDiffAscii)
-                {
-                    return 14;
-                }
-                return 0;
+                return (int)_processDataRefModel.DisplayFormat.Format;
             }
             set
             {
                 if (value == DisplayFormatSelectedIndex) { return; }
-                if (value == 0)
+                DisplayFormats_t format = (DisplayFormats_t)value;
+                if (format == DisplayFormats_t.Default || format == DisplayFormats_t.Button)
                 {
                     _processDataRefModel.DisplayFormat = null;
                 }
-                else if (value == 1)
+                else
                 {
-                    UnitCode = string.Empty;
-                    Gradient = "1";
-                    Offset = "0";
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.Binary };
-                }
-                else if (value == 2)
-                {
-                    UnitCode = string.Empty;
-                    Gradient = "1";
-                    Offset = "0";
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.OctDec };
-                }
-                else if (value == 3)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.Decimal };
-                }
-                else if (value == 4)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.OctHex };
-                }
-                else if (value == 5)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.Hex };
-                }
-                else if (value == 6)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.RawBits };
-                }
-                else if (value == 7)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.Boolean };
-                }
-                else if (value == 8)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.Ascii };
-                }
-                else if (value == 9)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.Char };
-                }
-                else if (value == 10)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.UInt };
-                }
-                else if (value == 11)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.Iutf8 };
-                }
-                else if (value == 12)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.DateAscii };
-                }
-                else if (value == 13)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.TimeOfDayAscii };
-                }
-                else if (value == 14)
-                {
-                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = DisplayFormats_t.TimeDiffAscii };
+                    if (format == DisplayFormats_t.Bin || format == DisplayFormats_t.Hex)
+                    {
+                        UnitCode = string.Empty;
+                        Gradient = "1";
+                        Offset = "0";
+                    }
+                    _processDataRefModel.DisplayFormat = new DisplayFormat_t { Format = format };
                 }
                 OnPropertyChanged("DisplayFormatSelectedIndex");
                 OnPropertyChanged("OffsetGradientEnabled");
@@ -291,7 +171,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
                     return string.Empty;
                 }
 
-                if (ApplicationSettings_t.GetInstance().UserSettings.NumberFormat == NumberFormat.Hex)
+                if (ApplicationSettings_t.GetInstance().UserSettings.NumberFormat == NumberFormat.Hexadecimal)
                 {
                     return string.Format("0x{0}", (_processDataRefModel.UnitCode.Code.ToString("X")));
                 }
@@ -377,10 +257,8 @@ namespace SolvoTra.IODD_Editor.ViewModels
             {
                 if (_processDataRefModel.DisplayFormat != null)
                 {
-                    if (_processDataRefModel.DisplayFormat.Format < DisplayFormats_t.OctHex || _processDataRefModel.DisplayFormat.Format > DisplayFormats_t.TimeOfDayAscii)
-                    {
-                        return _processDataRefModel.DisplayFormat.Format == DisplayFormats_t.Decimal;
-                    }
+                    // gradient and offset apply to the decimal formats only
+                    return _processDataRefModel.DisplayFormat.Format == DisplayFormats_t.Default || _processDataRefModel.DisplayFormat.Format >= DisplayFormats_t.Dec && _processDataRefModel.DisplayFormat.Format <= DisplayFormats_t.Dec9;
                 }
                 return true;
             }

@@ -42,7 +42,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
                     List<byte> initList = new List<byte>();
                     initList.Add(0x00);
 
-                    _testConfigModel.Config1 = new Config_t(ConfigType.Common, 0x0000, initList);
+                    _testConfigModel.Config1 = new Config_t(ConfigType.Config1, 0x0000, initList);
                 }
                 else
                 {
@@ -68,7 +68,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
                     List<byte> initList = new List<byte>();
                     initList.Add(0x00);
 
-                    _testConfigModel.Config2 = new Config_t(ConfigType.ProcessData, 0x0000, initList);
+                    _testConfigModel.Config2 = new Config_t(ConfigType.Config2, 0x0000, initList);
                 }
                 else
                 {
@@ -107,7 +107,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
                     initList.Add(0x0C);
                     initList.Add(0x0D);
 
-                    _testConfigModel.Config3 = new Config_t(ConfigType.Diagnosis, 0x0000, initList);
+                    _testConfigModel.Config3 = new Config_t(ConfigType.Config3, 0x0000, initList);
                 }
                 else
                 {

@@ -556,5 +556,8 @@ namespace SolvoTra.IOLink.IODD.Types
         
         [Description("Zulu")]
         ZU,
+
+        [Description("Undefined")]
+        Undefined,
     }
 }
