@@ -20,6 +20,21 @@ namespace SolvoTra.IODD_Editor.Classes
         /// </summary>
         public string Pid => "0x" + Id.ToString("X4", CultureInfo.InvariantCulture);
 
+        /// <summary>
+        /// The identifier as the user edits it: shown as <see cref="Pid"/>, decimal or "0x" hexadecimal text is taken.
+        /// </summary>
+        public string ProfileIdentifier
+        {
+            get => Pid;
+            set
+            {
+                if (Utility.StringToNumber(value, out ushort id))
+                {
+                    Id = id;
+                }
+            }
+        }
+
         public ProfileId_t(ushort id, string name)
         {
             Id = id;

@@ -240,6 +240,27 @@ namespace SolvoTra.IODD_Editor.ViewModels
                 }
                 return _parameterRefModel.DisplayFormat.DisplayFormatToString();
             }
+            set
+            {
+                DisplatFormatSelectedIndex = System.Math.Max(0, DisplayFormats.IndexOf(value));
+                OnPropertyChanged(nameof(DisplayFormat));
+            }
+        }
+
+        /// <summary>
+        /// The display formats the user can choose from, in the order of DisplayFormats_t.
+        /// </summary>
+        public System.Collections.Generic.List<string> DisplayFormats
+        {
+            get
+            {
+                System.Collections.Generic.List<string> formats = new System.Collections.Generic.List<string>();
+                foreach (DisplayFormats_t format in System.Enum.GetValues(typeof(DisplayFormats_t)))
+                {
+                    formats.Add(new DisplayFormat_t() { Format = format }.DisplayFormatToString());
+                }
+                return formats;
+            }
         }
         
         /// <summary>
