@@ -22,14 +22,14 @@ namespace SolvoTra.IODD_Editor.Checkers
 
             if (profile)
             {
-                CheckerSettings.AllowedEventRanges.LookupTable.TryGetValue(PropertyId.AllowedEventRangesWithProfile, out System.Collections.ObjectModel.ObservableCollection<Range_t<int>> allowedEventRanges);
+                System.Collections.ObjectModel.ObservableCollection<Range_t<int>> allowedEventRanges = CheckerSettings.AllowedEventRanges.SetRanges.FirstOrDefault(x => x.PropertyId == PropertyId.AllowedEventRangesWithProfile)?.AllowedRange ?? CheckerSettings.AllowedEventRanges.LookupTable[PropertyId.AllowedEventRangesWithProfile];
                 Utility.FindItem<Range_t<int>>(allowedEventRanges, x => x.Minimum <= vendorEvent.Code && vendorEvent.Code <= x.Maximum, out Range_t<int> matchedAllowedEventRange);
 
                 if (matchedAllowedEventRange == null) { issueCollection.Add(new Issue_t() { Id = IssueId.E_002, Module = path, Message = $"The event code is in a reserved range. The allowed value ranges are: {string.Join(", ", allowedEventRanges.Select(o => o.ToString()))}." }); }
             }
             else
             {
-                CheckerSettings.AllowedEventRanges.LookupTable.TryGetValue(PropertyId.AllowedEventRanges, out System.Collections.ObjectModel.ObservableCollection<Range_t<int>> allowedEventRanges);
+                System.Collections.ObjectModel.ObservableCollection<Range_t<int>> allowedEventRanges = CheckerSettings.AllowedEventRanges.SetRanges.FirstOrDefault(x => x.PropertyId == PropertyId.AllowedEventRanges)?.AllowedRange ?? CheckerSettings.AllowedEventRanges.LookupTable[PropertyId.AllowedEventRanges];
                 Utility.FindItem<Range_t<int>>(allowedEventRanges, x => x.Minimum <= vendorEvent.Code && vendorEvent.Code <= x.Maximum, out Range_t<int> matchedAllowedEventRange);
 
                 if (matchedAllowedEventRange == null) { issueCollection.Add(new Issue_t() { Id = IssueId.E_002, Module = path, Message = $"The event code is in a reserved range. The allowed value ranges are: {string.Join(", ", allowedEventRanges.Select(o => o.ToString()))}." }); }

@@ -19,8 +19,13 @@ namespace SolvoTra.IODD_Editor.Checkers
             set
             {
                 _id = value;
-                //determine type of issue
-                if (CheckerSettings.Rules.LookupTable.TryGetValue(Id, out var issueType))
+                //determine type of issue: the severity the user set, else the default
+                RuleProperty_t rule = CheckerSettings.Rules.SetRules.Find(x => x.Id == value);
+                if (rule != null)
+                {
+                    Type = rule.Type;
+                }
+                else if (CheckerSettings.Rules.LookupTable.TryGetValue(Id, out var issueType))
                 {
                     Type = issueType;
                 }

@@ -655,7 +655,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                 {
                     if (datatype is Record_t)
                     {
-                        if (!processData.ProcessDataIn.BitLength.Equals(datatype.GetBitLength()))
+                        if (processData.ProcessDataIn.BitLength != datatype.GetBitLength())
                         {
                             fails.Add(new Issue_t
                             {
@@ -724,7 +724,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                 {
                     if (datatype is Record_t)
                     {
-                        if (!processData.ProcessDataOut.BitLength.Equals(datatype.GetBitLength()))
+                        if (processData.ProcessDataOut.BitLength != datatype.GetBitLength())
                         {
                             fails.Add(new Issue_t
                             {

@@ -187,7 +187,7 @@ namespace SolvoTra.IODD_Editor.Classes
             _offset = recordItemRef.Offset;
             _unitCode = recordItemRef.UnitCode;
             _accessRightRestriction = recordItemRef.AccessRightRestriction;
-            _displayFormat = recordItemRef.DisplayFormat != null ? recordItemRef.DisplayFormat : new DisplayFormat_t() { Format = default(DisplayFormats_t) };
+            _displayFormat = recordItemRef.Button != null ? new DisplayFormat_t() { Format = DisplayFormats_t.Button } : recordItemRef.DisplayFormat != null ? recordItemRef.DisplayFormat : new DisplayFormat_t() { Format = default(DisplayFormats_t) };
             _button = recordItemRef.Button;
         }
         public IOLinkParameterRef_t(VariableRef_t variableRef)
@@ -201,7 +201,7 @@ namespace SolvoTra.IODD_Editor.Classes
             _offset = variableRef.Offset;
             _unitCode = variableRef.UnitCode;
             _accessRightRestriction = variableRef.AccessRightRestriction;
-            _displayFormat = variableRef.DisplayFormat != null ? variableRef.DisplayFormat : new DisplayFormat_t() { Format = default(DisplayFormats_t) };
+            _displayFormat = variableRef.Button != null ? new DisplayFormat_t() { Format = DisplayFormats_t.Button } : variableRef.DisplayFormat != null ? variableRef.DisplayFormat : new DisplayFormat_t() { Format = default(DisplayFormats_t) };
             _button = variableRef.Button;
         }
 

@@ -304,6 +304,9 @@ namespace SolvoTra.IODD_Editor.Views
             ExternalTextChecker.CheckerSettings = CheckerSettings;
             MenuChecker.CheckerSettings = CheckerSettings;
             CommNetworkChecker.CheckerSettings = CheckerSettings;
+            EventChecker.CheckerSettings = CheckerSettings;
+            FeaturesChecker.CheckerSettings = CheckerSettings;
+            ProcessDataCollectionChecker.CheckerSettings = CheckerSettings;
 
             ItemsControlRulesForIssues.ItemsSource = null;
             ItemsControlProperties.ItemsSource = null;
