@@ -25,7 +25,7 @@ namespace Ixbeza.AdvancedModuleAccessPlugin
         /// <summary>
         /// The vendor id the Gartaro module reports in its master identification.
         /// </summary>
-        public const ushort MasterVendorId = 0x0815;
+        public const ushort MasterVendorId = 0x05A1;
 
         private const string GeneralSettingName = "General";
         private const string ProcessDataSettingName = "ProcessData";
