@@ -6,7 +6,9 @@ using System.Threading;
 using DraroTra;
 using PortMode = SolvoTra.ControlTool.SDK.Enumerations.PortMode;
 using SolvoTra.ControlTool.SDK.Enumerations;
+using SolvoTra.ControlTool.SDK.Interfaces;
 using SolvoTra.ControlTool.SDK.Types;
+using SolvoTra.ControlTool.Shared.Classes;
 using DeviceServer = GartaroDevice.DeviceServer;
 using Xunit;
 
@@ -180,6 +182,22 @@ namespace SolvoTra.Tests.Pelnolia
 
             Assert.Equal(ServiceResult.GeneralError, driver.ReadParameter(4, 0x10, 0, out _, out ushort errorCode).ServiceResult);   // no device
             Assert.Equal(0x1000, errorCode);
+        }
+
+        [Fact]
+        public void IsduHandlerWritesReadsAndGivesTheDevicesErrorAsIsduResponse()
+        {
+            var isdu = new IsduHandler_t(1, driver, new Mutex());
+            Assert.True(isdu.IssueRequest(RequestFactory.CreateWriteRequest(0x40, new byte[] { 0x02, 0x58 })).IsSuccess);
+            IIsduResponse read = isdu.IssueRequest(RequestFactory.CreateReadRequest(0x40));
+            Assert.True(read.IsSuccess);
+            Assert.Equal(new byte[] { 0x02, 0x58 }, read.Data);
+
+            IIsduResponse refused = isdu.IssueRequest(RequestFactory.CreateWriteRequest(0x40, new byte[] { 0x03, 0xE9 }));   // 1001 > 1000
+            Assert.True(refused.IsRequestFinished);
+            Assert.False(refused.IsSuccess);
+            Assert.Equal(((byte)0x80, (byte)0x30, Helper.GetErrorDescription(0x80, 0x30)), (refused.ErrorCode, refused.AdditionalErrorCode, refused.ErrorMessage));
+            Assert.Equal(new byte[] { 0x02, 0x58 }, isdu.IssueRequest(RequestFactory.CreateReadRequest(0x40)).Data);
         }
 
         [Fact]
