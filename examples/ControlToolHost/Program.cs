@@ -12,9 +12,12 @@ using SolvoTra.ControlTool.SDK.Interfaces;
 using SolvoTra.ControlTool.SDK.Plugin;
 using SolvoTra.ControlTool.SDK.Types;
 using SolvoTra.ControlTool.Shared.Classes;
+using SolvoTra.IODDCatalogWpf.Models;
+using SolvoTra.IODDCatalogWpf.Views;
 using SolvoTra.IOLink.IODD;
 using SolvoTra.IOLink.IODD.Types;
 using SolvoTra.Plugins.DataStorage;
+using CatalogWindow = SolvoTra.IODDCatalogWpf.Views.MainWindow;
 using LogType = SolvoTra.ControlTool.SDK.Enumerations.LogType;
 
 namespace ControlToolHost
@@ -283,9 +286,32 @@ namespace ControlToolHost
                 Console.WriteLine($"  catalog (010) for vendor {vendorId}, device 0x{deviceId:X6}: skipped, its window needs WPF (Windows only)");
                 return null;
             }
-            // CATALOG (010): the catalog's lines go here.
-            Console.WriteLine($"  catalog (010) for vendor {vendorId}, device 0x{deviceId:X6}: not joined yet");
-            return null;
+            string path = null;
+            Skippable($"  catalog (010) for vendor {vendorId}, device 0x{deviceId:X6}", () => path = CatalogLookup(vendorId, deviceId));
+            return path;
+        }
+
+        /// <summary>
+        /// Asks the catalog for the device's IODD; where it has none, shows it with the device's ids in the IODDfinder
+        /// search, so that the user imports or selects one.
+        /// </summary>
+        private static string CatalogLookup(ushort vendorId, uint deviceId)
+        {
+            CreateWpfApplication();
+            CatalogWindow.Settings = new Settings_t { IoddFinderBaseAddress = CatalogWindow.Settings.IoddFinderBaseAddress };
+            var catalog = new CatalogWindow(TabPages.DevicesTab | TabPages.IoddFinderTab);
+            IODD_t iodd = catalog.GetIODD(vendorId, deviceId, null);
+            if (iodd == null)
+            {
+                catalog.SetDeviceInfo(vendorId, deviceId, null, IODDVersion.V11);
+                catalog.ShowDialog();
+                if (catalog.DevicesUserControl.ClosedByIODDSelection)
+                {
+                    return catalog.DevicesUserControl.SelectedIodd?.IoddLocation;
+                }
+            }
+            Console.WriteLine($"  catalog (010): {(iodd == null ? "no IODD selected" : iodd.Iodd.IoddLocation)}");
+            return iodd?.Iodd?.IoddLocation;
         }
 
         // The plug-in classes and WPF are touched only in the methods below and always through Skippable: where WPF is
