@@ -298,7 +298,7 @@ namespace ControlToolHost
         private static string CatalogLookup(ushort vendorId, uint deviceId)
         {
             CreateWpfApplication();
-            CatalogWindow.Settings = new Settings_t { IoddFinderBaseAddress = CatalogWindow.Settings.IoddFinderBaseAddress };
+            CatalogWindow.Settings = new Settings_t();   // the catalog in the user's local application data, IODDs validated
             var catalog = new CatalogWindow(TabPages.DevicesTab | TabPages.IoddFinderTab);
             IODD_t iodd = catalog.GetIODD(vendorId, deviceId, null);
             if (iodd == null)
