@@ -128,6 +128,11 @@ namespace SolvoTra.IODD_Editor.Classes
 
         public bool AskToImportDownloadedIodd { get; set; } = true;
 
+        /// <summary>
+        /// The base address of the IODDfinder's web API, which the IODDfinder search and download use.
+        /// </summary>
+        public string IoddFinderBaseAddress { get; set; } = "https://ioddfinder.io-link.com/api/";
+
         public bool DirectDataGridEditingDisabled { get; set; }
 
         public bool ReplaceDatatypeId { get; set; } = true;

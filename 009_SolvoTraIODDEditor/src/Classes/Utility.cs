@@ -189,7 +189,7 @@ namespace SolvoTra.IODD_Editor.Classes
         /// <summary>
         /// The selected rows of a data grid.
         /// </summary>
-        public static List<T> GetSelectedItems<T>(DataGrid dataGrid)
+        public static List<T> GetSelectedItems<T>(this DataGrid dataGrid)
         {
             return dataGrid.SelectedItems.OfType<T>().ToList();
         }
@@ -197,7 +197,7 @@ namespace SolvoTra.IODD_Editor.Classes
         /// <summary>
         /// Tells whether the bindings of a control hold valid values.
         /// </summary>
-        public static bool IsBindingValid(DependencyObject control)
+        public static bool IsBindingValid(this DependencyObject control)
         {
             return !System.Windows.Controls.Validation.GetHasError(control);
         }

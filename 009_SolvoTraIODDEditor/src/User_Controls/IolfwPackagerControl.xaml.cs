@@ -183,7 +183,7 @@ namespace SolvoTra.IODD_Editor.User_Controls
 
 			public string VendorId
 			{
-				get { return Utility.FormatNumber(_metaInfo.VendorId, ApplicationSettings_t.GetInstance().UserSettings.NumberFormat, addPrefix: true); }
+				get { return Utility.FormatNumber(_metaInfo.VendorId, ApplicationSettings_t.GetInstance().UserSettings.NumberFormat, withPrefix: true); }
 				set
 				{
 					ushort vendorId;

@@ -6,6 +6,7 @@ using ICSharpCode.AvalonEdit.Indentation;
 using ICSharpCode.AvalonEdit.Search;
 using System;
 using SolvoTra.IOLink.IODD.Helper;
+using SolvoTra.Common.Utility.Extensions;
 using SolvoTra.IODD_Editor;
 using SolvoTra.IODD_Editor.Checkers;
 using SolvoTra.IODD_Editor.Classes;

@@ -5,10 +5,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Classes.Enums;
+using static SolvoTra.IODD_Editor.Classes.Enums;
 using SolvoTra.IODD_Editor.Interfaces;
 using SolvoTra.IODD_Editor.ViewModels;
-using SolvoTra.IODD_Editor.Views.EditorWindows;
 using SolvoTra.IOLink.IODD.Helper;
 using SolvoTra.IOLink.IODD.Types;
 

@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Documents;
 using System.Windows.Shapes;
 using System.Collections.ObjectModel;
-using MahApps.Metro.Controls.Dialogs;
 using SolvoTra.IOLink.IODD;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Helper;

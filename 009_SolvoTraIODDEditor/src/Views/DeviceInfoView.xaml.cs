@@ -10,7 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Classes.Enums;
+using static SolvoTra.IODD_Editor.Classes.Enums;
 using SolvoTra.IODD_Editor.Interfaces;
 using SolvoTra.IODD_Editor.ViewModels;
 using SolvoTra.IOLink.IODD.Types;

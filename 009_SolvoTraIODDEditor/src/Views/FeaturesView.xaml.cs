@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using SolvoTra.IODD_Editor.Checkers;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Classes.Enums;
+using static SolvoTra.IODD_Editor.Classes.Enums;
 using SolvoTra.IODD_Editor.Interfaces;
 using SolvoTra.IODD_Editor.ViewModels;
 

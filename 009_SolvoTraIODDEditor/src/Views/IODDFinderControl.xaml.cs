@@ -21,7 +21,7 @@ namespace SolvoTra.IODD_Editor.Views
     /// </summary>
     public partial class IODDFinderControl : UserControl
     {
-        private const string ioddfinderApiUrl = "https://ioddfinder.io-link.com/api/";
+        private static string ioddfinderApiUrl => ApplicationSettings_t.GetInstance().UserSettings.IoddFinderBaseAddress;
 
         public event EventHandler<string> FeedbackAvailable;
         public event IoddDownloadedEventHandler IODDDownloaded;

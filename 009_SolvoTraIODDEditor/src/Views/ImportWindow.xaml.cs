@@ -146,7 +146,7 @@ namespace SolvoTra.IODD_Editor.Views
 
             Action action = () =>
             {
-                this.Iodd = IOLink.IODD.IODDFactory_t.Parse(fileName, ref errorMsg);
+                this.Iodd = IOLink.IODD.IODDHandler_t.Parse(fileName, out errorMsg);
             };
 
             await Task.Run(action);

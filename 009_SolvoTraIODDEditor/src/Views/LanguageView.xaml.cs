@@ -138,7 +138,7 @@ namespace SolvoTra.IODD_Editor.Views
 
                 foreach (Language_t language in externalTextCollection.Languages)
                 {
-                    if (language.Language != Languages.en)
+                    if (language.Language != Languages.EN)
                     {
                         SupportedLanguage_t supportedLanguage = new SupportedLanguage_t(language.Language);
                         _textCollection.ForEach(x => x.Values.Add(supportedLanguage.Lang.ToString(), string.Empty));
@@ -202,7 +202,7 @@ namespace SolvoTra.IODD_Editor.Views
             SetModelFilter();
 
 
-            AddLanguageGridColumn(new SupportedLanguage_t(Languages.en));
+            AddLanguageGridColumn(new SupportedLanguage_t(Languages.EN));
         }
 
         public void Reset()
@@ -223,7 +223,7 @@ namespace SolvoTra.IODD_Editor.Views
 
         private void MergeIdenticalTexts(out string dumpLog)
         {
-            IEnumerable<IGrouping<string, ExpandableObject>> expandableObjectCollection = from x in _textCollection group x by x.Values[Languages.en.ToString()] into g where g.Count() > 1 select g;
+            IEnumerable<IGrouping<string, ExpandableObject>> expandableObjectCollection = from x in _textCollection group x by x.Values[Languages.EN.ToString()] into g where g.Count() > 1 select g;
             StringBuilder sb = new StringBuilder();
             dumpLog = string.Empty;
             foreach (var col in expandableObjectCollection)
@@ -261,7 +261,7 @@ namespace SolvoTra.IODD_Editor.Views
                         return true;
 
                 List<SupportedLanguage_t> supportedLanguages = _supportedLanguages.ToList();
-                supportedLanguages.Add(new SupportedLanguage_t(Languages.en) { IsChecked = true });
+                supportedLanguages.Add(new SupportedLanguage_t(Languages.EN) { IsChecked = true });
 
                 string value = string.Empty;
                 foreach (SupportedLanguage_t supportedLanguage in supportedLanguages)
@@ -296,7 +296,7 @@ namespace SolvoTra.IODD_Editor.Views
         {
             foreach (LanguageView.SupportedLanguage_t supportedLanguage in this._supportedLanguages)
             {
-                if ((supportedLanguage.Lang != Languages.en))
+                if ((supportedLanguage.Lang != Languages.EN))
                 {
                     this.HideLanguageGridColumn(supportedLanguage);
                 }
@@ -431,7 +431,7 @@ namespace SolvoTra.IODD_Editor.Views
 
         private void CheckBoxEnglishLanguageVisible_Checked(object sender, RoutedEventArgs e)
         {
-            DataGridColumn columnToHide = GetDataGridColumn(Languages.en);
+            DataGridColumn columnToHide = GetDataGridColumn(Languages.EN);
             if (columnToHide != null)
             {
                 columnToHide.Visibility = Visibility.Visible;
@@ -440,7 +440,7 @@ namespace SolvoTra.IODD_Editor.Views
 
         private void CheckBoxEnglishLanguageVisible_Unchecked(object sender, RoutedEventArgs e)
         {
-            DataGridColumn columnToHide = GetDataGridColumn(Languages.en);
+            DataGridColumn columnToHide = GetDataGridColumn(Languages.EN);
             if (columnToHide != null)
             {
                 columnToHide.Visibility = Visibility.Collapsed;
@@ -478,10 +478,10 @@ namespace SolvoTra.IODD_Editor.Views
                             this.TypeChanged?.Invoke(new object(), CheckerEventArgs.ExternalTextCollectionChangedEventArgs);
                         }
                     }
-                    else if (dataGridColumnPath == string.Format("Values[{0}]", Languages.en))
+                    else if (dataGridColumnPath == string.Format("Values[{0}]", Languages.EN))
                     {
                         string newText = (e.EditingElement as TextBox).Text;
-                        if (!newText.Equals(expandableObject.Values[Languages.en.ToString()])) // oldText != newText
+                        if (!newText.Equals(expandableObject.Values[Languages.EN.ToString()])) // oldText != newText
                         {
                             if (IOLinkDeviceDescriptionBase_t.ExternalTextCollection.PrimaryLanguage.TextCollection.ContainsKey(expandableObject.Key))
                             {

@@ -9,10 +9,9 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using SolvoTra.IODD_Editor.Checkers;
 using SolvoTra.IODD_Editor.Classes;
-using SolvoTra.IODD_Editor.Classes.Enums;
+using static SolvoTra.IODD_Editor.Classes.Enums;
 using SolvoTra.IODD_Editor.Interfaces;
 using SolvoTra.IODD_Editor.ViewModels;
-using SolvoTra.IODD_Editor.Windows;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Types;
 
@@ -366,7 +365,7 @@ namespace SolvoTra.IODD_Editor.Views
             menu1.ReferenceCollection.Add(menuRef1);
             MenuViewModel_t menuView1 = new MenuViewModel_t( new IOLinkMenu_t(menu1) );
             _menuCollection.Add(menuView1);
-            MenuRoleControlSpecialist.SetMenuRole(new MenuRole_t() {IdentificationMenu = menu1});
+            MenuRoleControlSpecialist.SetMenuRole(new MenuRole_t() {IdentificationMenu = new MenuRef_t(menu1.Id)});
 
             TypeChanged?.Invoke(CheckerEventArgs.EmptyObject, CheckerEventArgs.MenuCollectionChangedEventArgs);
             CollectionChanged?.Invoke(CheckerEventArgs.EmptyObject, _menuCollection.Select(o => o.MenuModel));
@@ -481,7 +480,7 @@ namespace SolvoTra.IODD_Editor.Views
       IOLinkParameterRef_t parameterRef = new IOLinkParameterRef_t {
         VariableId                       = "V_SystemCommand"
       , Subindex                         = 0
-      , DisplayFormat                    = new DisplayFormat_t { Format = DisplayFormats_t.BUTTON_SET }
+      , DisplayFormat                    = new DisplayFormat_t { Format = DisplayFormats_t.Button }
       , Button                           = new Button_t("129") { Description = description.Clone() }
       };
       menu.ReferenceCollection.Add(parameterRef);
@@ -507,7 +506,7 @@ namespace SolvoTra.IODD_Editor.Views
       IOLinkParameterRef_t parameterRef = new IOLinkParameterRef_t {
         VariableId                       = "V_SystemCommand"
       , Subindex                         = 0
-      , DisplayFormat                    = new DisplayFormat_t { Format = DisplayFormats_t.BUTTON_SET }
+      , DisplayFormat                    = new DisplayFormat_t { Format = DisplayFormats_t.Button }
       , Button                           = new Button_t("131") { Description = description.Clone() }
       };
       menu.ReferenceCollection.Add(parameterRef);

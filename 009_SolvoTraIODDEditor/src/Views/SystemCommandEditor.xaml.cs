@@ -86,7 +86,7 @@ namespace SolvoTra.IODD_Editor.Views
                         Classes.Utility.FindItem
                         (
                             this.PredefinedSingleValues,
-                            new Func<UintSingleValueViewModel_t, bool>((x) =>
+                            new Predicate<UintSingleValueViewModel_t>((x) =>
                             {
                                 return x.Value.Equals(singleValue.Value);
                             }),
@@ -123,7 +123,7 @@ namespace SolvoTra.IODD_Editor.Views
 
             InitializePredefinedSingleValues();
 
-            _variableViewModel = variable.Clone<StandardVariableViewModel_t>();
+            _variableViewModel = IOLink.IODD.Helper.Utility.Clone(variable);
 
             if
             (
@@ -288,7 +288,7 @@ namespace SolvoTra.IODD_Editor.Views
             {
                 if (predefined.IsIncluded)
                 {
-                    this.VariableViewModel.StandardVariableModel.StdSingleValueRefs.Add((StdSingleValueRef_t)predefined.SingleValue);
+                    this.VariableViewModel.StandardVariableModel.StdSingleValueRefs.Add(new StdSingleValueRef_t(predefined.SingleValue.Value));
                 }
             }
 

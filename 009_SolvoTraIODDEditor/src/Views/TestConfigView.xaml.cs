@@ -174,8 +174,7 @@ namespace SolvoTra.IODD_Editor.Views
                         _testConfigViewModel.Config1Index = dlg.SelectedVariable.Index.ToString();
                         try
                         {
-                            _testConfigViewModel.Config1Value = dlg.SelectedVariable.GetRawData().ToList().
-                                ByteListToOctetString();
+                            _testConfigViewModel.Config1Value = Utility.ByteListToOctetString(dlg.SelectedVariable.GetRawData().ToList());
                         }
                         catch { }
                         break;
@@ -184,8 +183,7 @@ namespace SolvoTra.IODD_Editor.Views
                         _testConfigViewModel.Config2Index = dlg.SelectedVariable.Index.ToString();
                         try
                         {
-                            _testConfigViewModel.Config2Value = dlg.SelectedVariable.GetRawData().ToList().
-                                ByteListToOctetString();
+                            _testConfigViewModel.Config2Value = Utility.ByteListToOctetString(dlg.SelectedVariable.GetRawData().ToList());
                         }
                         catch { }
                         break;
@@ -194,8 +192,7 @@ namespace SolvoTra.IODD_Editor.Views
                         _testConfigViewModel.Config3Index = dlg.SelectedVariable.Index.ToString();
                         try
                         {
-                            _testConfigViewModel.Config3Value = dlg.SelectedVariable.GetRawData().ToList().
-                                ByteListToOctetString();
+                            _testConfigViewModel.Config3Value = Utility.ByteListToOctetString(dlg.SelectedVariable.GetRawData().ToList());
                         }
                         catch { }
                         break;

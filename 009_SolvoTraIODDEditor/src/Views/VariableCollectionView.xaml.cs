@@ -787,7 +787,7 @@ namespace SolvoTra.IODD_Editor.Views
                         Index = (ushort)17341,
                         AccessRights = new AccessRights_t(false, true),
                         Id = "V_FW-Password",
-                        Datatype = new String_t{ FixedLength = 16, Encoding = StringEncoding.UTF8_without_BOM},
+                        Datatype = new String_t{ FixedLength = 16, Encoding = StringEncoding.UTF8},
                         Name = new TextRef_t(id: "TN_FW-Password", value: "Firmware password")
                     }));
                     
@@ -796,7 +796,7 @@ namespace SolvoTra.IODD_Editor.Views
                         Index = (ushort)17342,
                         AccessRights = new AccessRights_t(true, false),
                         Id = "V_HW_ID_Key",
-                        Datatype = new String_t{ FixedLength = 16, Encoding = StringEncoding.UTF8_without_BOM},
+                        Datatype = new String_t{ FixedLength = 16, Encoding = StringEncoding.UTF8},
                         Name = new TextRef_t(id: "TN_HW_ID_Key", value: "Hardware Identification Key")
                     }));
 
@@ -1215,20 +1215,20 @@ namespace SolvoTra.IODD_Editor.Views
                 if (variable.Index == 0)
                 {
                     var rootRecordItem = new StdRecordItemRef_t();
-                    _standardVariables.Add(new DirectParametersViewModel_t(variable));
+                    _standardVariables.Add(new DirectParametersViewModel_t(new StdVariableRef_t(variable)));
                     _standardVariables.First().StdRecordItemRefs.Add(rootRecordItem);
                 }
                 else if (variable.Index == 2)
                 {
-                    _standardVariables.Add(new SystemCommandViewModel_t(variable));
+                    _standardVariables.Add(new SystemCommandViewModel_t(new StdVariableRef_t(variable)));
                 }
                 else if (variable.Index == 12)
                 {
-                    _standardVariables.Add(new DeviceAccessLocksViewModel_t(variable));
+                    _standardVariables.Add(new DeviceAccessLocksViewModel_t(new StdVariableRef_t(variable)));
                 }
                 else if (variable.Index == 48)
                 {
-                    _standardVariables.Add(new OffsetTimeViewModel_t(variable));
+                    _standardVariables.Add(new OffsetTimeViewModel_t(new StdVariableRef_t(variable)));
                 }
                 else
                 {
@@ -1236,7 +1236,7 @@ namespace SolvoTra.IODD_Editor.Views
                     {
                         variable.DefaultValue = "***";
                     }
-                    _standardVariables.Add(new StandardVariableViewModel_t(variable));
+                    _standardVariables.Add(new StandardVariableViewModel_t(new StdVariableRef_t(variable)));
                 }
             }
 
@@ -1247,7 +1247,7 @@ namespace SolvoTra.IODD_Editor.Views
 
             Utility.FindItem(StandardDefinitionsParser_t.StandardVariables, x => x.Index == 1, out var variableOverlay);
 
-            var directParameterOverlayViewModel = new DirectParameterOverlayViewModel_t(variableOverlay);
+            var directParameterOverlayViewModel = new DirectParameterOverlayViewModel_t(new StdVariableRef_t(variableOverlay));
             _standardVariables.Add(directParameterOverlayViewModel);
             _standardVariables.Last().IsIncluded = false;
         }

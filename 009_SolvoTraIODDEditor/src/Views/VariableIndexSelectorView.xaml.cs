@@ -56,7 +56,7 @@ namespace SolvoTra.IODD_Editor.Views
         {
             // Create the predicate to filter the variables
             System.Func<Variable_t, bool> predicate = null;
-            if (_configType == ConfigType.Main || _configType == ConfigType.Wizard)
+            if (_configType == ConfigType.Config1)
             {
                 // Choose only the variables that are in the main section of manual 
                 // and which are writable
@@ -64,7 +64,7 @@ namespace SolvoTra.IODD_Editor.Views
                                  x.AccessRights.Write &&
                                  x.Index <= 255;
             }
-            else if (_configType == ConfigType.Extra)
+            else if (_configType == ConfigType.Config2)
             {
                 // Choose only the variables that are in the extra section of manual 
                 // and which are readable and writable

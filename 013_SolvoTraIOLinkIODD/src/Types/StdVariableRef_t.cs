@@ -119,6 +119,17 @@ namespace SolvoTra.IOLink.IODD.Types
         }
 
         /// <summary>
+        /// Creates a reference to a standard variable, with the variable's default value.
+        /// </summary>
+        public StdVariableRef_t(Variable_t variable)
+            : this()
+        {
+            Id = variable.Id;
+            DefaultValue = variable.DefaultValue;
+            Variable = variable;
+        }
+
+        /// <summary>
         /// Parses a StdVariableRef element.
         /// </summary>
         public StdVariableRef_t(XmlNode stdVariableRefNode)

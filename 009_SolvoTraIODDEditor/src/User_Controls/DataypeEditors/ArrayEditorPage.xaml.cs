@@ -231,7 +231,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
         /// <summary>
         /// Holds the data type reference selector.
         /// </summary>
-        private DatatypeRefSelector _datatypeRefEditor = new DatatypeRefSelector(isArrayRefSelector: true);
+        private DatatypeRefSelector _datatypeRefEditor = new DatatypeRefSelector(isDefaultValueConfigurable: true);
 
         #region Interface Implementations
 

@@ -6,9 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using SolvoTra.IODD_Editor.Classes;
 using SolvoTra.IODD_Editor.Interfaces;
-using SolvoTra.IODD_Editor.Models;
 using SolvoTra.IODD_Editor.ViewModels;
-using SolvoTra.IODD_Editor.ViewModels.Strings;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Helper;
 using SolvoTra.IOLink.IODD.Types;
@@ -184,7 +182,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
             this._datatypeRefEditor.DatatypeCollection = list;
             InitializeEventHandlers();
             ViewModel.EditingType = editorType;
-            this.SetDatatype(datatypeViewModel.DatatypeModel.Clone<Datatype_t>());
+            this.SetDatatype(datatypeViewModel.DatatypeModel.Clone());
             DataContext = ViewModel;
         }
 

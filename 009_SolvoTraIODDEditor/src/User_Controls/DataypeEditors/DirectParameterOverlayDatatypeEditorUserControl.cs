@@ -8,7 +8,6 @@ using SolvoTra.IODD_Editor.Interfaces;
 using SolvoTra.IODD_Editor.ViewModels;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Helper;
-using SolvoTra.IOLink.IODD.Primitives;
 using SolvoTra.IOLink.IODD.Types;
 
 namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
@@ -127,7 +126,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
 
             InitializeEventHandlers();
             ViewModel.EditingType = editorType;
-            SetDatatype(Utility.Clone(datatypeViewModel.DatatypeModel));
+            SetDatatype(SolvoTra.IOLink.IODD.Helper.Utility.Clone(datatypeViewModel.DatatypeModel));
           
             DataContext = ViewModel;
         }

@@ -215,7 +215,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
                         {
                             if (TextRefCounter.HasMultiReference(singleValueViewModel.SingleValue.Name.TextId))
                             {
-                                singleValueViewModel.SingleValue.Name.TextId = Utility.CreateUniqueId("T_");
+                                singleValueViewModel.SingleValue.Name.TextId = SolvoTra.IOLink.IODD.Helper.Utility.CreateUniqueId("T_");
                             }
                         }
                     }
@@ -244,7 +244,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
                         {
                             if (TextRefCounter.HasMultiReference(valueRangeViewModel.ValueRange.Name.TextId))
                             {
-                                valueRangeViewModel.ValueRange.Name.TextId = Utility.CreateUniqueId("T_");
+                                valueRangeViewModel.ValueRange.Name.TextId = SolvoTra.IOLink.IODD.Helper.Utility.CreateUniqueId("T_");
                             }
                         }
                     }

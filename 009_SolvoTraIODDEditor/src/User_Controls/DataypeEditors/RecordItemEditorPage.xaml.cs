@@ -38,7 +38,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
         NumericTypeEditor _floatEditor = new NumericTypeEditor(new Float32_t());
         StringEditor _stringEditor = new StringEditor();
         OctetStringEditor _octetStringEditor = new OctetStringEditor();
-        DatatypeRefSelector _datatypeRefEditor = new DatatypeRefSelector(allowsCreation: true);
+        DatatypeRefSelector _datatypeRefEditor = new DatatypeRefSelector(isDefaultValueConfigurable: true);
 
         /// <summary>
         /// constructor for editing a record item
@@ -109,7 +109,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
 
             //create a new record item
             _recordItemViewModel = new RecordItemViewModel_t(recordItem: new RecordItem_t(),
-                                                             datatypeCollection: datatypeCollection);
+                                                             dataTypeCollection: datatypeCollection);
             _recordItemViewModel.IsDefaultValueEnabled = canHaveDefaultValue;
 
             //set the data cotext
@@ -268,7 +268,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
             var textbox = ((Button)sender).Name.Equals("ButtonSelectName") ? TextBoxName : TextBoxDescription;
 
             //navigate to the text ref selector
-            NavigationService?.Navigate(new TextRefSelectorPage(textbox: textbox));
+            NavigationService?.Navigate(new TextRefSelectorPage(textRefTextBox: textbox));
         }
 
         private void ButtonSave_Click(object sender, RoutedEventArgs e)

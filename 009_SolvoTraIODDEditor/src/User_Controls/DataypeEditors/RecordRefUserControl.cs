@@ -45,7 +45,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
                     {
                         RecordItemInfos.Add(new RecordItemInfo_t()
                         {
-                            Subindex = i,
+                            Subindex = (byte)i,
                         });
                     }
                 }
@@ -63,7 +63,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
                 {
                     RecordItemInfos.Add(new RecordItemInfo_t()
                     {
-                        Subindex = i,
+                        Subindex = (byte)i,
                     });
                 }
             }

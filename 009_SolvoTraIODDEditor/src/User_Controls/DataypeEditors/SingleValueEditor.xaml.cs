@@ -38,7 +38,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
             InitializeComponent();
 
             //create the view model
-            ViewModel = SingleValueViewModelFactory.CreateViewModel(datatype: datatype);
+            ViewModel = SingleValueViewModelFactory.CreateViewModel(numericType: datatype);
 
             //set the data context
             this.DataContext = ViewModel;
@@ -65,7 +65,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
             _originalSingleValue = singleValue;
 
             //create the view model
-            ViewModel = SingleValueViewModelFactory.CreateViewModel(datatype: datatype);
+            ViewModel = SingleValueViewModelFactory.CreateViewModel(numericType: datatype);
 
             //create a copy of the single value
             ViewModel.SingleValue = IOLink.IODD.Helper.Utility.Clone(singleValue);

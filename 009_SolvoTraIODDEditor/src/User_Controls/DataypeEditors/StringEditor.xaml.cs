@@ -69,7 +69,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
 			{
 				get
 				{
-					if (StringDatatype.Encoding == StringEncoding.Default)
+					if (StringDatatype.Encoding == StringEncoding.UTF8)
 						return 0;
 					else
 						return 1;
@@ -78,7 +78,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
 				set
 				{
 					if (value == 0)
-						StringDatatype.Encoding = StringEncoding.Default;
+						StringDatatype.Encoding = StringEncoding.UTF8;
 					else
 						StringDatatype.Encoding = StringEncoding.UTF8;
 					OnPropertyChanged(nameof(EncodingComboboxIndex));

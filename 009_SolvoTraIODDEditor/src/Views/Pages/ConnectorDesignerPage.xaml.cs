@@ -35,16 +35,16 @@ namespace SolvoTra.IODD_Editor.Views.Pages
         {
             switch (connection.ConnectionType)
             {
-                case ConnectionTypes.M5:
-                case ConnectionTypes.M8:
-                case ConnectionTypes.M12_4:
-                    var l_wire = connection.Wires.Find(wire => wire.WireName == WireType.L2);
+                case ConnectionTypes.M5ConnectionT:
+                case ConnectionTypes.M8ConnectionT:
+                case ConnectionTypes.M12_4ConnectionT:
+                    var l_wire = connection.Wires.Find(wire => wire.WireName == WireType.Wire2);
 
                     if (l_wire != null)
                     {
-                        if (Utility.FindItem(_pins, item => item.Pin == WireType.L2, out var outItem))
+                        if (Utility.FindItem(_pins, item => item.Pin == WireType.Wire2, out var outItem))
                         {
-                            outItem.Color = WireColor.White;
+                            outItem.Color = WireColor.WH;
                             outItem.Function = l_wire.Function;
 
                             if (l_wire.Name != null && !string.IsNullOrEmpty(l_wire.Name.Value))
@@ -54,11 +54,11 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                         }
                     }
                     break;
-                case ConnectionTypes.M12_5:
+                case ConnectionTypes.M12_5ConnectionT:
                     {
-                        var l1_wire = connection.Wires.Find(wire => wire.WireName == WireType.L2);
+                        var l1_wire = connection.Wires.Find(wire => wire.WireName == WireType.Wire2);
 
-                        if (l1_wire != null && Utility.FindItem(_pins, item => item.Pin == WireType.L2, out var l1WireViewModel))
+                        if (l1_wire != null && Utility.FindItem(_pins, item => item.Pin == WireType.Wire2, out var l1WireViewModel))
                         {
                             l1WireViewModel.Color = l1_wire.Color;
                             l1WireViewModel.Function = l1_wire.Function;
@@ -68,9 +68,9 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                             }
                         }
 
-                        var l2_wire = connection.Wires.Find(wire => wire.WireName == WireType.L5);
+                        var l2_wire = connection.Wires.Find(wire => wire.WireName == WireType.Wire5);
 
-                        if (l2_wire != null && Utility.FindItem(_pins, item => item.Pin == WireType.L5, out var l2WireViewModel3Pin))
+                        if (l2_wire != null && Utility.FindItem(_pins, item => item.Pin == WireType.Wire5, out var l2WireViewModel3Pin))
                         {
                             l2WireViewModel3Pin.Color = l2_wire.Color;
                             l2WireViewModel3Pin.Function = l2_wire.Function;
@@ -82,8 +82,8 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                         }
                         break;
                     }
-                case ConnectionTypes.Unknown:
-                case ConnectionTypes.Other:
+                case ConnectionTypes.CableConnectionT:
+                case ConnectionTypes.OtherConnectionT:
                     foreach (var wireViewModel in _pins)
                     {
                         var wire = connection.Wires.Find(x => x.WireName == wireViewModel.Pin);
@@ -121,34 +121,34 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                     case 2:
                         _pins = new ObservableCollection<PinViewModel_t>
                         {
-                            new PinViewModel_t(CreateWire(WireColor.Brown, WireFunction.NC, WireType.L), true, false, false),
-                            new PinViewModel_t(CreateWire(WireColor.White, WireFunction.Default, WireType.L2), true, false, true),
-                            new PinViewModel_t(CreateWire(WireColor.Green, WireFunction.DO_Ax, WireType.L3), true, false, false),
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Shield, WireType.L4), true, false, false)
+                            new PinViewModel_t(CreateWire(WireColor.BN, WireFunction.Power_supply_positive, WireType.Wire1), true, false, false),
+                            new PinViewModel_t(CreateWire(WireColor.WH, WireFunction.Other, WireType.Wire2), true, false, true),
+                            new PinViewModel_t(CreateWire(WireColor.BU, WireFunction.Power_supply_negative, WireType.Wire3), true, false, false),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.CQ, WireType.Wire4), true, false, false)
                         };
                         break;
                     case 3:
                         _pins = new ObservableCollection<PinViewModel_t>
                         {
-                            new PinViewModel_t(CreateWire(WireColor.Brown, WireFunction.NC, WireType.L), true, false, false),
-                            new PinViewModel_t(CreateWire(WireColor.White, WireFunction.Default, WireType.L2), true, false, true),
-                            new PinViewModel_t(CreateWire(WireColor.Green, WireFunction.DO_Ax, WireType.L3), true, false, false),
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Shield, WireType.L4), true, false, false),
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default, WireType.L5), true, false, true)
+                            new PinViewModel_t(CreateWire(WireColor.BN, WireFunction.Power_supply_positive, WireType.Wire1), true, false, false),
+                            new PinViewModel_t(CreateWire(WireColor.WH, WireFunction.Other, WireType.Wire2), true, false, true),
+                            new PinViewModel_t(CreateWire(WireColor.BU, WireFunction.Power_supply_negative, WireType.Wire3), true, false, false),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.CQ, WireType.Wire4), true, false, false),
+                            new PinViewModel_t(CreateWire(WireColor.GY, WireFunction.NC, WireType.Wire5), true, false, true)
                         };
                         break;
                     default:
                         _pins = new ObservableCollection<PinViewModel_t>
                         {
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default, WireType.L), false, true, true),
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default, WireType.L2), false, true, true),
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default, WireType.L3), false, true, true),
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default, WireType.L4), false, true, true),
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default, WireType.L5), false, true, true),
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default, WireType.L6), false, true, true),
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default, WireType.L7), false, true, true),
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default, WireType.L8), false, true, true),
-                            new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default, WireType.L9), false, true, true)
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire1), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire2), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire3), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire4), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire5), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire6), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire7), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire8), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire9), false, true, true)
                         };
                         break;
                 }
@@ -165,7 +165,7 @@ namespace SolvoTra.IODD_Editor.Views.Pages
 
                 switch ((ConnectionTypes)ComboBoxConnectionType.SelectedIndex)
                 {
-                    case ConnectionTypes.M5:
+                    case ConnectionTypes.M5ConnectionT:
                         foreach (var image in page.ImageManagerViewModel.ImageList)
                         {
                             if (image.FileName == "m5")
@@ -175,7 +175,7 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                             }
                         }
                         break;
-                    case ConnectionTypes.M8:
+                    case ConnectionTypes.M8ConnectionT:
                         foreach (var image in page.ImageManagerViewModel.ImageList)
                         {
                             if (image.FileName == "m8")
@@ -185,7 +185,7 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                             }
                         }
                         break;
-                    case ConnectionTypes.M12_4:
+                    case ConnectionTypes.M12_4ConnectionT:
                         foreach (var image in page.ImageManagerViewModel.ImageList)
                         {
                             if (image.FileName == "m12-4")
@@ -195,7 +195,7 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                             }
                         }
                         break;
-                    case ConnectionTypes.M12_5:
+                    case ConnectionTypes.M12_5ConnectionT:
                         foreach (var image in page.ImageManagerViewModel.ImageList)
                         {
                             if (image.FileName == "m12-5")
@@ -213,40 +213,40 @@ namespace SolvoTra.IODD_Editor.Views.Pages
         {
             switch (connectionType)
             {
-                case ConnectionTypes.M5:
-                case ConnectionTypes.M8:
-                case ConnectionTypes.M12_4:
+                case ConnectionTypes.M5ConnectionT:
+                case ConnectionTypes.M8ConnectionT:
+                case ConnectionTypes.M12_4ConnectionT:
                     _pins = new ObservableCollection<PinViewModel_t>
                     {
-                        new PinViewModel_t(CreateWire(WireColor.Brown,   WireFunction.NC,   WireType.L),  true, false, false),
-                        new PinViewModel_t(CreateWire(WireColor.White,   WireFunction.Default, WireType.L2), true, false, true),
-                        new PinViewModel_t(CreateWire(WireColor.Green,   WireFunction.DO_Ax,WireType.L3), true, false, false),
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Shield, WireType.L4), true, false, false)
+                        new PinViewModel_t(CreateWire(WireColor.BN,   WireFunction.Power_supply_positive,   WireType.Wire1),  true, false, false),
+                        new PinViewModel_t(CreateWire(WireColor.WH,   WireFunction.Other, WireType.Wire2), true, false, true),
+                        new PinViewModel_t(CreateWire(WireColor.BU,   WireFunction.Power_supply_negative,WireType.Wire3), true, false, false),
+                        new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.CQ, WireType.Wire4), true, false, false)
                     };
                     break;
 
-                case ConnectionTypes.M12_5:
+                case ConnectionTypes.M12_5ConnectionT:
                     _pins = new ObservableCollection<PinViewModel_t>
                     {
-                        new PinViewModel_t(CreateWire(WireColor.Brown,   WireFunction.NC,   WireType.L),  true, false, false),
-                        new PinViewModel_t(CreateWire(WireColor.White,   WireFunction.Default, WireType.L2), true, false, true),
-                        new PinViewModel_t(CreateWire(WireColor.Green,   WireFunction.DO_Ax,WireType.L3), true, false, false),
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Shield, WireType.L4), true, false, false),
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default, WireType.L5), true, false, true)
+                        new PinViewModel_t(CreateWire(WireColor.BN,   WireFunction.Power_supply_positive,   WireType.Wire1),  true, false, false),
+                        new PinViewModel_t(CreateWire(WireColor.WH,   WireFunction.Other, WireType.Wire2), true, false, true),
+                        new PinViewModel_t(CreateWire(WireColor.BU,   WireFunction.Power_supply_negative,WireType.Wire3), true, false, false),
+                        new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.CQ, WireType.Wire4), true, false, false),
+                        new PinViewModel_t(CreateWire(WireColor.GY, WireFunction.NC, WireType.Wire5), true, false, true)
                     };
                     break;
                 default:
                     _pins = new ObservableCollection<PinViewModel_t>
                     {
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default,   WireType.L),  false, true, true),
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default,   WireType.L2), false, true, true),
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default,   WireType.L3), false, true, true),
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default,   WireType.L4), false, true, true),
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default,   WireType.L5), false, true, true),
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default,   WireType.L6), false, true, true),
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default,   WireType.L7), false, true, true),
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default,   WireType.L8), false, true, true),
-                        new PinViewModel_t(CreateWire(WireColor.Default, WireFunction.Default,   WireType.L9), false, true, true)
+                        new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other,   WireType.Wire1),  false, true, true),
+                        new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other,   WireType.Wire2), false, true, true),
+                        new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other,   WireType.Wire3), false, true, true),
+                        new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other,   WireType.Wire4), false, true, true),
+                        new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other,   WireType.Wire5), false, true, true),
+                        new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other,   WireType.Wire6), false, true, true),
+                        new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other,   WireType.Wire7), false, true, true),
+                        new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other,   WireType.Wire8), false, true, true),
+                        new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other,   WireType.Wire9), false, true, true)
                     };
                     break;
             }
@@ -399,7 +399,7 @@ namespace SolvoTra.IODD_Editor.Views.Pages
 
             _connectionViewModel.Connection.Description = TextBoxDescription.TextRef;
 
-            if (_connectionViewModel.ConnectionType == ConnectionTypes.Other && _connectionViewModel.Connection.Description == null)
+            if (_connectionViewModel.ConnectionType == ConnectionTypes.OtherConnectionT && _connectionViewModel.Connection.Description == null)
             {
                 MessageBox.Show("The description is mandatory for the 'Other' connection type.", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;

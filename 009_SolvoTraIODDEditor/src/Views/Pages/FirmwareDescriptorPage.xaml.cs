@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using SolvoTra.IODD_Editor.User_Controls.IolfwPackagerControl;
+using static SolvoTra.IODD_Editor.User_Controls.IolfwPackagerControl;
 using SolvoTra.IOLink.IODD.Types;
 
 namespace SolvoTra.IODD_Editor.Views.Pages

@@ -1,4 +1,3 @@
-using MahApps.Metro.IconPacks;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -15,7 +14,6 @@ using SolvoTra.IODD_Editor.User_Controls;
 using System.Windows.Controls.Primitives;
 using System.Security.AccessControl;
 using SolvoTra.IODD_Editor.User_Controls.DataypeEditors;
-using SolvoTra.IODD_Editor.Pages;
 using System.Windows.Media.Animation;
 
 

@@ -113,7 +113,7 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                 //Assures that the numeric record item is being displayed
                 if (recordItem.SimpleDatatype is NumericType_t)
                 {
-                    var subindex = Utility.FormatNumber(recordItem.Subindex, ApplicationSettings_t.GetInstance().UserSettings.NumberFormat, appendPrefix: true);
+                    var subindex = Utility.FormatNumber(recordItem.Subindex, ApplicationSettings_t.GetInstance().UserSettings.NumberFormat, withPrefix: true);
                     this.ComboBoxRecordItems.Items.Add(subindex);
                 }
             }  

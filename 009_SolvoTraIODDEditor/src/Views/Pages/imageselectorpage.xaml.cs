@@ -4,7 +4,7 @@ using System.Windows.Navigation;
 using System.Collections.ObjectModel;
 using MahApps.Metro.Controls;
 
-using SolvoTra.IODD_Editor.Classes.Enums;
+using static SolvoTra.IODD_Editor.Classes.Enums;
 using SolvoTra.IODD_Editor.ViewModels;
 using SolvoTra.IOLink.IODD.Helper;
 
