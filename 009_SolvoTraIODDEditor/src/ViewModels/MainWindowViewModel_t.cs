@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
 using System.Windows;
+using SolvoTra.IODD_Editor.Checkers;
 using SolvoTra.IODD_Editor.Classes;
 using SolvoTra.IODD_Editor.Views;
 using SolvoTra.Common.Utility;
@@ -44,6 +46,25 @@ namespace SolvoTra.IODD_Editor.ViewModels
         }
 
         public bool ShowErrorList { get; set; }
+
+        /// <summary>
+        /// The issues of the last check, shown in the error list.
+        /// </summary>
+        public ObservableCollection<Issue_t> Issues { get; } = new ObservableCollection<Issue_t>();
+
+        /// <summary>
+        /// Shows the issues of a check: the error list, and the number of errors among them.
+        /// </summary>
+        public void SetIssues(IEnumerable<Issue_t> issues)
+        {
+            Issues.Clear();
+            foreach (Issue_t issue in issues)
+            {
+                Issues.Add(issue);
+            }
+            ErrorCount = Issues.Count(x => x.Type == IssueType.Error);
+            ResultVisibility = Issues.Count > 0;
+        }
 
         public bool _wasSavedBefore = true;
         public bool WasSavedBefore { get => _wasSavedBefore; set { if (_wasSavedBefore != value) { _wasSavedBefore = value; OnPropertyChanged(nameof(WasSavedBefore)); } } }
