@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using SolvoTra.IOLink.IODD.Types;
@@ -132,6 +133,11 @@ namespace SolvoTra.IODD_Editor.Classes
         /// The base address of the IODDfinder's web API, which the IODDfinder search and download use.
         /// </summary>
         public string IoddFinderBaseAddress { get; set; } = "https://ioddfinder.io-link.com/api/";
+
+        /// <summary>
+        /// The recently opened IODD files, the oldest first.
+        /// </summary>
+        public List<string> RecentFiles { get; set; } = new List<string>();
 
         public bool DirectDataGridEditingDisabled { get; set; }
 

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using IODDCheckerWrapper;
 using IODDCheckerWrapper.Types;
 using SolvoTra.IODD_Editor.Checkers;
 using SolvoTra.IODD_Editor.ViewModels;
+using SolvoTra.IODDSimplifier;
 using SolvoTra.IOLink.IODD;
 using SolvoTra.IOLink.IODD.Helper;
 using SolvoTra.IOLink.IODD.Types;
@@ -116,6 +118,16 @@ namespace SolvoTra.IODD_Editor.Classes
         }
 
         /// <summary>
+        /// Puts the editor's user interface into the model: written and read back, so that its references resolve
+        /// in the IODD's variables and process data as a parsed one's do.
+        /// </summary>
+        public void SetUserInterface(IOLinkUserInterface_t userInterface)
+        {
+            XmlNode node = userInterface.ToXmlNode(new XmlDocument(), Iodd.CommNetworkProfile.IoLinkRevision);
+            Iodd.UserInterface = new UserInterface_t(node, Iodd.VariableCollection, Iodd.ProcessDataCollection);
+        }
+
+        /// <summary>
         /// The IODD as an XML document (the model's <c>ToXmlNode</c>).
         /// </summary>
         public XmlDocument ToXmlDocument()
@@ -150,7 +162,38 @@ namespace SolvoTra.IODD_Editor.Classes
         {
             Directory.CreateDirectory(outputDirectory);
             string path = Path.Combine(outputDirectory, fileName + ".xml");
-            ToXmlDocument().Save(path);
+            List<Language_t> languageFiles = new List<Language_t>();
+            XmlDocument document;
+            UseTexts();
+            if (settings.UserSettings.UseSeparateLanguageFiles && Texts != null)
+            {
+                languageFiles.AddRange(Texts.Languages.Skip(1));
+                Texts.Languages.RemoveRange(1, languageFiles.Count);
+            }
+            try
+            {
+                document = ToXmlDocument();
+            }
+            finally
+            {
+                Texts?.Languages.AddRange(languageFiles);
+            }
+            if (settings.UserSettings.InsertApplicationInfo)
+            {
+                document.InsertBefore(document.CreateComment($" Built with {AppConstants.ProductName} {typeof(IoddProject_t).Assembly.GetName().Version} "), document.DocumentElement);
+            }
+            List<string> textIds = settings.UserSettings.SimplifyTextIds && Texts != null ? Texts.PrimaryLanguage.TextCollection.Keys.ToList() : null;
+            Save(document, path, textIds);
+            foreach (Language_t language in languageFiles)
+            {
+                // A language file beside the IODD: <IODD name>-<language>.xml
+                XmlDocument languageDocument = new XmlDocument();
+                languageDocument.AppendChild(languageDocument.CreateXmlDeclaration("1.0", "utf-8", null));
+                XmlNode root = languageDocument.AppendChild(languageDocument.CreateElement("IODDLanguage", IODD_Constants.DefaultNamespaceUri));
+                root.AppendChild(languageDocument.CreateElement(ExternalTextCollection_t.NodeName, IODD_Constants.DefaultNamespaceUri))
+                    .AppendChild(language.ToXmlNode(languageDocument, ExternalTextCollection_t.ElementLanguage));
+                Save(languageDocument, Path.Combine(outputDirectory, $"{fileName}-{language.Language.ToString().ToLowerInvariant()}.xml"), textIds);
+            }
             if (!ViewModel.GeneratedFiles.Contains(path))
             {
                 ViewModel.GeneratedFiles.Add(path);
@@ -184,6 +227,18 @@ namespace SolvoTra.IODD_Editor.Classes
                 OutputTestCases = settings.UserSettings.ShowIoddCheckerTestCases
             };
             return IODDChecker.Validate(path, properties, version, out report);
+        }
+
+        /// <summary>
+        /// Writes a built document, its text ids replaced by TI_n (the same n in the IODD and its language files) when a list is given.
+        /// </summary>
+        private static void Save(XmlDocument document, string path, List<string> textIds)
+        {
+            if (textIds != null)
+            {
+                IODDExtensions.SimplifyXml(document, textIds);
+            }
+            document.Save(path);
         }
 
         private void SetFilePath(string path)

@@ -854,6 +854,25 @@ namespace SolvoTra.IODD_Editor.ViewModels
         }
 
         /// <summary>
+        /// Gets / sets the base address of the IODDfinder's web API.
+        /// </summary>
+        public string IoddFinderBaseAddress
+        {
+            get
+            {
+                return ApplicationSettings_t.GetInstance().UserSettings.IoddFinderBaseAddress;
+            }
+            set
+            {
+                if (!string.IsNullOrEmpty(value) && value != ApplicationSettings_t.GetInstance().UserSettings.IoddFinderBaseAddress)
+                {
+                    ApplicationSettings_t.GetInstance().UserSettings.IoddFinderBaseAddress = value;
+                    OnPropertyChanged(nameof(IoddFinderBaseAddress));
+                }
+            }
+        }
+
+        /// <summary>
         /// Tells the compiler to simplify the text ids.
         /// </summary>
         public bool SimplifyTextIds

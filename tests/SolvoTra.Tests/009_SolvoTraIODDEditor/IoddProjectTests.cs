@@ -6,6 +6,8 @@ using IODDCheckerWrapper.Types;
 using SolvoTra.IODD_Editor.Checkers;
 using SolvoTra.IODD_Editor.Classes;
 using SolvoTra.IODD_Editor.ViewModels;
+using SolvoTra.IOLink.IODD;
+using SolvoTra.IOLink.IODD.Types;
 using SolvoTra.Tests.IOLinkIODD;
 using Xunit;
 
@@ -82,6 +84,26 @@ namespace SolvoTra.Tests.IODDEditor
             settings.Standards.CheckerV11Path = string.Empty;
             Assert.Null(project.Build(output, "Built-Device-IODD1.1", settings, out report));
             Assert.Contains("no IODD checker program", report);
+        }
+
+        [Fact]
+        public void BuildWritesSeparateLanguageFilesAndSimplifiedTextIdsThatParseAgain()
+        {
+            IoddProject_t project = OpenTestIodd();
+            var settings = new ApplicationSettings_t();
+            settings.UserSettings.UseSeparateLanguageFiles = true;
+            settings.UserSettings.SimplifyTextIds = true;
+            string output = TestPaths.TempFolder();
+
+            project.Build(output, "Lang-Device-IODD1.1", settings, out _);
+
+            Assert.True(File.Exists(Path.Combine(output, "Lang-Device-IODD1.1-de.xml")));
+            IOLinkDeviceDescription_t built = IODDHandler_t.Parse(Path.Combine(output, "Lang-Device-IODD1.1.xml"), out string error);
+            Assert.True(built != null, error);
+            Assert.Matches("^TI_[0-9]+$", built.DeviceIdentity.DeviceName.TextId);
+            Assert.Equal("Test Device", built.DeviceIdentity.DeviceName.Value);
+            Assert.Equal("Testgerät", IODDHandler_t.SetNewLanguage(Languages.DE, out error).DeviceIdentity.DeviceName.Value);
+            Assert.Equal(2, project.Texts.Languages.Count);
         }
     }
 }
