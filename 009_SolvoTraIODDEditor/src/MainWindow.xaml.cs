@@ -312,6 +312,8 @@ namespace IODD_Editor
                 return;
             }
 
+            // an import parses another IODD, which replaces the shared texts
+            IOLinkDeviceDescriptionBase_t.ExternalTextCollection = _project.Texts;
             IEnumerable<TextRef_t> textRefs = DeviceInfoView.TextRefs.Concat(CommunicationView.TextRefs).Concat(EventsView.TextRefs).Concat(ErrorsView.TextRefs)
                 .Concat(DatatypeView.TextRefs).Concat(VariableView.TextRefs).Concat(ProcessDataView.TextRefs).Concat(MenuView.TextRefs);
             LanguageView.UpdateExternalTextCollection(textRefs.Where(x => x != null && !string.IsNullOrEmpty(x.TextId)).GroupBy(x => x.TextId).Select(x => x.First()).ToList());
@@ -433,7 +435,7 @@ namespace IODD_Editor
                 Filter = "IODD (*-IODD1.1.xml;*-IODD1.0.1.xml)|*-IODD1.1.xml;*-IODD1.0.1.xml|XML files (*.xml)|*.xml",
                 InitialDirectory = FolderPath ?? string.Empty
             };
-            if (dialog.ShowDialog(this) == true)
+            if (ConfirmUnsavedChanges() && dialog.ShowDialog(this) == true)
             {
                 OpenIodd(dialog.FileName);
             }
@@ -441,7 +443,7 @@ namespace IODD_Editor
 
         private void MenuRecentFile_Click(object sender, RoutedEventArgs e)
         {
-            if (((MenuItem)e.OriginalSource).DataContext is RecentFile_t recentFile)
+            if (((FrameworkElement)sender).DataContext is RecentFile_t recentFile && ConfirmUnsavedChanges())
             {
                 OpenIodd(recentFile.FilePath);
             }
@@ -502,7 +504,7 @@ namespace IODD_Editor
             control.IODDDownloaded += (path, import) => Dispatcher.BeginInvoke(new Action(() =>
             {
                 MessageLogger.AddNotification(new IoddDownloadedNotification_t("IODD downloaded", path, path));
-                if (import)
+                if (import && ConfirmUnsavedChanges())
                 {
                     OpenIodd(path);
                 }
@@ -568,16 +570,25 @@ namespace IODD_Editor
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            if (_project.Iodd != null && !_viewModel.WasSavedBefore)
+            if (!ConfirmUnsavedChanges())
             {
-                MessageBoxResult answer = MessageBox.Show(this, "Save the changes of the IODD?", "Close", MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
-                if (answer == MessageBoxResult.Cancel || answer == MessageBoxResult.Yes && !SaveIodd(_project.FilePath))
-                {
-                    e.Cancel = true;
-                    return;
-                }
+                e.Cancel = true;
+                return;
             }
             SaveSettings();
+        }
+
+        /// <summary>
+        /// Asks whether to save the changes of the open IODD, and saves it; false when the user cancels or the save fails.
+        /// </summary>
+        private bool ConfirmUnsavedChanges()
+        {
+            if (_project.Iodd == null || _viewModel.WasSavedBefore)
+            {
+                return true;
+            }
+            MessageBoxResult answer = MessageBox.Show(this, "Save the changes of the IODD?", _viewModel.ProjectName, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+            return answer == MessageBoxResult.No || answer == MessageBoxResult.Yes && SaveIodd(_project.FilePath);
         }
 
         private void SaveSettings()

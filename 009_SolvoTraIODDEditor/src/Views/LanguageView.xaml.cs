@@ -82,7 +82,7 @@ namespace SolvoTra.IODD_Editor.Views
             {
                 lock (_objectLock)
                 {
-                    ExternalTextCollection_t externalTextCollection = new ExternalTextCollection_t();
+                    ExternalTextCollection_t externalTextCollection = new ExternalTextCollection_t { PrimaryLanguage = new Language_t() };
                     foreach (ExpandableObject expandableObject in _textCollection)
                     {
                         if (expandableObject.Values.TryGetValue("EN", out string value))

@@ -60,6 +60,7 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                 var variable = new Variable_t
                 {
                     Id = ApplicationSettings_t.GetInstance().UserSettings.VariablePrefix,
+                    Name = new TextRef_t(),
                     AccessRights = new AccessRights_t(true, true)
                 };
                 VariableModel = new VariableViewModel_t(variable);
