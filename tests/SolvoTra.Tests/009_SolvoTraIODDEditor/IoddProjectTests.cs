@@ -36,6 +36,11 @@ namespace SolvoTra.Tests.IODDEditor
             Assert.Equal(issues.Count(x => x.Type == IssueType.Error), project.ViewModel.ErrorCount);
             Assert.Equal("Test-Device-IODD1.1", project.ViewModel.ProjectName);
 
+            // the main window puts the menu view's user interface back into the model before each check and save
+            string written = project.ToXmlDocument().OuterXml;
+            project.SetUserInterface(new IOLinkUserInterface_t(project.Iodd.UserInterface));
+            Assert.Equal(written, project.ToXmlDocument().OuterXml);
+
             string saved = Path.Combine(TestPaths.TempFolder(), "Saved-Device-IODD1.1.xml");
             project.Save(saved);
             var again = new IoddProject_t(new MainWindowViewModel_t());
