@@ -1,3 +1,4 @@
+// Part of the stand-in GARTARO node: a module (head node or submodule) with its object dictionary and state.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+// Part of the stand-in GARTARO node: datatypes, objects and entries of a module's object dictionary.
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;

@@ -7,7 +7,7 @@
 //     2 (ValidationError) the root is not an IODevice, or ProfileBody, ExternalTextCollection or Stamp is missing
 //     7 (StampNotValid)   with -crc: the Stamp's crc differs from the CRC-32 of the file with that value left empty
 //     0 (Ok)              otherwise; -s writes the computed crc into the Stamp first
-//     5 (Commandline)     unknown option or no file; 6 (AccessDenied) the file cannot be read; 4 (Help) -h
+//     5 (Commandline)     unknown option or no file; 6 (AccessDenied) the file cannot be read
 using System;
 using System.IO;
 using System.Text;
@@ -31,10 +31,10 @@ namespace IODDChecker
                 return 0;
             }
 
-            if (args.Length == 0 || args[0] == "-h")
+            if (args.Length == 0)
             {
                 Console.WriteLine("usage: IODDChecker <iodd.xml> [-crc] [-s] [-w] [-p] | -v");
-                return args.Length == 0 ? 5 : 4;
+                return 5;
             }
 
             string path = args[0];

@@ -5,25 +5,21 @@ using System.Collections.Generic;
 namespace Microsoft.Msagl.Drawing
 {
     /// <summary>
-    /// Direction in which the layers of a graph follow each other (TB: top to bottom, LR: left to right).
+    /// Direction in which the layers of a graph follow each other (LR: left to right).
     /// </summary>
     public enum LayerDirection
     {
-        TB,
-        LR,
-        BT,
-        RL
+        LR
     }
 
     public enum Shape
     {
-        Box,
-        Ellipse
+        Box
     }
 
     public class GraphAttr
     {
-        public LayerDirection LayerDirection { get; set; } = LayerDirection.TB;
+        public LayerDirection LayerDirection { get; set; } = LayerDirection.LR;
     }
 
     public class NodeAttr

@@ -60,21 +60,16 @@ namespace Microsoft.Msagl.WpfGraphControl
                 }
             }
 
-            LayerDirection direction = _graph.Attr.LayerDirection;
-            bool horizontal = direction == LayerDirection.LR || direction == LayerDirection.RL;
-            bool reversed = direction == LayerDirection.BT || direction == LayerDirection.RL;
-            int lastLayer = layer.Values.DefaultIfEmpty(0).Max();
             Dictionary<int, int> used = new Dictionary<int, int>();
             Dictionary<string, Rect> boxes = new Dictionary<string, Rect>();
             foreach (Node node in nodes)
             {
-                int l = reversed ? lastLayer - layer[node.Id] : layer[node.Id];
+                int l = layer[node.Id];
                 int row;
                 used.TryGetValue(l, out row);
                 used[l] = row + 1;
-                double along = l * ((horizontal ? NodeWidth : NodeHeight) + LayerGap);
-                double across = row * ((horizontal ? NodeHeight : NodeWidth) + NodeGap);
-                boxes[node.Id] = horizontal ? new Rect(along, across, NodeWidth, NodeHeight) : new Rect(across, along, NodeWidth, NodeHeight);
+                // layers from left to right (LayerDirection.LR, the one direction the editor sets)
+                boxes[node.Id] = new Rect(l * (NodeWidth + LayerGap), row * (NodeHeight + NodeGap), NodeWidth, NodeHeight);
             }
 
             foreach (Edge edge in _graph.Edges)
@@ -92,7 +87,6 @@ namespace Microsoft.Msagl.WpfGraphControl
                     Background = Brushes.White,
                     BorderBrush = Brushes.Black,
                     BorderThickness = new Thickness(1),
-                    CornerRadius = new CornerRadius(node.Attr.Shape == Drawing.Shape.Ellipse ? NodeHeight / 2 : 0),
                     ToolTip = node.Id,
                     Child = new TextBlock { Text = node.Id, TextTrimming = TextTrimming.CharacterEllipsis, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center, Margin = new Thickness(4, 0, 4, 0) },
                 };

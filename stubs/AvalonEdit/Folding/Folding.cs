@@ -37,14 +37,6 @@ namespace ICSharpCode.AvalonEdit.Folding
 
         public TextArea TextArea { get; private set; }
 
-        /// <summary>
-        /// The foldings, ordered by their start offset.
-        /// </summary>
-        public IEnumerable<NewFolding> AllFoldings
-        {
-            get { return _foldings; }
-        }
-
         public static FoldingManager Install(TextArea textArea)
         {
             if (textArea == null) throw new ArgumentNullException("textArea");

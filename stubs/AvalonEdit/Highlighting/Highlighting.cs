@@ -1,7 +1,5 @@
 // Stand-in for AvalonEdit's highlighting types (the AvalonEdit library is not available here):
 // a definition is a name and its named colours, read from an .xshd file by HighlightingLoader.
-using System;
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 
@@ -23,7 +21,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
     public interface IHighlightingDefinition
     {
         string Name { get; }
-        IEnumerable<HighlightingColor> NamedHighlightingColors { get; }
         HighlightingColor GetNamedColor(string name);
     }
 
@@ -36,33 +33,19 @@ namespace ICSharpCode.AvalonEdit.Highlighting
     }
 
     /// <summary>
-    /// The registered highlighting definitions.
+    /// The registered highlighting definitions (the editor registers none).
     /// </summary>
     public sealed class HighlightingManager : IHighlightingDefinitionReferenceResolver
     {
-        private readonly Dictionary<string, IHighlightingDefinition> _definitions = new Dictionary<string, IHighlightingDefinition>(StringComparer.OrdinalIgnoreCase);
-
         private HighlightingManager()
         {
         }
 
         public static HighlightingManager Instance { get; } = new HighlightingManager();
 
-        public void RegisterHighlighting(string name, IHighlightingDefinition highlighting)
-        {
-            lock (_definitions)
-            {
-                _definitions[name] = highlighting;
-            }
-        }
-
         public IHighlightingDefinition GetDefinition(string name)
         {
-            lock (_definitions)
-            {
-                IHighlightingDefinition definition;
-                return _definitions.TryGetValue(name, out definition) ? definition : null;
-            }
+            return null;
         }
     }
 }

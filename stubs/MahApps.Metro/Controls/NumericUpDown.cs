@@ -16,9 +16,6 @@ namespace MahApps.Metro.Controls
     /// </summary>
     public class NumericUpDown : Control
     {
-        public static readonly RoutedEvent ValueChangedEvent = EventManager.RegisterRoutedEvent(
-            "ValueChanged", RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<double?>), typeof(NumericUpDown));
-
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register(
             "Value", typeof(double?), typeof(NumericUpDown),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnValueChanged, CoerceValueToRange));
@@ -49,12 +46,6 @@ namespace MahApps.Metro.Controls
             _textBox.LostFocus += (sender, e) => CommitText();
             _textBox.PreviewKeyDown += TextBox_PreviewKeyDown;
             AddVisualChild(_root);
-        }
-
-        public event RoutedPropertyChangedEventHandler<double?> ValueChanged
-        {
-            add { AddHandler(ValueChangedEvent, value); }
-            remove { RemoveHandler(ValueChangedEvent, value); }
         }
 
         public double? Value
@@ -171,9 +162,7 @@ namespace MahApps.Metro.Controls
 
         private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            NumericUpDown control = (NumericUpDown)d;
-            control.ShowValue();
-            control.RaiseEvent(new RoutedPropertyChangedEventArgs<double?>((double?)e.OldValue, (double?)e.NewValue, ValueChangedEvent));
+            ((NumericUpDown)d).ShowValue();
         }
     }
 }

@@ -60,11 +60,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
 
             public string Name { get; private set; }
 
-            public IEnumerable<HighlightingColor> NamedHighlightingColors
-            {
-                get { return _colors.Values; }
-            }
-
             public HighlightingColor GetNamedColor(string name)
             {
                 HighlightingColor color;
