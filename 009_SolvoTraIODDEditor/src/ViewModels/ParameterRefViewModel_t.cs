@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using SolvoTra.IODD_Editor.Classes;
 using SolvoTra.IOLink.IODD;
@@ -242,7 +243,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
             }
             set
             {
-                DisplatFormatSelectedIndex = System.Math.Max(0, DisplayFormats.IndexOf(value));
+                DisplatFormatSelectedIndex = Math.Max(0, DisplayFormats.IndexOf(value));
                 OnPropertyChanged(nameof(DisplayFormat));
             }
         }
@@ -250,12 +251,12 @@ namespace SolvoTra.IODD_Editor.ViewModels
         /// <summary>
         /// The display formats the user can choose from, in the order of DisplayFormats_t.
         /// </summary>
-        public System.Collections.Generic.List<string> DisplayFormats
+        public List<string> DisplayFormats
         {
             get
             {
-                System.Collections.Generic.List<string> formats = new System.Collections.Generic.List<string>();
-                foreach (DisplayFormats_t format in System.Enum.GetValues(typeof(DisplayFormats_t)))
+                List<string> formats = new List<string>();
+                foreach (DisplayFormats_t format in Enum.GetValues(typeof(DisplayFormats_t)))
                 {
                     formats.Add(new DisplayFormat_t() { Format = format }.DisplayFormatToString());
                 }
