@@ -873,11 +873,11 @@ namespace Ixbeza.AdvancedModuleAccessPlugin.ViewModels
                     {
                         try
                         {
-                            result = ExtendedApi.MasterParameterCmd((byte)MasterParameterCmd_t.Cancel);
-                            if (result != Result_t.SuccessResult)
+                            Result_t cancelResult = ExtendedApi.MasterParameterCmd((byte)MasterParameterCmd_t.Cancel);
+                            if (cancelResult != Result_t.SuccessResult)
                             {
                                 PluginMain.ApplicationMessageLogger.LogError(
-                                    $"Could not execute the 'Cancel' MasterParameterCmd, the service result is: {result.ServiceResult.ToString()}");
+                                    $"Could not execute the 'Cancel' MasterParameterCmd, the service result is: {cancelResult.ServiceResult.ToString()}");
                             }
                         }
                         catch (Exception exception)
