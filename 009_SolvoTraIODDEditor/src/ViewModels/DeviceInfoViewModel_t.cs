@@ -74,6 +74,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
             set
             {
                 _deviceIdentity = value;
+                IoddFileNameDeviceNamePart = _deviceIdentity.DeviceName?.Value?.LatinizeGermanCharacters();
             }
         }
 
@@ -383,7 +384,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
         {
             IoddFileName = TrimIoddFileName(ioddFileName);
             _documentInfo = documentInfo;
-            _deviceIdentity = deviceIdentity;
+            DeviceIdentity = deviceIdentity;
             _deviceVariantCollection = new ObservableCollection<DeviceVariantViewModel_t>();
             _additionalDeviceIds = new ObservableCollection<DeviceIdViewModel_t>();
 

@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
+using SolvoTra.Common.Utility.Extensions;
 using SolvoTra.IODD_Editor.Classes;
 using static SolvoTra.IODD_Editor.Classes.Enums;
 using SolvoTra.IODD_Editor.Interfaces;
@@ -170,6 +171,7 @@ namespace SolvoTra.IODD_Editor.Views
       SetCultureInfo();
       this.InitializeComponent();
       this.Reset();
+      this.DeviceNameChanged += (sender, e) => this._deviceInfoViewModel.IoddFileNameDeviceNamePart = e.Name.LatinizeGermanCharacters();
       SearchTextBoxDeviceVariants.SetDataGrid(ListViewDeviceVariants);
       SetDefaultFilter();
     }
@@ -266,6 +268,7 @@ namespace SolvoTra.IODD_Editor.Views
       if (this.TextBoxDeviceName.TextRef != null && this.TextBoxDeviceName.TextRef.TextId.Equals(textId))
       {
         this.TextBoxDeviceName.TextRef.Value = newValue;
+        this.DeviceNameChanged?.Invoke(EventArgs.Empty, new NameChangedEventArgs(this.GetDeviceName()));
         changed = true;
       }
 
@@ -571,6 +574,7 @@ namespace SolvoTra.IODD_Editor.Views
 
           case "ButtonSelectDeviceName":
             this.TextBoxDeviceName.SetTextRef(textRefSelectorWindow.SelectedTextReference);
+            this.DeviceNameChanged?.Invoke(sender, new NameChangedEventArgs(this.GetDeviceName()));
             break;
 
           case "ButtonSelectDeviceFamily":

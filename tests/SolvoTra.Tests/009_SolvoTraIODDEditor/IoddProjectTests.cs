@@ -70,6 +70,17 @@ namespace SolvoTra.Tests.IODDEditor
         }
 
         [Fact]
+        public void TheDeviceInfoGivesBuildTheDeviceNameWithGermanUmlautsReplaced()
+        {
+            IoddProject_t project = OpenTestIodd();
+            var viewModel = new DeviceInfoViewModel_t("Test-Device-IODD1.1", project.Iodd.DocumentInfo, project.Iodd.DeviceIdentity, null);
+            Assert.Equal("Test Device", viewModel.IoddFileNameDeviceNamePart);
+
+            viewModel.DeviceIdentity = new DeviceIdentity_t { DeviceName = new TextRef_t("Drucksensor Größe Ü1") };
+            Assert.Equal("Drucksensor Groesse Ue1", viewModel.IoddFileNameDeviceNamePart);
+        }
+
+        [Fact]
         public void BuildWritesTheIoddAndTheCheckerProgramStampsIt()
         {
             IoddProject_t project = OpenTestIodd();
