@@ -27,7 +27,7 @@ namespace ControlToolHost
     /// IO-Link master and its plug-ins, on the console. It connects the master through the Pelnolia Ethernet driver (017),
     /// picks the master plug-in whose PluginType matches the master's identification and the port plug-ins whose PluginType
     /// matches each port's device, hands them what the SDK says the host hands them (the communication interface; per port
-    /// the ISDU, port and BLOB handlers and the device's IODD from the folder or the catalog), starts them, runs the master
+    /// the ISDU and port handlers and the device's IODD from the folder or the catalog), starts them, runs the master
     /// plug-in's configuration jobs (with the settings restored from --settings), saves its settings (to --save) and
     /// disconnects. The plug-ins are referenced here, as the Control Tool finds them in its plug-in folder.
     /// <para>A plug-in class needs WPF to be loaded (the SDK's plug-ins have a UserControl view). Where WPF is missing (anywhere
@@ -186,10 +186,9 @@ namespace ControlToolHost
 
                 var isdu = new IsduHandler_t(port, master, sharedMutex) { IoddModel = iodd };
                 var portHandler = new PortHandler_t(port, master);
-                var blobHandler = new BlobHandler_t(isdu);
                 Skippable("  port plug-in DataStoragePlugin_t (015)", () =>
                 {
-                    Action dispose = StartPortPlugin(CreateDataStoragePlugin(), status, isdu, portHandler, blobHandler, iodd);
+                    Action dispose = StartPortPlugin(CreateDataStoragePlugin(), status, isdu, portHandler, iodd);
                     if (dispose != null)
                     {
                         started.Add(dispose);
@@ -203,7 +202,7 @@ namespace ControlToolHost
         /// Hands a port plug-in made for the port's device what the host hands it, and starts it.
         /// </summary>
         /// <returns>What ends the plug-in, or null when it is not made for the device.</returns>
-        private static Action StartPortPlugin(IPortPlugin plugin, PortStatus_t status, IIsduHandler isdu, IPortHandler portHandler, IBlobHandler blobHandler, IOLinkDeviceDescriptionBase_t iodd)
+        private static Action StartPortPlugin(IPortPlugin plugin, PortStatus_t status, IIsduHandler isdu, IPortHandler portHandler, IOLinkDeviceDescriptionBase_t iodd)
         {
             IPortPluginType type = plugin.PluginType;
             if (type.VendorId != 0 && (type.VendorId != status.VendorId || (type.DeviceId.HasValue && type.DeviceId != status.DeviceId)))
@@ -213,12 +212,11 @@ namespace ControlToolHost
             }
             plugin.IsduHandler = isdu;
             plugin.PortHandler = portHandler;
-            plugin.BlobHandler = blobHandler;
             plugin.IODD = iodd;
             plugin.Initialize(Logger);
             plugin.IsConnected = true;
             plugin.IsOperating = status.PortStatus == StatusInfo.Operate;
-            Console.WriteLine($"  port plug-in {plugin.Name}: ISDU, port and BLOB handlers{(iodd != null ? " and the IODD" : string.Empty)} handed over, started");
+            Console.WriteLine($"  port plug-in {plugin.Name}: ISDU and port handlers{(iodd != null ? " and the IODD" : string.Empty)} handed over, started");
             return plugin.Dispose;
         }
 
