@@ -23,7 +23,7 @@ using LogType = SolvoTra.ControlTool.SDK.Enumerations.LogType;
 namespace ControlToolHost
 {
     /// <summary>
-    /// ControlToolHost ip:port:slot [--iodd folder] [--settings file] [--save file]: the Control Tool's part with an
+    /// ControlToolHost ip:port:slot [--iodd folder] [--settings file] [--save file] [--checker file]: the Control Tool's part with an
     /// IO-Link master and its plug-ins, on the console. It connects the master through the Pelnolia Ethernet driver (017),
     /// picks the master plug-in whose PluginType matches the master's identification and the port plug-ins whose PluginType
     /// matches each port's device, hands them what the SDK says the host hands them (the communication interface; per port
@@ -37,13 +37,14 @@ namespace ControlToolHost
     public static class Program
     {
         private static readonly ConsoleLogger_t Logger = new ConsoleLogger_t();
+        private static string Checker;   // --checker: the IODD checker program the catalog validates its imports with
 
         [STAThread]
         public static int Main(string[] args)
         {
-            if (!ParseArguments(args, out string connection, out string ioddFolder, out string settingsFile, out string saveFile))
+            if (!ParseArguments(args, out string connection, out string ioddFolder, out string settingsFile, out string saveFile, out Checker))
             {
-                Console.Error.WriteLine("usage: ControlToolHost ip:port:slot [--iodd folder] [--settings file] [--save file]");
+                Console.Error.WriteLine("usage: ControlToolHost ip:port:slot [--iodd folder] [--settings file] [--save file] [--checker file]");
                 return 2;
             }
             var configuration = new PelnoliaEthernetConnectionConfiguration();
@@ -296,7 +297,10 @@ namespace ControlToolHost
         private static string CatalogLookup(ushort vendorId, uint deviceId)
         {
             CreateWpfApplication();
-            CatalogWindow.Settings = new Settings_t();   // the catalog in the user's local application data, IODDs validated
+            CatalogWindow.Settings = new Settings_t   // the catalog in the user's local application data, IODDs validated with the checker
+            {
+                IoddCheckerV101Path = Checker, IoddCheckerV11Path = Checker, IoddCheckerV113Path = Checker,
+            };
             var catalog = new CatalogWindow(TabPages.DevicesTab | TabPages.IoddFinderTab);
             IODD_t iodd = catalog.GetIODD(vendorId, deviceId, null);
             if (iodd == null)
@@ -360,9 +364,10 @@ namespace ControlToolHost
             return result.ServiceResult + (string.IsNullOrEmpty(result.ErrorMessage) ? string.Empty : ": " + result.ErrorMessage);
         }
 
-        private static bool ParseArguments(string[] args, out string connection, out string ioddFolder, out string settingsFile, out string saveFile)
+        private static bool ParseArguments(string[] args, out string connection, out string ioddFolder, out string settingsFile, out string saveFile, out string checker)
         {
             connection = ioddFolder = settingsFile = null;
+            checker = string.Empty;
             saveFile = Path.Combine(Path.GetTempPath(), "ControlToolHost.settings.json");
             for (int i = 0; i < args.Length; i++)
             {
@@ -375,6 +380,7 @@ namespace ControlToolHost
                         case "--iodd": ioddFolder = value; break;
                         case "--settings": settingsFile = value; break;
                         case "--save": saveFile = value; break;
+                        case "--checker": checker = Path.GetFullPath(value); break;
                         default: return false;
                     }
                 }
