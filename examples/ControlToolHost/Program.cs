@@ -23,11 +23,11 @@ using LogType = SolvoTra.ControlTool.SDK.Enumerations.LogType;
 namespace ControlToolHost
 {
     /// <summary>
-    /// ControlToolHost ip:port:slot [--iodd folder] [--settings file] [--save file]: the Control Tool's part with an
+    /// ControlToolHost ip:port:slot [--iodd folder] [--settings file] [--save file] [--checker file]: the Control Tool's part with an
     /// IO-Link master and its plug-ins, on the console. It connects the master through the Pelnolia Ethernet driver (017),
     /// picks the master plug-in whose PluginType matches the master's identification and the port plug-ins whose PluginType
     /// matches each port's device, hands them what the SDK says the host hands them (the communication interface; per port
-    /// the ISDU, port and BLOB handlers and the device's IODD from the folder or the catalog), starts them, runs the master
+    /// the ISDU and port handlers and the device's IODD from the folder or the catalog), starts them, runs the master
     /// plug-in's configuration jobs (with the settings restored from --settings), saves its settings (to --save) and
     /// disconnects. The plug-ins are referenced here, as the Control Tool finds them in its plug-in folder.
     /// <para>A plug-in class needs WPF to be loaded (the SDK's plug-ins have a UserControl view). Where WPF is missing (anywhere
@@ -37,13 +37,14 @@ namespace ControlToolHost
     public static class Program
     {
         private static readonly ConsoleLogger_t Logger = new ConsoleLogger_t();
+        private static string Checker;   // --checker: the IODD checker program the catalog validates its imports with
 
         [STAThread]
         public static int Main(string[] args)
         {
-            if (!ParseArguments(args, out string connection, out string ioddFolder, out string settingsFile, out string saveFile))
+            if (!ParseArguments(args, out string connection, out string ioddFolder, out string settingsFile, out string saveFile, out Checker))
             {
-                Console.Error.WriteLine("usage: ControlToolHost ip:port:slot [--iodd folder] [--settings file] [--save file]");
+                Console.Error.WriteLine("usage: ControlToolHost ip:port:slot [--iodd folder] [--settings file] [--save file] [--checker file]");
                 return 2;
             }
             var configuration = new PelnoliaEthernetConnectionConfiguration();
@@ -186,10 +187,9 @@ namespace ControlToolHost
 
                 var isdu = new IsduHandler_t(port, master, sharedMutex) { IoddModel = iodd };
                 var portHandler = new PortHandler_t(port, master);
-                var blobHandler = new BlobHandler_t(isdu);
                 Skippable("  port plug-in DataStoragePlugin_t (015)", () =>
                 {
-                    Action dispose = StartPortPlugin(CreateDataStoragePlugin(), status, isdu, portHandler, blobHandler, iodd);
+                    Action dispose = StartPortPlugin(CreateDataStoragePlugin(), status, isdu, portHandler, iodd);
                     if (dispose != null)
                     {
                         started.Add(dispose);
@@ -203,7 +203,7 @@ namespace ControlToolHost
         /// Hands a port plug-in made for the port's device what the host hands it, and starts it.
         /// </summary>
         /// <returns>What ends the plug-in, or null when it is not made for the device.</returns>
-        private static Action StartPortPlugin(IPortPlugin plugin, PortStatus_t status, IIsduHandler isdu, IPortHandler portHandler, IBlobHandler blobHandler, IOLinkDeviceDescriptionBase_t iodd)
+        private static Action StartPortPlugin(IPortPlugin plugin, PortStatus_t status, IIsduHandler isdu, IPortHandler portHandler, IOLinkDeviceDescriptionBase_t iodd)
         {
             IPortPluginType type = plugin.PluginType;
             if (type.VendorId != 0 && (type.VendorId != status.VendorId || (type.DeviceId.HasValue && type.DeviceId != status.DeviceId)))
@@ -213,12 +213,11 @@ namespace ControlToolHost
             }
             plugin.IsduHandler = isdu;
             plugin.PortHandler = portHandler;
-            plugin.BlobHandler = blobHandler;
             plugin.IODD = iodd;
             plugin.Initialize(Logger);
             plugin.IsConnected = true;
             plugin.IsOperating = status.PortStatus == StatusInfo.Operate;
-            Console.WriteLine($"  port plug-in {plugin.Name}: ISDU, port and BLOB handlers{(iodd != null ? " and the IODD" : string.Empty)} handed over, started");
+            Console.WriteLine($"  port plug-in {plugin.Name}: ISDU and port handlers{(iodd != null ? " and the IODD" : string.Empty)} handed over, started");
             return plugin.Dispose;
         }
 
@@ -298,7 +297,10 @@ namespace ControlToolHost
         private static string CatalogLookup(ushort vendorId, uint deviceId)
         {
             CreateWpfApplication();
-            CatalogWindow.Settings = new Settings_t();   // the catalog in the user's local application data, IODDs validated
+            CatalogWindow.Settings = new Settings_t   // the catalog in the user's local application data, IODDs validated with the checker
+            {
+                IoddCheckerV101Path = Checker, IoddCheckerV11Path = Checker, IoddCheckerV113Path = Checker,
+            };
             var catalog = new CatalogWindow(TabPages.DevicesTab | TabPages.IoddFinderTab);
             IODD_t iodd = catalog.GetIODD(vendorId, deviceId, null);
             if (iodd == null)
@@ -362,9 +364,10 @@ namespace ControlToolHost
             return result.ServiceResult + (string.IsNullOrEmpty(result.ErrorMessage) ? string.Empty : ": " + result.ErrorMessage);
         }
 
-        private static bool ParseArguments(string[] args, out string connection, out string ioddFolder, out string settingsFile, out string saveFile)
+        private static bool ParseArguments(string[] args, out string connection, out string ioddFolder, out string settingsFile, out string saveFile, out string checker)
         {
             connection = ioddFolder = settingsFile = null;
+            checker = string.Empty;
             saveFile = Path.Combine(Path.GetTempPath(), "ControlToolHost.settings.json");
             for (int i = 0; i < args.Length; i++)
             {
@@ -377,6 +380,7 @@ namespace ControlToolHost
                         case "--iodd": ioddFolder = value; break;
                         case "--settings": settingsFile = value; break;
                         case "--save": saveFile = value; break;
+                        case "--checker": checker = Path.GetFullPath(value); break;
                         default: return false;
                     }
                 }
