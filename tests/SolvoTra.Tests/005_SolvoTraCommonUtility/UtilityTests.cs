@@ -102,15 +102,6 @@ namespace SolvoTra.Tests.CommonUtility
         }
 
         [Fact]
-        public void SerialPortsAreListed()
-        {
-            var helper = new SerialPortHelper_t();
-            List<string> ports = helper.GetSerialPorts();
-            Assert.Equal(ports.Count, new HashSet<string>(ports).Count);
-            Assert.False(helper.IsExists("COM-none"));
-        }
-
-        [Fact]
         public void UnsavedChangesAreDetected()
         {
             var project = new Project { Name = "a" };

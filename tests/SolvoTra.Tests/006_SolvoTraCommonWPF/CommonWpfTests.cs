@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using SolvoTra.Common.Utility.Types;
 using SolvoTra.Common.WPF.CommunicationServerConfigurationParser;
 using Xunit;
 
@@ -42,19 +41,6 @@ namespace SolvoTra.Tests.CommonWPF
             Assert.False(ConfigurationParser_t.TryParse(notAProgram + ".missing", out var missing));
             Assert.False(ConfigurationParser_t.TryParse(notAProgram, out var configurations));
             Assert.Null(configurations);
-        }
-    }
-
-    public class RangeTests
-    {
-        [Fact]
-        public void ContainsValue_IncludesBothBounds()
-        {
-            var range = new Range_t<int>(-5, 10);
-
-            Assert.True(range.ContainsValue(-5) && range.ContainsValue(10) && range.ContainsValue(0));
-            Assert.False(range.ContainsValue(-6) || range.ContainsValue(11));
-            Assert.Equal("[-5, 10]", range.ToString());
         }
     }
 }

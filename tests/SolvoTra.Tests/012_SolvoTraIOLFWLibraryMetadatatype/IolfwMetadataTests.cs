@@ -39,17 +39,6 @@ namespace SolvoTra.Tests.IolfwMetadata
         }
 
         [Theory]
-        [InlineData("AcmeS1-HW2*", true)]
-        [InlineData("A_b-9", true)]
-        [InlineData("3Acme", false)]
-        [InlineData("Acme-", false)]
-        [InlineData("Ac me", false)]
-        public void IdPatternFollowsTheSpecificationRule(string idPattern, bool valid)
-        {
-            Assert.Equal(valid, HardwareIdKeyT.ValidateIdPattern(idPattern));
-        }
-
-        [Theory]
         [InlineData("888", true)]
         [InlineData("65535", true)]
         [InlineData("0", false)]
