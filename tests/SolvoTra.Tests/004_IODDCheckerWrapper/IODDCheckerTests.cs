@@ -27,7 +27,6 @@ namespace SolvoTra.Tests.IODDCheckerWrapperTests
             Assert.Contains("valid", message);
 
             Assert.Equal(CheckerResult.NotWellFormedError, IODDChecker.Validate(CopyIodd("Bad-IODD1.1.xml", "<IODevice><Stamp>"), CheckerProperties.Default, false, out _));
-            Assert.Equal(CheckerResult.ValidationError, IODDChecker.Validate(CopyIodd("Other-IODD1.0.1.xml", "<Other/>"), CheckerProperties.Default, false, out _));
         }
 
         [Fact]

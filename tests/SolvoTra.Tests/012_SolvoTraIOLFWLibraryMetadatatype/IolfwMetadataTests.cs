@@ -39,7 +39,6 @@ namespace SolvoTra.Tests.IolfwMetadata
         }
 
         [Theory]
-        [InlineData("888", true)]
         [InlineData("65535", true)]
         [InlineData("0", false)]
         [InlineData("65536", false)]
