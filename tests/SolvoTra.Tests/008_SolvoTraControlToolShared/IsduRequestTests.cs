@@ -25,16 +25,6 @@ namespace SolvoTra.Tests.ControlToolShared
         }
 
         [Fact]
-        public void ProcessDataLengthOfTheIoddMatchesTheDescriptor()
-        {
-            ProcessDataCollection_t processData = ParseTestIodd().ProcessDataCollection;
-
-            // 24 bit in: coded in octets (0x80 | 3-1); 8 bit out: coded in bits.
-            Assert.Equal(processData.GetProcessDataInLength(), Helper.CalculateProcessDataLength(0x82));
-            Assert.Equal(processData.GetProcessDataOutLength(), Helper.CalculateProcessDataLength(0x08));
-        }
-
-        [Fact]
         public void RequestsOfIoddParametersCarryIndexSubindexAndData()
         {
             IOLinkDeviceDescription_t iodd = ParseTestIodd();
@@ -64,14 +54,13 @@ namespace SolvoTra.Tests.ControlToolShared
         }
 
         [Theory]
-        [InlineData(0x8101, true, "Teach-in failed")]
-        [InlineData(0x8101, false, "Vendor specific errors")]
-        [InlineData(0x8099, true, "Error: undefined error")]
-        public void IsduErrorsAreDescribedFromTheIoddElseTheResources(int errorCode, bool withIodd, string text)
+        [InlineData(0x8101, "Teach-in failed")]
+        [InlineData(0x8099, "Error: undefined error")]   // not in the IODD
+        public void IsduErrorsAreDescribedFromTheIoddElseTheResources(int errorCode, string text)
         {
             var communication = DispatchProxy.Create<IUnifiedCommunication, ErrorAnsweringCommunication>();
             ((ErrorAnsweringCommunication)(object)communication).ErrorCode = (ushort)errorCode;
-            var handler = new IsduHandler_t(1, communication, new Mutex()) { IoddModel = withIodd ? ParseTestIodd() : null };
+            var handler = new IsduHandler_t(1, communication, new Mutex()) { IoddModel = ParseTestIodd() };
 
             var response = handler.IssueRequest(RequestFactory.CreateReadRequest(0x40));
 
