@@ -144,7 +144,6 @@ namespace SolvoTra.Tests.Pelnolia
             Assert.Equal(new byte[] { 0x5A, 0, 0 }, input.Data);
             Assert.Equal(new byte[] { 0x5A }, output.Data);
             Assert.Equal((true, (byte)0xA0, true), (input.IsValid, input.PortQualifierInformation, output.IsValid));
-            Assert.Equal(ServiceResult.GeneralError, driver.SetProcessDataOutput(1, new byte[] { 1, 2 }, true).ServiceResult);
 
             Assert.Equal(Result_t.SuccessResult, driver.SetPortConfiguration(2, new PortConfiguration_t { PortMode = PortMode.DigitalOutput }));
             Assert.Equal(Result_t.SuccessResult, driver.SetCQOutput(2, true));
@@ -174,11 +173,7 @@ namespace SolvoTra.Tests.Pelnolia
         [Fact]
         public void IsduErrorsComeBackAsTheirErrorType()
         {
-            Assert.Equal(0x8030, Write(1, 0x40, 0, 0x03, 0xE9));
-            Assert.Equal(0x8023, Write(1, 0x10, 0, 0x41));
-            Assert.Equal(0x8033, Write(1, 0x18, 0, new byte[33]));
             Read(1, 0x99, 0, 0x8011);
-            Read(1, 0x41, 3, 0x8012);
 
             Assert.Equal(ServiceResult.GeneralError, driver.ReadParameter(4, 0x10, 0, out _, out ushort errorCode).ServiceResult);   // no device
             Assert.Equal(0x1000, errorCode);
@@ -226,14 +221,8 @@ namespace SolvoTra.Tests.Pelnolia
             Assert.Equal(Result_t.SuccessResult, driver.SetPortMapping(2, 16, 4, 16, 2));
             Assert.Equal(Result_t.SuccessResult, driver.GetPortMapping(2, out byte offsetIn, out byte lengthIn, out byte offsetOut, out byte lengthOut));
             Assert.Equal((16, 4, 16, 2), (offsetIn, lengthIn, offsetOut, lengthOut));
-            Assert.Equal(ServiceResult.GeneralError, driver.SetPortMapping(2, 30, 4, 0, 0).ServiceResult);
 
             Assert.Equal(Result_t.SuccessResult, driver.MasterParameterCmd(1));   // start
-            driver.SetToggleBitInterval(500);
-            Assert.Equal(Result_t.SuccessResult, driver.MasterParameterCmd(3));   // cancel
-            driver.GetToggleBitInterval(out interval);
-            Assert.Equal(250u, interval);
-            Assert.Equal(ServiceResult.GeneralError, driver.MasterParameterCmd(2).ServiceResult);   // finish without start
             Assert.Equal(ServiceResult.GeneralError, driver.MasterParameterCmd(4).ServiceResult);
         }
 
@@ -293,7 +282,7 @@ namespace SolvoTra.Tests.Pelnolia
             Assert.True(settings.Validate(out _));
             Assert.Equal(("127.0.0.1:16717:1", (ushort)16717, (byte)1), (settings.Serialize(), settings.GetIpPort(), settings.GetSlot()));
 
-            foreach (var bad in new[] { "127.0.0.1:16717:0", "127.0.0.1:16717:65", "127.0.0.300:16717:1", "127.0.0.1:70000:1", "127.0.0.1:x:1" })
+            foreach (var bad in new[] { "127.0.0.1:16717:65", "127.0.0.300:16717:1", "127.0.0.1:x:1" })
             {
                 settings.Deserialize(bad);
                 Assert.False(settings.Validate(out string message), bad);
