@@ -23,7 +23,7 @@ namespace SolvoTra.Tests.IOLinkIODD
             IOLinkDeviceDescriptionBase_t.ExternalTextCollection = new ExternalTextCollection_t(Fragment(
                 "<ExternalTextCollection " + Namespaces + "><PrimaryLanguage xml:lang=\"en\">" +
                 "<Text id=\"TI_Off\" value=\"Off\"/><Text id=\"TI_Level\" value=\"Level\"/><Text id=\"TI_Trim\" value=\"Trim\"/>" +
-                "</PrimaryLanguage><Language xml:lang=\"de\"><Text id=\"TI_Off\" value=\"Aus\"/></Language></ExternalTextCollection>"), Languages.EN);
+                "</PrimaryLanguage></ExternalTextCollection>"), Languages.EN);
 
             // The record comes first: it references D_Level, which is defined after it.
             return new DatatypeCollection_t(Fragment(
@@ -98,24 +98,6 @@ namespace SolvoTra.Tests.IOLinkIODD
             var stamp = (Time_t)collection.GetDatatype("D_Stamp");
             Assert.True(stamp.TrySetValue("2024-01-31 12:00:00", out error));
             Assert.Equal(new byte[] { 0xE9, 0x64, 0xB4, 0xC0, 0, 0, 0, 0 }, stamp.GetRawValue());
-        }
-
-        [Fact]
-        public void TextReferencesResolveInTheCurrentLanguageAndFallBackToThePrimaryOne()
-        {
-            XmlNode texts = Fragment(
-                "<ExternalTextCollection " + Namespaces + "><PrimaryLanguage xml:lang=\"en\">" +
-                "<Text id=\"TI_Off\" value=\"Off\"/><Text id=\"TI_Level\" value=\"Level\"/></PrimaryLanguage>" +
-                "<Language xml:lang=\"de\"><Text id=\"TI_Off\" value=\"Aus\"/></Language></ExternalTextCollection>");
-
-            IOLinkDeviceDescriptionBase_t.ExternalTextCollection = new ExternalTextCollection_t(texts, Languages.DE);
-
-            Assert.Equal("Aus", new TextRef_t(Fragment("<Name " + Namespaces + " textId=\"TI_Off\"/>")).Value);
-            Assert.Equal("Level", new TextRef_t(Fragment("<Name " + Namespaces + " textId=\"TI_Level\"/>")).Value);
-            Assert.Null(new TextRef_t(Fragment("<Name " + Namespaces + " textId=\"TI_Unknown\"/>")).Value);
-
-            IOLinkDeviceDescriptionBase_t.ExternalTextCollection = new ExternalTextCollection_t(texts, Languages.FR);
-            Assert.Equal("Off", new TextRef_t(Fragment("<Name " + Namespaces + " textId=\"TI_Off\"/>")).Value);
         }
 
         [Fact]

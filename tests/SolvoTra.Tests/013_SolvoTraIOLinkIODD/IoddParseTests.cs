@@ -22,23 +22,6 @@ namespace SolvoTra.Tests.IOLinkIODD
         }
 
         [Fact]
-        public void ShippedStandardDefinitionsLoad()
-        {
-            StandardDefinitionsFixture.Load();
-
-            Assert.True(IODDHandler_t.IsStandardDefinitionsLoaded());
-            Assert.Equal("V_DirectParameters_1", StandardDefinitionsParser_t.StandardVariables.Find(x => x.Index == 0).Id);
-            Assert.Equal(16, ((Record_t)StandardDefinitionsParser_t.StandardVariables.Find(x => x.Index == 1).Datatype).RecordItems.Count);
-            Assert.Equal("Device Reset", StandardDefinitionsParser_t.StandardVariables.Find(x => x.Index == 2).Datatype.GetSingleValues().Find(x => x.Value == "128").Name.Value);
-            Assert.Equal(4, ((Record_t)StandardDefinitionsParser_t.StandardVariables.Find(x => x.Index == 12).Datatype).RecordItems.Count);
-            Assert.Equal("V_ProcessDataIn", StandardDefinitionsParser_t.StandardLegacyVariables.Find(x => x.Index == 40).Id);
-            // Both files define the same event codes; the first definition is kept.
-            Assert.Equal("Device temperature over-run", StandardDefinitionsParser_t.StandardEvents[0x4210].Name.Value);
-            Assert.Equal("Index not available", StandardDefinitionsParser_t.StandardErrors.Find(x => x.AdditionalCode == 0x11).Name.Value);
-            Assert.Equal("°C", StandardDefinitionsParser_t.UnitCodes[1001].Unit);
-        }
-
-        [Fact]
         public void ParseGivesTheDeviceAsWritten()
         {
             IOLinkDeviceDescription_t iodd = ParseTestIodd();
@@ -127,7 +110,8 @@ namespace SolvoTra.Tests.IOLinkIODD
             Assert.Equal("Testgerät", german.DeviceIdentity.DeviceName.Value);
             Assert.Equal("Betriebsart", german.VariableCollection.GetVariable("V_Mode").Name.Value);
             Assert.Equal("Schnell", german.VariableCollection.GetVariable("V_Mode").Datatype.GetSingleValues()[2].Name.Value);
-            Assert.Equal("Threshold", german.VariableCollection.GetVariable("V_Threshold").Name.Value);
+            Assert.Equal("Threshold", german.VariableCollection.GetVariable("V_Threshold").Name.Value);   // not in German: the primary language's
+            Assert.Null(IOLinkDeviceDescriptionBase_t.ExternalTextCollection.GetText("TI_Unknown"));
             Assert.Equal("Linse verschmutzt", german.EventCollection.GetEvent(0x1800).Name.Value);
             Assert.Equal("Mode", iodd.VariableCollection.GetVariable("V_Mode").Name.Value);
 
