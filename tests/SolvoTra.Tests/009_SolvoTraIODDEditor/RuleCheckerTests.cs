@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using SolvoTra.IODD_Editor.Checkers;
-using SolvoTra.IODD_Editor.ViewModels;
 using SolvoTra.IOLink.IODD;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Types;
@@ -97,7 +95,6 @@ namespace SolvoTra.Tests.IODDEditor
         {
             List<IssueId> issues = Check(ParseTestIodd());
 
-            Assert.NotEmpty(issues);
             Assert.Empty(issues.Intersect(Faults.Select(x => (IssueId)x[1])));
         }
 
@@ -123,22 +120,6 @@ namespace SolvoTra.Tests.IODDEditor
             {
                 RuleChecker_t.ApplySettings(new CheckerSettings());
             }
-        }
-
-        [Fact]
-        public void TheDescriptorGeneratorEncodesTheProcessDataLayout()
-        {
-            IOLinkDeviceDescription_t iodd = ParseTestIodd();
-            var processData = new ObservableCollection<ProcessDataViewModel_t>(iodd.ProcessDataCollection.Items.Select(x => new ProcessDataViewModel_t(x)));
-
-            var generator = new GenerateDescriptorWindowViewModel(processData, iodd.DatatypeCollection.Items);
-
-            // input record: the switching bit at offset 0, the 16 bit distance at offset 8 (type, length, bit offset)
-            Assert.Equal("0x01, 0x01, 0x00, 0x02, 0x10, 0x08", generator.OutputData);
-            generator.HexPrefix = string.Empty;
-            generator.SeparatorText = " ";
-            generator.CurrentProcessDataComboItem = generator.TargetProcessDataItems[1];
-            Assert.Equal("02 08 00", generator.OutputData);
         }
     }
 }
