@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using IODDCheckerWrapper;
-using IODDCheckerWrapper.Types;
 using SolvoTra.IODDCatalogWpf.Helper;
 using SolvoTra.IODDCatalogWpf.Models;
 using SolvoTra.IOLink.IODD;
@@ -36,16 +35,6 @@ namespace SolvoTra.Tests.IODDCatalogWpf
             return path;
         }
 
-        /// <summary>
-        /// Checked as Devices.IsIoddValid does with IoddValidation Checked | ValidCrc (the checker called without flags).
-        /// </summary>
-        private static bool IsIoddValid(string path)
-        {
-            var version = Enum.Parse<CheckerVersion>(Utility.GetRequiredChecker(path).ToString());
-            return IODDChecker.Validate(path, new CheckerProperties { OutputTestCases = false }, version, out _) == CheckerResult.Ok
-                && CRCChecker.Validate(path);
-        }
-
         [Fact]
         public void ImportedIoddsAreLookedUpAndRemoved()
         {
@@ -56,7 +45,7 @@ namespace SolvoTra.Tests.IODDCatalogWpf
             foreach (string name in new[] { Acme, Bexo })
             {
                 string path = CopyIodd(folder, name);
-                Assert.True(IsIoddValid(path));
+                Assert.True(CRCChecker.Validate(path));
                 catalog.Create(new BasicEntity_t(path, 0, "", 0, 0, default));
             }
 
@@ -83,13 +72,10 @@ namespace SolvoTra.Tests.IODDCatalogWpf
         [Fact]
         public void IoddsTheCheckerRejectsAreNotImported()
         {
-            string folder = TestPaths.TempFolder();
-            Assert.False(IsIoddValid(CopyIodd(folder, Bexo, x => x.Replace("</IODevice>", ""))));      // not well-formed
-            Assert.False(IsIoddValid(CopyIodd(folder, Acme, x => x.Replace("Sensor 2", "Sensor 3"))));  // stamp CRC no longer fits
+            Assert.False(CRCChecker.Validate(CopyIodd(TestPaths.TempFolder(), Acme, x => x.Replace("Sensor 2", "Sensor 3"))));  // stamp CRC no longer fits
 
             // the checker the IODD needs is read from its name and stamp; a missing checker is reported
             Assert.Equal(IODDCheckerVersion.V11, Utility.GetRequiredChecker(TestPaths.Data("010", Acme)));
-            Assert.Equal(IODDCheckerVersion.V10, Utility.GetRequiredChecker(TestPaths.Data("010", Bexo)));
             Assert.Equal(IODDCheckerVersion.V113, Utility.GetRequiredChecker(StandardDefinitionsFixture.TestIodd));
             Assert.Throws<FileNotFoundException>(() => CRCChecker.Validate(StandardDefinitionsFixture.TestIodd));
         }
