@@ -8,9 +8,11 @@ namespace SolvoTra.Tests.IolfwMetadata
 {
     public class IolfwMetadataTests
     {
+        private static readonly string Sample = TestPaths.Data("012_SolvoTraIOLFWLibraryMetadatatype", "Acme-Sensor1-20240105-IOLFW1.0.xml");
+
         private static XmlDocument LoadSample()
         {
-            return Helper.LoadXml(TestPaths.Data("012_SolvoTraIOLFWLibraryMetadatatype", "Acme-Sensor1-20240105-IOLFW1.0.xml"));
+            return Helper.LoadXml(Sample);
         }
 
         [Fact]
@@ -26,6 +28,16 @@ namespace SolvoTra.Tests.IolfwMetadata
             Assert.True(data.MetaInfo.PasswordRequired);
             Assert.Equal("de", data.MetaInfo.FwDescriptionCollection[1].Language);
             Assert.Equal(source.DocumentElement.OuterXml, written.DocumentElement.OuterXml);
+        }
+
+        [Fact]
+        public void CrcOfTheMetadataFileIsChecked()
+        {
+            IoLinkFwDataT data = new IoLinkFwDataT(LoadSample().DocumentElement);
+            Assert.True(Checker.ValidateIolfw(Sample, data));
+
+            data.Crc = "305419896";
+            Assert.False(Checker.ValidateIolfw(Sample, data));
         }
 
         [Fact]
