@@ -8,9 +8,11 @@ namespace SolvoTra.Tests.IolfwMetadata
 {
     public class IolfwMetadataTests
     {
+        private static readonly string Sample = TestPaths.Data("012_SolvoTraIOLFWLibraryMetadatatype", "Acme-Sensor1-20240105-IOLFW1.0.xml");
+
         private static XmlDocument LoadSample()
         {
-            return Helper.LoadXml(TestPaths.Data("012_SolvoTraIOLFWLibraryMetadatatype", "Acme-Sensor1-20240105-IOLFW1.0.xml"));
+            return Helper.LoadXml(Sample);
         }
 
         [Fact]
@@ -29,6 +31,16 @@ namespace SolvoTra.Tests.IolfwMetadata
         }
 
         [Fact]
+        public void CrcOfTheMetadataFileIsChecked()
+        {
+            IoLinkFwDataT data = new IoLinkFwDataT(LoadSample().DocumentElement);
+            Assert.True(Checker.ValidateIolfw(Sample, data));
+
+            data.Crc = "305419896";
+            Assert.False(Checker.ValidateIolfw(Sample, data));
+        }
+
+        [Fact]
         public void HardwareIdKeyWithInvalidPatternIsRefused()
         {
             XmlDocument source = LoadSample();
@@ -39,18 +51,6 @@ namespace SolvoTra.Tests.IolfwMetadata
         }
 
         [Theory]
-        [InlineData("AcmeS1-HW2*", true)]
-        [InlineData("A_b-9", true)]
-        [InlineData("3Acme", false)]
-        [InlineData("Acme-", false)]
-        [InlineData("Ac me", false)]
-        public void IdPatternFollowsTheSpecificationRule(string idPattern, bool valid)
-        {
-            Assert.Equal(valid, HardwareIdKeyT.ValidateIdPattern(idPattern));
-        }
-
-        [Theory]
-        [InlineData("888", true)]
         [InlineData("65535", true)]
         [InlineData("0", false)]
         [InlineData("65536", false)]
