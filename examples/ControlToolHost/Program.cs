@@ -233,11 +233,10 @@ namespace ControlToolHost
             {
                 return null;
             }
-            if (!IODDHandler_t.IsStandard11Parsed)
+            if (!IODDHandler_t.IsStandardDefinitionsLoaded())
             {
-                string standard = Path.Combine(AppContext.BaseDirectory, "StandardDefinitions");
-                IODDHandler_t.ParseStandardDefinition(Path.Combine(standard, "IODD-StandardDefinitions1.1.xml"),
-                    Path.Combine(standard, "IODD-StandardDefinitions1.0.1.xml"), Path.Combine(standard, "IODD-StandardUnitDefinitions1.1.xml"));
+                var standard = new Settings_t();   // the shipped standard definitions beside the assemblies
+                IODDHandler_t.ParseStandardDefinition(standard.StandardDefinitionsV11Path, standard.StandardDefinitionsV101Path, standard.StandardUnitDefinitionsV11Path);
             }
             IOLinkDeviceDescription_t iodd = IODDHandler_t.Parse(path, out string error);
             if (iodd == null)
@@ -296,7 +295,6 @@ namespace ControlToolHost
         /// </summary>
         private static string CatalogLookup(ushort vendorId, uint deviceId)
         {
-            CreateWpfApplication();
             CatalogWindow.Settings = new Settings_t   // the catalog in the user's local application data, IODDs validated with the checker
             {
                 IoddCheckerV101Path = Checker, IoddCheckerV11Path = Checker, IoddCheckerV113Path = Checker,
@@ -312,8 +310,9 @@ namespace ControlToolHost
                     return catalog.DevicesUserControl.SelectedIodd?.IoddLocation;
                 }
             }
-            Console.WriteLine($"  catalog (010): {(iodd == null ? "no IODD selected" : iodd.Iodd.IoddLocation)}");
-            return iodd?.Iodd?.IoddLocation;
+            string path = iodd?.Iodd?.IoddLocation;
+            Console.WriteLine($"  catalog (010): {path ?? "no IODD selected"}");
+            return path;
         }
 
         // The plug-in classes and WPF are touched only in the methods below and always through Skippable: where WPF is
