@@ -57,11 +57,6 @@ namespace SolvoTra.Plugins.DataStorage
 
         public IOLinkDeviceDescriptionBase_t IODD { get; set; }
 
-        /// <summary>
-        /// Gets the view model, whose jobs the view starts.
-        /// </summary>
-        public DataStorageViewModel_t ViewModel => _viewModel;
-
         public void Initialize(ILogger messageLogger)
         {
             _viewModel.Logger = messageLogger;

@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using System.Globalization;
 
 namespace SolvoTra.IODDCatalogWpf.ViewModels
@@ -6,16 +5,11 @@ namespace SolvoTra.IODDCatalogWpf.ViewModels
     /// <summary>
     /// The search of the IODDfinder tab: vendor, device, product and the state of the search.
     /// </summary>
-    public sealed class IoddFinderViewModel_t : INotifyPropertyChanged
+    public sealed class IoddFinderViewModel_t
     {
-        private bool _downloadEnabled = true;
-        private long _availableIodds;
+        public bool DownloadEnabled { get; set; } = true;
 
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public bool DownloadEnabled { get => _downloadEnabled; set { _downloadEnabled = value; OnPropertyChanged(nameof(DownloadEnabled)); } }
-
-        public long AvailableIodds { get => _availableIodds; set { _availableIodds = value; OnPropertyChanged(nameof(AvailableIodds)); } }
+        public long AvailableIodds { get; set; }
 
         public string ProductName { get; set; } = string.Empty;
 
@@ -34,7 +28,6 @@ namespace SolvoTra.IODDCatalogWpf.ViewModels
                 if (ushort.TryParse(value, NumberStyles.None, CultureInfo.InvariantCulture, out ushort vendorId))
                 {
                     VendorId = vendorId;
-                    OnPropertyChanged(nameof(VendorIdString));
                 }
             }
         }
@@ -59,10 +52,5 @@ namespace SolvoTra.IODDCatalogWpf.ViewModels
         }
 
         public uint? DeviceId { get; set; }
-
-        private void OnPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
     }
 }
