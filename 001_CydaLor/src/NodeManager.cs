@@ -53,7 +53,7 @@ namespace CydaLor
                     device.Nodes.Remove(slot);
                 }
 
-                node = new GartaroNode(device.Connection, slot, device.ComSvc) { UserCreated = false };
+                node = new GartaroNode(device.Connection, slot, device.ComSvc);
                 try
                 {
                     node.Connect(millisecondsTimeout);

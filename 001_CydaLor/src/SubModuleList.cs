@@ -43,7 +43,7 @@ namespace CydaLor
                 var count = node.GetSubmoduleCount();
                 for (byte id = 1; id <= count && id != 0; id++)
                 {
-                    list.Add(new GartaroNode(node.ClientConnection, id, node.ComSvc) { UserCreated = false });
+                    list.Add(new GartaroNode(node.ClientConnection, id, node.ComSvc));
                 }
             }
             catch (SubmodulelistNotSupportedException)

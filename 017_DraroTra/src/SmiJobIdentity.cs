@@ -42,10 +42,5 @@ namespace DraroTra
         {
             return !left.Equals(right);
         }
-
-        public override string ToString()
-        {
-            return $"client {ClientId} port {PortNumber} {Service}";
-        }
     }
 }
