@@ -40,7 +40,7 @@ namespace SolvoTra.IOLink.IODD.Types
         /// </summary>
         public int GetLength()
         {
-            return (BitLength + 7) / 8;
+            return Utility.ConvertBitlengthToByte(BitLength);
         }
 
         /// <summary>
