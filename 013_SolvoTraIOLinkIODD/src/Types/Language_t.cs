@@ -58,9 +58,7 @@ namespace SolvoTra.IOLink.IODD.Types
         public XmlNode ToXmlNode(XmlDocument xDoc, string nodeName, string namespaceUri = IODD_Constants.DefaultNamespaceUri)
         {
             XmlNode node = xDoc.CreateElement(nodeName, namespaceUri);
-            XmlAttribute lang = xDoc.CreateAttribute("xml", AttributeLang, IODD_Constants.XmlNamespaceUri);
-            lang.Value = Language.ToString().ToLowerInvariant();
-            node.Attributes.Append(lang);
+            node.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeLang, Language.ToString().ToLowerInvariant(), "xml", IODD_Constants.XmlNamespaceUri));
 
             foreach (KeyValuePair<string, string> text in TextCollection)
             {
