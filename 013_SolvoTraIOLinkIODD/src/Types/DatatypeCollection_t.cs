@@ -40,6 +40,21 @@ namespace SolvoTra.IOLink.IODD.Types
         }
 
         /// <summary>
+        /// Gets a copy of the datatype a DatatypeRef references in the collection (which may be null);
+        /// null if the datatype is missing and that is tolerated.
+        /// </summary>
+        internal static Datatype_t GetReferencedDatatype(DatatypeCollection_t datatypeCollection, DatatypeRef_t datatypeRef)
+        {
+            Datatype_t referenced = datatypeCollection != null ? datatypeCollection.GetDatatype(datatypeRef.DatatypeId) : null;
+
+            if (referenced == null && !ParserSettings.TolerateMissingReferencedDatatype)
+            {
+                throw new MissingMemberException(string.Format("Can't find the referenced data type (with id:{0}) in the data type collection.", datatypeRef.DatatypeId));
+            }
+            return referenced != null ? referenced.Clone() : null;
+        }
+
+        /// <summary>
         /// Creates the DatatypeCollection element.
         /// </summary>
         public XmlNode ToXmlNode(XmlDocument xDoc, IODDVersion version, string namespaceUri = IODD_Constants.DefaultNamespaceUri)

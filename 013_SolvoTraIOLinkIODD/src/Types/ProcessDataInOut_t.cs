@@ -103,13 +103,7 @@ namespace SolvoTra.IOLink.IODD.Types
                 else if (node.LocalName.Equals(ElementDatatypeRef))
                 {
                     DatatypeRef = new DatatypeRef_t(node);
-                    Datatype_t referenced = datatypeCollection != null ? datatypeCollection.GetDatatype(DatatypeRef.DatatypeId) : null;
-
-                    if (referenced == null && !ParserSettings.TolerateMissingReferencedDatatype)
-                    {
-                        throw new MissingMemberException(string.Format("Can't find the referenced data type (with id:{0}) in the data type collection.", DatatypeRef.DatatypeId));
-                    }
-                    Datatype = referenced != null ? referenced.Clone() : null;
+                    Datatype = DatatypeCollection_t.GetReferencedDatatype(datatypeCollection, DatatypeRef);
                 }
                 else if (node.LocalName.Equals(ElementName))
                 {

@@ -320,13 +320,7 @@ namespace SolvoTra.IOLink.IODD.Types
                 else if (node.LocalName.Equals(ElementDatatypeRef))
                 {
                     _datatypeRef = new DatatypeRef_t(node);
-                    Datatype_t referenced = datatypeCollection != null ? datatypeCollection.GetDatatype(_datatypeRef.DatatypeId) : null;
-
-                    if (referenced == null && !ParserSettings.TolerateMissingReferencedDatatype)
-                    {
-                        throw new MissingMemberException(string.Format("Can't find the referenced data type (with id:{0}) in the data type collection.", _datatypeRef.DatatypeId));
-                    }
-                    _datatype = referenced != null ? referenced.Clone() : null;
+                    _datatype = DatatypeCollection_t.GetReferencedDatatype(datatypeCollection, _datatypeRef);
                 }
                 else if (node.LocalName.Equals(ElementRecordItemInfo))
                 {
