@@ -132,37 +132,7 @@ namespace SolvoTra.IOLink.IODD.Types
                 return DatatypeRef != null && other.DatatypeRef != null && string.Equals(DatatypeRef.DatatypeId, other.DatatypeRef.DatatypeId, StringComparison.Ordinal);
             }
 
-            return AreEquivalent(SimpleDatatype, other.SimpleDatatype);
-        }
-
-        /// <summary>
-        /// Checks whether two simple datatypes are of the same type and equivalent.
-        /// </summary>
-        public static bool AreEquivalent(SimpleDatatype_t first, SimpleDatatype_t second)
-        {
-            if (first == null || second == null)
-            {
-                return first == null && second == null;
-            }
-
-            if (first is Boolean_t && second is Boolean_t)
-                return ((Boolean_t)first).EquivalentTo((Boolean_t)second);
-            if (first is UInteger_t && second is UInteger_t)
-                return ((UInteger_t)first).EquivalentTo((UInteger_t)second);
-            if (first is Integer_t && second is Integer_t)
-                return ((Integer_t)first).EquivalentTo((Integer_t)second);
-            if (first is Float32_t && second is Float32_t)
-                return ((Float32_t)first).EquivalentTo((Float32_t)second);
-            if (first is String_t && second is String_t)
-                return ((String_t)first).EquivalentTo((String_t)second);
-            if (first is OctetString_t && second is OctetString_t)
-                return ((OctetString_t)first).EquivalentTo((OctetString_t)second);
-            if (first is Time_t && second is Time_t)
-                return ((Time_t)first).EquivalentTo((Time_t)second);
-            if (first is TimeSpan_t && second is TimeSpan_t)
-                return ((TimeSpan_t)first).EquivalentTo((TimeSpan_t)second);
-
-            return false;
+            return SimpleDatatype_t.AreEquivalent(SimpleDatatype, other.SimpleDatatype);
         }
 
         public int GetBitLength()
