@@ -192,9 +192,9 @@ namespace SolvoTra.IODD_Editor.Classes
         /// <summary>
         /// Writes the ProcessDataRefCollection element.
         /// </summary>
-        public XmlNode ToXmlNode(XmlDocument xDoc, string namespaceUri = IODD_Constants.DefaultNamespaceUri)
+        public XmlNode ToXmlNode(XmlDocument xDoc, IODDVersion version, string namespaceUri = IODD_Constants.DefaultNamespaceUri)
         {
-            return ToProcessDataRefCollection().ToXmlNode(xDoc, namespaceUri);
+            return ToProcessDataRefCollection().ToXmlNode(xDoc, version, namespaceUri);
         }
     }
 }

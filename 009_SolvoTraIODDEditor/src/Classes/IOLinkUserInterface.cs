@@ -263,7 +263,7 @@ namespace SolvoTra.IODD_Editor.Classes
             XmlNode node = xDoc.CreateElement(UserInterface_t.NodeName, namespaceUri);
             if (ProcessDataRefCollection != null && ProcessDataRefCollection.Items.Count > 0)
             {
-                node.AppendChild(ProcessDataRefCollection.ToXmlNode(xDoc, namespaceUri));
+                node.AppendChild(ProcessDataRefCollection.ToXmlNode(xDoc, version, namespaceUri));
             }
             node.AppendChild(MenuCollection.ToXmlNode(xDoc, version, namespaceUri));
             node.AppendChild(ObserverRoleMenuSet.ToXmlNode(xDoc, UserInterface_t.ElementObserverRoleMenuSet, namespaceUri));

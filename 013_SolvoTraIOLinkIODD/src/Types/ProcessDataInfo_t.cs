@@ -48,9 +48,9 @@ namespace SolvoTra.IOLink.IODD.Types
         /// <summary>
         /// Appends the display attributes that differ from their defaults to the element.
         /// </summary>
-        internal static void AppendDisplayAttributes(XmlDocument xDoc, XmlNode node, DisplayFormat_t displayFormat, decimal gradient, decimal offset, UnitCode_t unitCode)
+        internal static void AppendDisplayAttributes(XmlDocument xDoc, XmlNode node, IODDVersion version, DisplayFormat_t displayFormat, decimal gradient, decimal offset, UnitCode_t unitCode)
         {
-            XmlAttribute format = displayFormat != null ? displayFormat.ToXmlAttribute(xDoc) : null;
+            XmlAttribute format = displayFormat != null ? displayFormat.ToXmlAttribute(xDoc, version) : null;
             if (format != null)
             {
                 node.Attributes.Append(format);
@@ -75,9 +75,9 @@ namespace SolvoTra.IOLink.IODD.Types
         /// <summary>
         /// Appends the display attributes of this info to the element.
         /// </summary>
-        internal void AppendToXmlNode(XmlDocument xDoc, XmlNode node)
+        internal void AppendToXmlNode(XmlDocument xDoc, XmlNode node, IODDVersion version)
         {
-            AppendDisplayAttributes(xDoc, node, DisplayFormat, Gradient, Offset, UnitCode);
+            AppendDisplayAttributes(xDoc, node, version, DisplayFormat, Gradient, Offset, UnitCode);
         }
 
         public ProcessDataInfo_t()
@@ -113,11 +113,11 @@ namespace SolvoTra.IOLink.IODD.Types
         /// <summary>
         /// Creates the ProcessDataRecordItemInfo element.
         /// </summary>
-        public XmlNode ToXmlNode(XmlDocument xDoc, string namespaceUri = IODD_Constants.DefaultNamespaceUri)
+        public XmlNode ToXmlNode(XmlDocument xDoc, IODDVersion version, string namespaceUri = IODD_Constants.DefaultNamespaceUri)
         {
             XmlNode node = xDoc.CreateElement(NodeName, namespaceUri);
             node.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeSubindex, Subindex.ToString()));
-            AppendToXmlNode(xDoc, node);
+            AppendToXmlNode(xDoc, node, version);
             return node;
         }
 

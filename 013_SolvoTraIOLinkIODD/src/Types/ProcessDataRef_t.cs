@@ -46,7 +46,7 @@ namespace SolvoTra.IOLink.IODD.Types
         /// <summary>
         /// Creates the ProcessDataRef element.
         /// </summary>
-        public XmlNode ToXmlNode(XmlDocument xDoc, string namespaceUri = IODD_Constants.DefaultNamespaceUri)
+        public XmlNode ToXmlNode(XmlDocument xDoc, IODDVersion version, string namespaceUri = IODD_Constants.DefaultNamespaceUri)
         {
             XmlNode node = xDoc.CreateElement(NodeName, namespaceUri);
             string id = ProcessDataInOut != null ? ProcessDataInOut.Id : ProcessDataId;
@@ -54,12 +54,12 @@ namespace SolvoTra.IOLink.IODD.Types
 
             if (ProcessDataInfo != null)
             {
-                ProcessDataInfo.AppendToXmlNode(xDoc, node);
+                ProcessDataInfo.AppendToXmlNode(xDoc, node, version);
             }
 
             foreach (ProcessDataRecordItemInfo_t info in ProcessDataRecordItemInfos)
             {
-                node.AppendChild(info.ToXmlNode(xDoc, namespaceUri));
+                node.AppendChild(info.ToXmlNode(xDoc, version, namespaceUri));
             }
 
             return node;
@@ -118,13 +118,13 @@ namespace SolvoTra.IOLink.IODD.Types
         /// <summary>
         /// Creates the ProcessDataRefCollection element.
         /// </summary>
-        public XmlNode ToXmlNode(XmlDocument xDoc, string namespaceUri = IODD_Constants.DefaultNamespaceUri)
+        public XmlNode ToXmlNode(XmlDocument xDoc, IODDVersion version, string namespaceUri = IODD_Constants.DefaultNamespaceUri)
         {
             XmlNode node = xDoc.CreateElement(NodeName, namespaceUri);
 
             foreach (ProcessDataRef_t processDataRef in Items)
             {
-                node.AppendChild(processDataRef.ToXmlNode(xDoc, namespaceUri));
+                node.AppendChild(processDataRef.ToXmlNode(xDoc, version, namespaceUri));
             }
 
             return node;

@@ -35,7 +35,7 @@ namespace SolvoTra.IOLink.IODD.Types
 
             if (ProcessDataRefCollection != null && ProcessDataRefCollection.Items.Count > 0)
             {
-                node.AppendChild(ProcessDataRefCollection.ToXmlNode(xDoc, namespaceUri));
+                node.AppendChild(ProcessDataRefCollection.ToXmlNode(xDoc, version, namespaceUri));
             }
 
             node.AppendChild(MenuCollection.ToXmlNode(xDoc, version, namespaceUri));

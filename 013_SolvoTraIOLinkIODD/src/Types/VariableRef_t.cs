@@ -164,12 +164,7 @@ namespace SolvoTra.IOLink.IODD.Types
 
         internal static void AppendRefAttributes(XmlDocument xDoc, XmlNode node, IODDVersion version, DisplayFormat_t displayFormat, decimal gradient, decimal offset, UnitCode_t unitCode, AccessRightsRestriction_t restriction, Button_t button, string namespaceUri)
         {
-            XmlAttribute format = displayFormat != null ? displayFormat.ToXmlAttribute(xDoc, version) : null;
-            ProcessDataInfo_t.AppendDisplayAttributes(xDoc, node, null, gradient, offset, unitCode);
-            if (format != null)
-            {
-                node.Attributes.Append(format);
-            }
+            ProcessDataInfo_t.AppendDisplayAttributes(xDoc, node, version, displayFormat, gradient, offset, unitCode);
 
             XmlAttribute restrictionAttribute = restriction != null ? restriction.ToXmlAttribute(xDoc) : null;
             if (restrictionAttribute != null)
