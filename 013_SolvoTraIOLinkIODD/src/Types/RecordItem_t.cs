@@ -279,11 +279,7 @@ namespace SolvoTra.IOLink.IODD.Types
                 _bitOffset = Convert.ToUInt16(bitOffset.Value);
             }
 
-            XmlAttribute restriction = XmlHelper.GetAttribute(recordItemNode, AccessRightsRestriction_t.AttributeAccessRightRestriction);
-            if (restriction != null)
-            {
-                _accessRightRestriction = new AccessRightsRestriction_t(restriction);
-            }
+            _accessRightRestriction = VariableRefBase_t.ParseRestriction(recordItemNode);
 
             foreach (XmlNode node in recordItemNode.ChildNodes)
             {

@@ -7,22 +7,12 @@ using SolvoTra.IOLink.IODD.Interfaces;
 namespace SolvoTra.IOLink.IODD.Types
 {
     /// <summary>
-    /// A menu entry showing a variable (VariableRef element) with its display format, gradient,
-    /// offset, unit, access restriction and button.
+    /// What a menu entry showing a variable or one of its record items has beside the reference:
+    /// display format, gradient, offset, unit, access restriction and button.
     /// </summary>
     [Serializable]
-    public sealed class VariableRef_t : MenuItemBase_t, IMenuItem
+    public abstract class VariableRefBase_t : MenuItemBase_t
     {
-        public const string NodeName = "VariableRef";
-        public const string AttributeVariableId = "variableId";
-
-        public string VariableId { get; set; }
-
-        /// <summary>
-        /// Gets or sets the referenced variable.
-        /// </summary>
-        public Variable_t Variable { get; set; }
-
         public AccessRightsRestriction_t AccessRightRestriction { get; set; }
 
         /// <summary>
@@ -38,6 +28,74 @@ namespace SolvoTra.IOLink.IODD.Types
 
         public UnitCode_t UnitCode { get; set; }
 
+        internal static AccessRightsRestriction_t ParseRestriction(XmlNode node)
+        {
+            XmlAttribute restriction = XmlHelper.GetAttribute(node, AccessRightsRestriction_t.AttributeAccessRightRestriction);
+            return restriction != null ? new AccessRightsRestriction_t(restriction) : null;
+        }
+
+        /// <summary>
+        /// Reads the display attributes, the access restriction and the button of the element.
+        /// </summary>
+        protected void ParseRefAttributes(XmlNode node)
+        {
+            ProcessDataInfo_t display = new ProcessDataInfo_t(node);
+            DisplayFormat = display.DisplayFormat;
+            Gradient = display.Gradient;
+            Offset = display.Offset;
+            UnitCode = display.UnitCode;
+            AccessRightRestriction = ParseRestriction(node);
+            foreach (XmlNode child in node.ChildNodes)
+            {
+                if (child.LocalName.Equals(Button_t.NodeName))
+                {
+                    Button = new Button_t(child);
+                    break;
+                }
+            }
+        }
+
+        protected void AppendRefAttributes(XmlDocument xDoc, XmlNode node, IODDVersion version, string namespaceUri)
+        {
+            ProcessDataInfo_t.AppendDisplayAttributes(xDoc, node, version, DisplayFormat, Gradient, Offset, UnitCode);
+
+            XmlAttribute restrictionAttribute = AccessRightRestriction != null ? AccessRightRestriction.ToXmlAttribute(xDoc) : null;
+            if (restrictionAttribute != null)
+            {
+                node.Attributes.Append(restrictionAttribute);
+            }
+
+            if (Button != null)
+            {
+                node.AppendChild(Button.ToXmlNode(xDoc, namespaceUri));
+            }
+        }
+
+        protected VariableRefBase_t()
+        {
+            DisplayFormat = new DisplayFormat_t();
+            Gradient = Constants.DefaultGradient;
+            Offset = Constants.DefaultOffset;
+        }
+    }
+
+    /// <summary>
+    /// A menu entry showing a variable (VariableRef element) with its display format, gradient,
+    /// offset, unit, access restriction and button.
+    /// </summary>
+    [Serializable]
+    public sealed class VariableRef_t : VariableRefBase_t, IMenuItem
+    {
+        public const string NodeName = "VariableRef";
+        public const string AttributeVariableId = "variableId";
+
+        public string VariableId { get; set; }
+
+        /// <summary>
+        /// Gets or sets the referenced variable.
+        /// </summary>
+        public Variable_t Variable { get; set; }
+
         /// <summary>
         /// Creates the VariableRef element.
         /// </summary>
@@ -45,7 +103,7 @@ namespace SolvoTra.IOLink.IODD.Types
         {
             XmlNode node = xDoc.CreateElement(NodeName, namespaceUri);
             node.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeVariableId, VariableId));
-            RecordItemRef_t.AppendRefAttributes(xDoc, node, version, DisplayFormat, Gradient, Offset, UnitCode, AccessRightRestriction, Button, namespaceUri);
+            AppendRefAttributes(xDoc, node, version, namespaceUri);
             return node;
         }
 
@@ -61,9 +119,6 @@ namespace SolvoTra.IOLink.IODD.Types
 
             Variable = variable;
             VariableId = variable.Id;
-            DisplayFormat = new DisplayFormat_t();
-            Gradient = Constants.DefaultGradient;
-            Offset = Constants.DefaultOffset;
             Description = VariableId;
             TypeOf = NodeName;
         }
@@ -87,13 +142,7 @@ namespace SolvoTra.IOLink.IODD.Types
                 throw new MissingMemberException(string.Format("The variable '{0}' of a VariableRef is not defined.", VariableId));
             }
 
-            ProcessDataInfo_t display = new ProcessDataInfo_t(variableRefNode);
-            DisplayFormat = display.DisplayFormat;
-            Gradient = display.Gradient;
-            Offset = display.Offset;
-            UnitCode = display.UnitCode;
-            AccessRightRestriction = RecordItemRef_t.ParseRestriction(variableRefNode);
-            Button = RecordItemRef_t.ParseButton(variableRefNode);
+            ParseRefAttributes(variableRefNode);
             Description = VariableId;
             TypeOf = NodeName;
         }
@@ -103,7 +152,7 @@ namespace SolvoTra.IOLink.IODD.Types
     /// A menu entry showing one record item of a variable (RecordItemRef element).
     /// </summary>
     [Serializable]
-    public sealed class RecordItemRef_t : MenuItemBase_t, IMenuItem
+    public sealed class RecordItemRef_t : VariableRefBase_t, IMenuItem
     {
         public const string NodeName = "RecordItemRef";
         public const string AttributeSubindex = "subindex";
@@ -120,18 +169,6 @@ namespace SolvoTra.IOLink.IODD.Types
         /// </summary>
         public RecordItem_t RecordItem { get; set; }
 
-        public AccessRightsRestriction_t AccessRightRestriction { get; set; }
-
-        public Button_t Button { get; set; }
-
-        public DisplayFormat_t DisplayFormat { get; set; }
-
-        public decimal Gradient { get; set; }
-
-        public decimal Offset { get; set; }
-
-        public UnitCode_t UnitCode { get; set; }
-
         /// <summary>
         /// Creates the RecordItemRef element.
         /// </summary>
@@ -140,42 +177,8 @@ namespace SolvoTra.IOLink.IODD.Types
             XmlNode node = xDoc.CreateElement(NodeName, namespaceUri);
             node.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, VariableRef_t.AttributeVariableId, VariableId));
             node.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeSubindex, Subindex.ToString()));
-            AppendRefAttributes(xDoc, node, version, DisplayFormat, Gradient, Offset, UnitCode, AccessRightRestriction, Button, namespaceUri);
+            AppendRefAttributes(xDoc, node, version, namespaceUri);
             return node;
-        }
-
-        internal static AccessRightsRestriction_t ParseRestriction(XmlNode node)
-        {
-            XmlAttribute restriction = XmlHelper.GetAttribute(node, AccessRightsRestriction_t.AttributeAccessRightRestriction);
-            return restriction != null ? new AccessRightsRestriction_t(restriction) : null;
-        }
-
-        internal static Button_t ParseButton(XmlNode node)
-        {
-            foreach (XmlNode child in node.ChildNodes)
-            {
-                if (child.LocalName.Equals(Button_t.NodeName))
-                {
-                    return new Button_t(child);
-                }
-            }
-            return null;
-        }
-
-        internal static void AppendRefAttributes(XmlDocument xDoc, XmlNode node, IODDVersion version, DisplayFormat_t displayFormat, decimal gradient, decimal offset, UnitCode_t unitCode, AccessRightsRestriction_t restriction, Button_t button, string namespaceUri)
-        {
-            ProcessDataInfo_t.AppendDisplayAttributes(xDoc, node, version, displayFormat, gradient, offset, unitCode);
-
-            XmlAttribute restrictionAttribute = restriction != null ? restriction.ToXmlAttribute(xDoc) : null;
-            if (restrictionAttribute != null)
-            {
-                node.Attributes.Append(restrictionAttribute);
-            }
-
-            if (button != null)
-            {
-                node.AppendChild(button.ToXmlNode(xDoc, namespaceUri));
-            }
         }
 
         /// <summary>
@@ -197,9 +200,6 @@ namespace SolvoTra.IOLink.IODD.Types
             VariableId = variable.Id;
             RecordItem = recordItem;
             Subindex = recordItem.Subindex;
-            DisplayFormat = new DisplayFormat_t();
-            Gradient = Constants.DefaultGradient;
-            Offset = Constants.DefaultOffset;
             Description = string.Format("{0} [{1}]", VariableId, Subindex.ToString());
             TypeOf = NodeName;
         }
@@ -228,13 +228,7 @@ namespace SolvoTra.IOLink.IODD.Types
             Record_t record = Variable != null ? Variable.Datatype as Record_t : null;
             RecordItem = record != null ? record.GetRecordItem(Subindex) : null;
 
-            ProcessDataInfo_t display = new ProcessDataInfo_t(recordItemRefNode);
-            DisplayFormat = display.DisplayFormat;
-            Gradient = display.Gradient;
-            Offset = display.Offset;
-            UnitCode = display.UnitCode;
-            AccessRightRestriction = ParseRestriction(recordItemRefNode);
-            Button = ParseButton(recordItemRefNode);
+            ParseRefAttributes(recordItemRefNode);
             Description = string.Format("{0} [{1}]", VariableId, Subindex.ToString());
             TypeOf = NodeName;
         }
