@@ -125,7 +125,7 @@ namespace SolvoTra.IOLink.IODD
                 if (file.Name.Contains((Path.GetFileNameWithoutExtension(ioddPath)) + "-")
                     && Path.GetExtension(file.Name) == ".xml")
                 {
-                    ParseLanguageFile(Path.Combine(Path.GetDirectoryName(ioddPath), file.Name));
+                    ParseLanguageFile(file.FullName);
                 }
             }
         }
