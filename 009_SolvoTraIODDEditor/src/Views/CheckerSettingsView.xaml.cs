@@ -296,18 +296,7 @@ namespace SolvoTra.IODD_Editor.Views
             }
 
             /* update static lists */
-            DatatypeChecker.CheckerSettings = CheckerSettings;
-            DeviceIdentityChecker.CheckerSettings = CheckerSettings;
-            GenericChecker.CheckerSettings = CheckerSettings;
-            DocumentInfoChecker.CheckerSettings = CheckerSettings;
-            Issue_t.CheckerSettings = CheckerSettings;
-            VariableChecker.CheckerSettings = CheckerSettings;
-            ExternalTextChecker.CheckerSettings = CheckerSettings;
-            MenuChecker.CheckerSettings = CheckerSettings;
-            CommNetworkChecker.CheckerSettings = CheckerSettings;
-            EventChecker.CheckerSettings = CheckerSettings;
-            FeaturesChecker.CheckerSettings = CheckerSettings;
-            ProcessDataCollectionChecker.CheckerSettings = CheckerSettings;
+            RuleChecker_t.ApplySettings(CheckerSettings);
 
             ItemsControlRulesForIssues.ItemsSource = null;
             ItemsControlProperties.ItemsSource = null;
