@@ -164,7 +164,6 @@ namespace SolvoTra.IODD_Editor.Classes
             string path = Path.Combine(outputDirectory, fileName + ".xml");
             List<Language_t> languageFiles = new List<Language_t>();
             XmlDocument document;
-            UseTexts();
             if (settings.UserSettings.UseSeparateLanguageFiles && Texts != null)
             {
                 languageFiles.AddRange(Texts.Languages.Skip(1));
@@ -207,18 +206,9 @@ namespace SolvoTra.IODD_Editor.Classes
                 return null;
             }
 
-            if (version == CheckerVersion.V10)
-            {
-                IODDChecker.IoddV101CheckerPath = checkerPath;
-            }
-            else if (version == CheckerVersion.V11)
-            {
-                IODDChecker.IoddV11CheckerPath = checkerPath;
-            }
-            else
-            {
-                IODDChecker.IoddV113CheckerPath = checkerPath;
-            }
+            IODDChecker.IoddV101CheckerPath = settings.Standards.CheckerV101Path;
+            IODDChecker.IoddV11CheckerPath = settings.Standards.CheckerV11Path;
+            IODDChecker.IoddV113CheckerPath = settings.Standards.CheckerV113Path;
 
             CheckerProperties properties = new CheckerProperties
             {
