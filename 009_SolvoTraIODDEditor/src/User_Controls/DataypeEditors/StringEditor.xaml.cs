@@ -80,7 +80,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
 					if (value == 0)
 						StringDatatype.Encoding = StringEncoding.UTF8;
 					else
-						StringDatatype.Encoding = StringEncoding.UTF8;
+						StringDatatype.Encoding = StringEncoding.USACII;
 					OnPropertyChanged(nameof(EncodingComboboxIndex));
 				}
 			}
