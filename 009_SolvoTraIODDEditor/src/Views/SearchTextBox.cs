@@ -6,12 +6,12 @@ using System.Windows.Data;
 namespace SolvoTra.IODD_Editor.Views
 {
     /// <summary>
-    /// A text box that filters the rows of a data grid while the user types: a row stays visible when
-    /// <see cref="ModelFilter"/> accepts its item for the typed text.
+    /// A text box that filters the rows of a data grid (or the items of an items control) while the user types:
+    /// a row stays visible when <see cref="ModelFilter"/> accepts its item for the typed text.
     /// </summary>
     public class SearchTextBox : TextBox
     {
-        private DataGrid _dataGrid;
+        private ItemsControl _itemsControl;
 
         /// <summary>
         /// Decides whether an item matches the search text; no filtering while null.
@@ -28,7 +28,15 @@ namespace SolvoTra.IODD_Editor.Views
         /// </summary>
         public void SetDataGrid(DataGrid dataGrid)
         {
-            _dataGrid = dataGrid;
+            SetItemsControl(dataGrid);
+        }
+
+        /// <summary>
+        /// Sets the items control whose items are filtered and filters it with the current text.
+        /// </summary>
+        public void SetItemsControl(ItemsControl itemsControl)
+        {
+            _itemsControl = itemsControl;
             Refresh();
         }
 
@@ -49,40 +57,15 @@ namespace SolvoTra.IODD_Editor.Views
 
         private void Refresh()
         {
-            SearchFilter.Apply(_dataGrid?.ItemsSource, Text, ModelFilter);
+            SearchFilter.Apply(_itemsControl?.ItemsSource, Text, ModelFilter);
         }
     }
 
     /// <summary>
     /// A text box that filters the items of an items control (see <see cref="SearchTextBox"/>).
     /// </summary>
-    public class ItemsControlSearchTextBox : TextBox
+    public class ItemsControlSearchTextBox : SearchTextBox
     {
-        private ItemsControl _itemsControl;
-
-        public Func<object, string, bool> ModelFilter { get; set; }
-
-        public ItemsControlSearchTextBox()
-        {
-            ToolTip = "Search";
-        }
-
-        public void SetItemsControl(ItemsControl itemsControl)
-        {
-            _itemsControl = itemsControl;
-            SearchFilter.Apply(_itemsControl?.ItemsSource, Text, ModelFilter);
-        }
-
-        public void ClearSearch()
-        {
-            Text = string.Empty;
-        }
-
-        protected override void OnTextChanged(TextChangedEventArgs e)
-        {
-            base.OnTextChanged(e);
-            SearchFilter.Apply(_itemsControl?.ItemsSource, Text, ModelFilter);
-        }
     }
 
     internal static class SearchFilter
