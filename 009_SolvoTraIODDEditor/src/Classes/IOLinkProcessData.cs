@@ -76,14 +76,6 @@ namespace SolvoTra.IODD_Editor.Classes
             collection.Items.AddRange(Items.Select(x => x.ToProcessData()));
             return collection;
         }
-
-        /// <summary>
-        /// Writes the ProcessDataCollection element.
-        /// </summary>
-        public XmlNode ToXmlNode(XmlDocument xDoc, IODDVersion version, string namespaceUri = IODD_Constants.DefaultNamespaceUri)
-        {
-            return ToProcessDataCollection().ToXmlNode(xDoc, version, namespaceUri);
-        }
     }
 
     /// <summary>

@@ -53,21 +53,15 @@ namespace SolvoTra.IODD_Editor.Classes
     }
 
     /// <summary>
-    /// A message log entry for an exception nobody handled: its message as description, its full text in <see cref="Details"/>.
+    /// A message log entry for an exception nobody handled: its message as description.
     /// </summary>
     [Serializable]
     public sealed class UnhandledExceptionNotification_t : Notification_t
     {
-        /// <summary>
-        /// The full text of the exception (type, message, stack trace, inner exceptions).
-        /// </summary>
-        public string Details { get; }
-
         public UnhandledExceptionNotification_t(Exception exception)
         {
             Title = "Unhandled exception: " + exception.GetType().Name;
             Description = exception.Message;
-            Details = exception.ToString();
         }
     }
 }

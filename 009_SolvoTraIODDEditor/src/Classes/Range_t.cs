@@ -29,14 +29,6 @@ namespace SolvoTra.IODD_Editor.Classes
             Name = name;
         }
 
-        /// <summary>
-        /// Tells whether the value lies in the range, the bounds included.
-        /// </summary>
-        public bool Contains(T value)
-        {
-            return value.CompareTo(Minimum) >= 0 && value.CompareTo(Maximum) <= 0;
-        }
-
         public override string ToString()
         {
             return $"[{Minimum}-{Maximum}]";
