@@ -33,7 +33,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
         /// </summary>
         public string Index
         {
-            get { return Utility.FormatNumber(_variableModel.Index, ApplicationSettings_t.GetInstance().UserSettings.NumberFormat, true); }
+            get { return _variableModel.Index.ToUserFormat(); }
             set
             {
                 if (Utility.StringToNumber(value, out ushort index))
