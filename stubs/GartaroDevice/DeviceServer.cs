@@ -41,11 +41,6 @@ namespace GartaroDevice
 
         public Module Head => modules[0];
 
-        /// <summary>
-        /// The IO-Link master of the default node (slot 1), null for other nodes
-        /// </summary>
-        public IoLinkMaster Master { get; private set; }
-
         public DeviceServer(Module head)
         {
             modules[0] = head;
@@ -57,7 +52,7 @@ namespace GartaroDevice
         public static DeviceServer CreateDefault()
         {
             var server = new DeviceServer(new Module("04201GW01", "Gartaro Ethernet gateway", "10000001"));
-            server.Master = new IoLinkMaster(server[server.AddSubmodule(new Module("04211IO04", "Pelnolia IO-Link master 4 ports", "10000002"))]);
+            new IoLinkMaster(server[server.AddSubmodule(new Module("04211IO04", "Pelnolia IO-Link master 4 ports", "10000002"))]);
             return server;
         }
 
@@ -83,7 +78,7 @@ namespace GartaroDevice
                     Head.Register(new ArrayObject(0x2041, count, s => Entry.Text(sub(s).ProductVersion)));
                     Head.Register(new ArrayObject(0x2042, count, s => Entry.Text(sub(s).SerialNumber)));
                     Head.Register(new ArrayObject(0x2043, count, s => Entry.Text(sub(s).Label)));
-                    Head.Register(new ArrayObject(0x2044, count, s => Entry.Constant(Datatype.Unsigned32, Value.U32(sub(s).CommChannel))));
+                    Head.Register(new ArrayObject(0x2044, count, s => Entry.Constant(Datatype.Unsigned32, Value.U32(Module.CommChannel))));
                     Head.Register(new ArrayObject(0x2045, count, s => Entry.Constant(Datatype.Unsigned8, new[] { s })));
                 }
                 return slot;

@@ -82,8 +82,6 @@ namespace GartaroDevice
         public ushort VendorId { get; } = 0x05A1;
         public uint MasterId { get; } = 0x00042110;
 
-        public IReadOnlyList<IoLinkPort> Ports => ports;
-
         /// <summary>
         /// The master with its ports in the module: ports 1 to n-1 class A with power off/on, port n class B; a device
         /// (vendor 888, device ID 0x0A0001) on each port but the last
@@ -114,8 +112,6 @@ namespace GartaroDevice
                 ports.ForEach(p => p.Reset());
             };
         }
-
-        public IoLinkPort this[int port] => ports[port - 1];
 
         private void WriteSmallRequest(byte[] request)
         {

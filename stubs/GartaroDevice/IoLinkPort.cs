@@ -62,11 +62,6 @@ namespace GartaroDevice
         /// </summary>
         public byte[] Mapping { get; set; }
 
-        /// <summary>
-        /// The signal on C/Q when the port is a digital input
-        /// </summary>
-        public bool CqInput { get; set; }
-
         public IoLinkPort(byte number, byte portType, IoLinkDevice device, Action<byte, ushort> raiseEvent)
         {
             Number = number;
@@ -200,7 +195,7 @@ namespace GartaroDevice
                     case StatusOperate:
                         return Device.Inputs(outputs, outputsEnabled);
                     case StatusDigitalInput:
-                        return new[] { (byte)(CqInput ? 1 : 0) };
+                        return new byte[1];
                     case StatusDigitalOutput:
                         return new[] { (byte)(OutputsValid && outputs.Length > 0 ? outputs[0] & 1 : 0) };
                     default:

@@ -68,14 +68,12 @@ namespace GartaroDevice
         public string OrderCode { get; }
         public string SerialNumber { get; }
         public string ProductVersion { get; }
-        public string ProductName { get; }
-        public string HwRevision { get; }
         public string Label { get; private set; }
 
         /// <summary>
         /// Communication channel reported in the head's submodule list (1 = SliceBus)
         /// </summary>
-        public uint CommChannel { get; set; } = 1;
+        public const uint CommChannel = 1;
 
         /// <summary>
         /// Active mode bits (0x2004 sub 10)
@@ -90,10 +88,8 @@ namespace GartaroDevice
         public Module(string orderCode, string productName, string serialNumber, string productVersion = "1.0.0", string hwRevision = "A1")
         {
             OrderCode = orderCode;
-            ProductName = productName;
             SerialNumber = serialNumber;
             ProductVersion = productVersion;
-            HwRevision = hwRevision;
             Label = string.Empty;
 
             Register(new OdObject(DevName, ObjCode.Var).Add(0, Entry.Text(productName)));
