@@ -9,21 +9,18 @@ namespace GartaroDevice
     /// An ISDU error of the device (IO-Link ErrorType: ErrorCode 0x80 and AdditionalCode); the master answers the job
     /// with a JobError carrying it
     /// </summary>
-    public class IsduErrorException : Exception
+    public class IsduErrorException : JobErrorException
     {
         public const ushort IndexNotAvailable = 0x8011;
         public const ushort SubindexNotAvailable = 0x8012;
         public const ushort AccessDenied = 0x8023;
-        public const ushort ValueOutOfRange = 0x8030;
+        public new const ushort ValueOutOfRange = 0x8030;
         public const ushort LengthOverrun = 0x8033;
         public const ushort LengthUnderrun = 0x8034;
         public const ushort FunctionNotAvailable = 0x8035;
 
-        public ushort ErrorType { get; }
-
-        public IsduErrorException(ushort errorType) : base($"ISDU error 0x{errorType:X4}")
+        public IsduErrorException(ushort errorType) : base(errorType)
         {
-            ErrorType = errorType;
         }
     }
 

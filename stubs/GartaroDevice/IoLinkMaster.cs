@@ -160,9 +160,9 @@ namespace GartaroDevice
                 var (responseId, response) = Run(port, id, expected, argBlock);
                 responses.Enqueue(Message(client, port, id, responseId, response));
             }
-            catch (Exception e) when (e is JobErrorException || e is IsduErrorException || e is IndexOutOfRangeException || e is ArgumentException)
+            catch (Exception e) when (e is JobErrorException || e is IndexOutOfRangeException || e is ArgumentException)
             {
-                var errorType = (e as JobErrorException)?.ErrorType ?? (e as IsduErrorException)?.ErrorType ?? JobErrorException.ArgBlockLengthInvalid;
+                var errorType = (e as JobErrorException)?.ErrorType ?? JobErrorException.ArgBlockLengthInvalid;
                 var error = new byte[4];
                 BinaryPrimitives.WriteUInt16BigEndian(error, expected);
                 BinaryPrimitives.WriteUInt16BigEndian(error.AsSpan(2), errorType);
