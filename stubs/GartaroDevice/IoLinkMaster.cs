@@ -188,7 +188,7 @@ namespace GartaroDevice
                     Port(port).WriteOutputs(argBlock[0], argBlock.Skip(2).Take(argBlock[1]).ToArray());
                     break;
                 case PortPower:
-                    Port(port).Power(argBlock[0], U16(argBlock, 1));
+                    Port(port).Power(argBlock[0]);
                     break;
                 case PqiEnable:
                     pqiEnabled = argBlock[0] != 0;
@@ -262,10 +262,6 @@ namespace GartaroDevice
 
         private void ParameterCommand(byte command)
         {
-            if (command < 1 || command > 3)
-            {
-                throw new JobErrorException(JobErrorException.ValueOutOfRange);
-            }
             if ((command == 1) != (parameterStart == null))
             {
                 throw new JobErrorException(command == 1 ? JobErrorException.ServiceTemporarilyUnavailable : JobErrorException.ArgBlockInconsistent);

@@ -40,7 +40,6 @@ namespace GartaroDevice
         private byte[] outputs = new byte[0];
         private bool outputsEnabled;
         private bool powerOff;
-        private DateTime powerOffUntil = DateTime.MinValue;
         private List<ushort> events = new List<ushort>();
 
         public byte Number { get; }
@@ -78,7 +77,7 @@ namespace GartaroDevice
 
         private byte Mode => Config[0];
 
-        private bool Powered => !powerOff && DateTime.UtcNow >= powerOffUntil;
+        private bool Powered => !powerOff;
 
         private bool Mismatch(out bool vendor, out bool device)
         {
@@ -130,22 +129,17 @@ namespace GartaroDevice
         }
 
         /// <summary>
-        /// PortPowerOffOn: 0 = off for offTime ms, then on again; 1 = off; 2 = on
+        /// PortPowerOffOn: 1 = off; 2 = on (the only modes 017 sends)
         /// </summary>
-        public void Power(byte mode, ushort offTime)
+        public void Power(byte mode)
         {
-            if (mode > 2)
-            {
-                throw new JobErrorException(JobErrorException.ValueOutOfRange);
-            }
             powerOff = mode == 1;
-            powerOffUntil = mode == 0 ? DateTime.UtcNow.AddMilliseconds(offTime) : DateTime.MinValue;
             UpdateEvents();
         }
 
         public void Reset()
         {
-            Power(2, 0);
+            Power(2);
         }
 
         /// <summary>
