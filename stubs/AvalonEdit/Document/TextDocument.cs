@@ -45,11 +45,6 @@ namespace ICSharpCode.AvalonEdit.Document
             }
         }
 
-        public char GetCharAt(int offset)
-        {
-            return _text[offset];
-        }
-
         public void Insert(int offset, string text)
         {
             Text = _text.Insert(offset, text);
