@@ -18,14 +18,10 @@ namespace ICSharpCode.AvalonEdit
     /// </summary>
     public class TextEditor : Control
     {
-        public static readonly DependencyProperty ShowLineNumbersProperty = DependencyProperty.Register(
-            "ShowLineNumbers", typeof(bool), typeof(TextEditor),
-            new FrameworkPropertyMetadata(false, (d, e) => ((TextEditor)d).TextArea.ShowLineNumbers = (bool)e.NewValue));
-
         public TextEditor()
         {
             TextArea = new TextArea();
-            AddVisualChild(TextArea);
+            AddVisualChild(TextArea.View);
         }
 
         public TextArea TextArea { get; private set; }
@@ -44,8 +40,8 @@ namespace ICSharpCode.AvalonEdit
 
         public bool ShowLineNumbers
         {
-            get { return (bool)GetValue(ShowLineNumbersProperty); }
-            set { SetValue(ShowLineNumbersProperty, value); }
+            get { return TextArea.ShowLineNumbers; }
+            set { TextArea.ShowLineNumbers = value; }
         }
 
         /// <summary>
@@ -60,18 +56,18 @@ namespace ICSharpCode.AvalonEdit
 
         protected override Visual GetVisualChild(int index)
         {
-            return TextArea;
+            return TextArea.View;
         }
 
         protected override Size MeasureOverride(Size constraint)
         {
-            TextArea.Measure(constraint);
-            return TextArea.DesiredSize;
+            TextArea.View.Measure(constraint);
+            return TextArea.View.DesiredSize;
         }
 
         protected override Size ArrangeOverride(Size arrangeBounds)
         {
-            TextArea.Arrange(new Rect(arrangeBounds));
+            TextArea.View.Arrange(new Rect(arrangeBounds));
             return arrangeBounds;
         }
     }

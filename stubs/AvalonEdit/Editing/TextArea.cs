@@ -14,9 +14,8 @@ namespace ICSharpCode.AvalonEdit.Editing
     /// <summary>
     /// The editing surface of a text editor.
     /// </summary>
-    public class TextArea : Control
+    public class TextArea
     {
-        private readonly ScrollViewer _scrollViewer;
         private readonly TextBlock _lineNumbers = new TextBlock { Foreground = Brushes.Gray, TextAlignment = TextAlignment.Right, Margin = new Thickness(4, 0, 6, 0), Visibility = Visibility.Collapsed };
         private TextDocument _document;
         private bool _updatingBox;
@@ -31,8 +30,7 @@ namespace ICSharpCode.AvalonEdit.Editing
             DockPanel.SetDock(_lineNumbers, Dock.Left);
             panel.Children.Add(_lineNumbers);
             panel.Children.Add(Box);
-            _scrollViewer = new ScrollViewer { Content = panel, HorizontalScrollBarVisibility = ScrollBarVisibility.Auto, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
-            AddVisualChild(_scrollViewer);
+            View = new ScrollViewer { Content = panel, HorizontalScrollBarVisibility = ScrollBarVisibility.Auto, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
 
             Document = new TextDocument();
         }
@@ -59,35 +57,19 @@ namespace ICSharpCode.AvalonEdit.Editing
         /// </summary>
         internal TextBox Box { get; private set; }
 
+        /// <summary>
+        /// The line numbers and the TextBox in a scroll viewer, which the text editor shows.
+        /// </summary>
+        internal ScrollViewer View { get; private set; }
+
         internal bool ShowLineNumbers
         {
+            get { return _lineNumbers.Visibility == Visibility.Visible; }
             set
             {
                 _lineNumbers.Visibility = value ? Visibility.Visible : Visibility.Collapsed;
                 UpdateLineNumbers();
             }
-        }
-
-        protected override int VisualChildrenCount
-        {
-            get { return 1; }
-        }
-
-        protected override Visual GetVisualChild(int index)
-        {
-            return _scrollViewer;
-        }
-
-        protected override Size MeasureOverride(Size constraint)
-        {
-            _scrollViewer.Measure(constraint);
-            return _scrollViewer.DesiredSize;
-        }
-
-        protected override Size ArrangeOverride(Size arrangeBounds)
-        {
-            _scrollViewer.Arrange(new Rect(arrangeBounds));
-            return arrangeBounds;
         }
 
         private void Document_TextChanged(object sender, EventArgs e)
