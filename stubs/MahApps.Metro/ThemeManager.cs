@@ -1,6 +1,6 @@
 // Stand-in for MahApps.Metro's ThemeManager, Accent and AppTheme (the MahApps.Metro library is not
-// available here): accents and base themes are resource dictionaries that ChangeAppStyle swaps in the
-// application's merged dictionaries.
+// available here): accents are resource dictionaries (the system highlight brush) that ChangeAppStyle swaps
+// in the application's merged dictionaries; the one base theme, BaseLight, changes no resource.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,46 +10,34 @@ using System.Windows.Media;
 namespace MahApps.Metro
 {
     /// <summary>
-    /// An accent colour: AccentColor, AccentColorBrush and the system highlight brush.
+    /// An accent colour: the system highlight brush.
     /// </summary>
     public class Accent
     {
         internal Accent(string name, Color color)
         {
             Name = name;
+            SolidColorBrush brush = new SolidColorBrush(color);
+            brush.Freeze();
             Resources = new ResourceDictionary();
-            Resources["AccentColor"] = color;
-            Resources["AccentColorBrush"] = Frozen(new SolidColorBrush(color));
-            Resources[SystemColors.HighlightBrushKey] = Resources["AccentColorBrush"];
+            Resources[SystemColors.HighlightBrushKey] = brush;
         }
 
         public string Name { get; private set; }
         public ResourceDictionary Resources { get; private set; }
-
-        internal static Brush Frozen(Brush brush)
-        {
-            brush.Freeze();
-            return brush;
-        }
     }
 
     /// <summary>
-    /// A base theme: the white and black colours and brushes of the controls.
+    /// A base theme.
     /// </summary>
     public class AppTheme
     {
-        internal AppTheme(string name, Color white, Color black)
+        internal AppTheme(string name)
         {
             Name = name;
-            Resources = new ResourceDictionary();
-            Resources["WhiteColor"] = white;
-            Resources["BlackColor"] = black;
-            Resources["WhiteBrush"] = Accent.Frozen(new SolidColorBrush(white));
-            Resources["BlackBrush"] = Accent.Frozen(new SolidColorBrush(black));
         }
 
         public string Name { get; private set; }
-        public ResourceDictionary Resources { get; private set; }
     }
 
     /// <summary>
@@ -66,8 +54,7 @@ namespace MahApps.Metro
 
         private static readonly List<AppTheme> AppThemes = new List<AppTheme>
         {
-            new AppTheme("BaseLight", Colors.White, Colors.Black),
-            new AppTheme("BaseDark", Color.FromRgb(0x25, 0x25, 0x25), Colors.White),
+            new AppTheme("BaseLight"),
         };
 
         /// <summary>
@@ -87,7 +74,7 @@ namespace MahApps.Metro
         }
 
         /// <summary>
-        /// Replaces the accent and the base theme in the application's merged dictionaries.
+        /// Replaces the accent in the application's merged dictionaries.
         /// </summary>
         public static void ChangeAppStyle(Application app, Accent newAccent, AppTheme newTheme)
         {
@@ -96,12 +83,11 @@ namespace MahApps.Metro
             if (newTheme == null) throw new ArgumentNullException("newTheme");
 
             ICollection<ResourceDictionary> merged = app.Resources.MergedDictionaries;
-            foreach (ResourceDictionary old in merged.Where(d => Accents.Any(a => a.Resources == d) || AppThemes.Any(t => t.Resources == d)).ToList())
+            foreach (ResourceDictionary old in merged.Where(d => Accents.Any(a => a.Resources == d)).ToList())
             {
                 merged.Remove(old);
             }
             merged.Add(newAccent.Resources);
-            merged.Add(newTheme.Resources);
         }
     }
 }
