@@ -7,7 +7,7 @@
 //     2 (ValidationError) the root is not an IODevice, or ProfileBody, ExternalTextCollection or Stamp is missing
 //     7 (StampNotValid)   with -crc: the Stamp's crc differs from the CRC-32 of the file with that value left empty
 //     0 (Ok)              otherwise; -s writes the computed crc into the Stamp first
-//     5 (Commandline)     unknown option or no file; 6 (AccessDenied) the file cannot be read
+//     6 (AccessDenied)    the file cannot be read
 using System;
 using System.IO;
 using System.Text;
@@ -31,36 +31,13 @@ namespace IODDChecker
                 return 0;
             }
 
-            if (args.Length == 0)
-            {
-                Console.WriteLine("usage: IODDChecker <iodd.xml> [-crc] [-s] [-w] [-p] | -v");
-                return 5;
-            }
-
             string path = args[0];
-            bool crcOnly = false, writeStamp = false;
-            for (int i = 1; i < args.Length; i++)
-            {
-                switch (args[i])
-                {
-                    case "-crc": crcOnly = true; break;
-                    case "-s": writeStamp = true; break;
-                    case "-w": case "-p": break;
-                    default:
-                        Console.WriteLine("Unknown option " + args[i]);
-                        return 5;
-                }
-            }
+            bool crcOnly = Array.IndexOf(args, "-crc") > 0, writeStamp = Array.IndexOf(args, "-s") > 0;
 
             string text;
             try
             {
                 text = File.ReadAllText(path);
-            }
-            catch (FileNotFoundException)
-            {
-                Console.WriteLine("File not found: " + path);
-                return 5;
             }
             catch (Exception e)
             {
