@@ -82,8 +82,6 @@ namespace GartaroDevice
         public ushort VendorId { get; } = 0x05A1;
         public uint MasterId { get; } = 0x00042110;
 
-        public IReadOnlyList<IoLinkPort> Ports => ports;
-
         /// <summary>
         /// The master with its ports in the module: ports 1 to n-1 class A with power off/on, port n class B; a device
         /// (vendor 888, device ID 0x0A0001) on each port but the last
@@ -114,8 +112,6 @@ namespace GartaroDevice
                 ports.ForEach(p => p.Reset());
             };
         }
-
-        public IoLinkPort this[int port] => ports[port - 1];
 
         private void WriteSmallRequest(byte[] request)
         {
@@ -164,9 +160,9 @@ namespace GartaroDevice
                 var (responseId, response) = Run(port, id, expected, argBlock);
                 responses.Enqueue(Message(client, port, id, responseId, response));
             }
-            catch (Exception e) when (e is JobErrorException || e is IsduErrorException || e is IndexOutOfRangeException || e is ArgumentException)
+            catch (Exception e) when (e is JobErrorException || e is IndexOutOfRangeException || e is ArgumentException)
             {
-                var errorType = (e as JobErrorException)?.ErrorType ?? (e as IsduErrorException)?.ErrorType ?? JobErrorException.ArgBlockLengthInvalid;
+                var errorType = (e as JobErrorException)?.ErrorType ?? JobErrorException.ArgBlockLengthInvalid;
                 var error = new byte[4];
                 BinaryPrimitives.WriteUInt16BigEndian(error, expected);
                 BinaryPrimitives.WriteUInt16BigEndian(error.AsSpan(2), errorType);
@@ -192,7 +188,7 @@ namespace GartaroDevice
                     Port(port).WriteOutputs(argBlock[0], argBlock.Skip(2).Take(argBlock[1]).ToArray());
                     break;
                 case PortPower:
-                    Port(port).Power(argBlock[0], U16(argBlock, 1));
+                    Port(port).Power(argBlock[0]);
                     break;
                 case PqiEnable:
                     pqiEnabled = argBlock[0] != 0;
@@ -266,10 +262,6 @@ namespace GartaroDevice
 
         private void ParameterCommand(byte command)
         {
-            if (command < 1 || command > 3)
-            {
-                throw new JobErrorException(JobErrorException.ValueOutOfRange);
-            }
             if ((command == 1) != (parameterStart == null))
             {
                 throw new JobErrorException(command == 1 ? JobErrorException.ServiceTemporarilyUnavailable : JobErrorException.ArgBlockInconsistent);
