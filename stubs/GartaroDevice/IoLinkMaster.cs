@@ -262,6 +262,10 @@ namespace GartaroDevice
 
         private void ParameterCommand(byte command)
         {
+            if (command < 1 || command > 3)
+            {
+                throw new JobErrorException(JobErrorException.ValueOutOfRange);
+            }
             if ((command == 1) != (parameterStart == null))
             {
                 throw new JobErrorException(command == 1 ? JobErrorException.ServiceTemporarilyUnavailable : JobErrorException.ArgBlockInconsistent);

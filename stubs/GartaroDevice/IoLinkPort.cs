@@ -133,6 +133,10 @@ namespace GartaroDevice
         /// </summary>
         public void Power(byte mode)
         {
+            if (mode < 1 || mode > 2)
+            {
+                throw new JobErrorException(JobErrorException.ValueOutOfRange);
+            }
             powerOff = mode == 1;
             UpdateEvents();
         }
