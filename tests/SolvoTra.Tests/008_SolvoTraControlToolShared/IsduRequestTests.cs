@@ -4,7 +4,6 @@ using SolvoTra.ControlTool.SDK.Communication;
 using SolvoTra.ControlTool.SDK.Types;
 using SolvoTra.ControlTool.Shared.Classes;
 using SolvoTra.ControlTool.Shared.ViewModels;
-using SolvoTra.IOLink.IODD;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Models;
 using SolvoTra.IOLink.IODD.Types;
@@ -16,18 +15,10 @@ namespace SolvoTra.Tests.ControlToolShared
     [Collection(IoddCollection.Name)]
     public class IsduRequestTests
     {
-        private static IOLinkDeviceDescription_t ParseTestIodd()
-        {
-            StandardDefinitionsFixture.Load();
-            IOLinkDeviceDescription_t iodd = IODDHandler_t.Parse(StandardDefinitionsFixture.TestIodd, out string error);
-            Assert.True(iodd != null, error);
-            return iodd;
-        }
-
         [Fact]
         public void RequestsOfIoddParametersCarryIndexSubindexAndData()
         {
-            IOLinkDeviceDescription_t iodd = ParseTestIodd();
+            IOLinkDeviceDescription_t iodd = StandardDefinitionsFixture.ParseTestIodd();
             var threshold = new ParameterElement_t(new VariableModel_t(null, new VariableRef_t(iodd.VariableCollection.GetVariable("V_Threshold"))));
             Variable_t config = iodd.VariableCollection.GetVariable("V_Config");
             var filter = new ParameterElement_t(new RecordItemModel_t(null, new RecordItemRef_t(config, ((Record_t)config.Datatype).GetRecordItem(1))));
@@ -60,7 +51,7 @@ namespace SolvoTra.Tests.ControlToolShared
         {
             var communication = DispatchProxy.Create<IUnifiedCommunication, ErrorAnsweringCommunication>();
             ((ErrorAnsweringCommunication)(object)communication).ErrorCode = (ushort)errorCode;
-            var handler = new IsduHandler_t(1, communication, new Mutex()) { IoddModel = ParseTestIodd() };
+            var handler = new IsduHandler_t(1, communication, new Mutex()) { IoddModel = StandardDefinitionsFixture.ParseTestIodd() };
 
             var response = handler.IssueRequest(RequestFactory.CreateReadRequest(0x40));
 

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 using SolvoTra.IODD_Editor.ViewModels;
-using SolvoTra.IOLink.IODD;
 using SolvoTra.IOLink.IODD.Types;
 using SolvoTra.Tests.IOLinkIODD;
 using Xunit;
@@ -17,9 +16,7 @@ namespace SolvoTra.Tests.IODDEditor
         [Fact]
         public void TheDescriptorGeneratorEncodesTheProcessDataLayout()
         {
-            StandardDefinitionsFixture.Load();
-            IOLinkDeviceDescription_t iodd = IODDHandler_t.Parse(StandardDefinitionsFixture.TestIodd, out string error);
-            Assert.True(iodd != null, error);
+            IOLinkDeviceDescription_t iodd = StandardDefinitionsFixture.ParseTestIodd();
             var processData = new ObservableCollection<ProcessDataViewModel_t>(iodd.ProcessDataCollection.Items.Select(x => new ProcessDataViewModel_t(x)));
 
             var generator = new GenerateDescriptorWindowViewModel(processData, iodd.DatatypeCollection.Items);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SolvoTra.IODD_Editor.Checkers;
-using SolvoTra.IOLink.IODD;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Types;
 using SolvoTra.Tests.IOLinkIODD;
@@ -42,9 +41,7 @@ namespace SolvoTra.Tests.IODDEditor
 
         private static IOLinkDeviceDescription_t ParseTestIodd()
         {
-            StandardDefinitionsFixture.Load();
-            IOLinkDeviceDescription_t iodd = IODDHandler_t.Parse(StandardDefinitionsFixture.TestIodd, out string error);
-            Assert.True(iodd != null, error);
+            IOLinkDeviceDescription_t iodd = StandardDefinitionsFixture.ParseTestIodd();
             // DI_015 asks for today's release date; the file's date is fixed, so the tests set it.
             iodd.DocumentInfo.ReleaseDate = DateTime.Today;
             return iodd;

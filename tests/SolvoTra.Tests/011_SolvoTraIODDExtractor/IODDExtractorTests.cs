@@ -8,7 +8,6 @@ using PdfSharpCore.Pdf.Content.Objects;
 using PdfSharpCore.Pdf.IO;
 using SolvoTra.IODDExtractor;
 using SolvoTra.IODDExtractor.DocumentHandlers;
-using SolvoTra.IOLink.IODD;
 using SolvoTra.IOLink.IODD.Types;
 using SolvoTra.Tests.IOLinkIODD;
 using Xunit;
@@ -18,14 +17,6 @@ namespace SolvoTra.Tests.IODDExtractor
     [Collection(IoddCollection.Name)]
     public class IODDExtractorTests
     {
-        private static IOLinkDeviceDescription_t ParseTestIodd()
-        {
-            StandardDefinitionsFixture.Load();
-            IOLinkDeviceDescription_t iodd = IODDHandler_t.Parse(StandardDefinitionsFixture.TestIodd, out string error);
-            Assert.True(iodd != null, error);
-            return iodd;
-        }
-
         /// <summary>
         /// The words the PDF draws, in order, read back through each font's ToUnicode map.
         /// </summary>
@@ -67,7 +58,7 @@ namespace SolvoTra.Tests.IODDExtractor
         {
             string file = Path.Combine(TestPaths.TempFolder(), "Test-Device.html");
 
-            new IODDExtractor_t(ParseTestIodd(), new HTMLDocumentHandler_t()).Extract(file);
+            new IODDExtractor_t(StandardDefinitionsFixture.ParseTestIodd(), new HTMLDocumentHandler_t()).Extract(file);
 
             string html = File.ReadAllText(file);
             Assert.Contains("<h1>Test Device</h1>", html);
@@ -85,7 +76,7 @@ namespace SolvoTra.Tests.IODDExtractor
         {
             string file = Path.Combine(TestPaths.TempFolder(), "Test-Device.pdf");
 
-            new IODDExtractor_t(ParseTestIodd(), new PDFDocumentHandler_t()).Extract(file);
+            new IODDExtractor_t(StandardDefinitionsFixture.ParseTestIodd(), new PDFDocumentHandler_t()).Extract(file);
 
             string text = PdfText(file);
             Assert.StartsWith("Parameter Index Subindex Datatype Bit length Default value ", text);

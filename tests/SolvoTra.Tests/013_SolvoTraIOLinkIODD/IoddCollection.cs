@@ -1,4 +1,5 @@
 using SolvoTra.IOLink.IODD;
+using SolvoTra.IOLink.IODD.Types;
 using Xunit;
 
 namespace SolvoTra.Tests.IOLinkIODD
@@ -32,6 +33,17 @@ namespace SolvoTra.Tests.IOLinkIODD
                 System.IO.Path.Combine(System.AppContext.BaseDirectory, "StandardDefinitions", "IODD-StandardDefinitions1.1.xml"),
                 System.IO.Path.Combine(System.AppContext.BaseDirectory, "StandardDefinitions", "IODD-StandardDefinitions1.0.1.xml"),
                 System.IO.Path.Combine(System.AppContext.BaseDirectory, "StandardDefinitions", "IODD-StandardUnitDefinitions1.1.xml"));
+        }
+
+        /// <summary>
+        /// Loads the standard definitions and parses the shared test IODD.
+        /// </summary>
+        public static IOLinkDeviceDescription_t ParseTestIodd()
+        {
+            Load();
+            IOLinkDeviceDescription_t iodd = IODDHandler_t.Parse(TestIodd, out string error);
+            Assert.True(iodd != null, error);
+            return iodd;
         }
     }
 }

@@ -13,18 +13,10 @@ namespace SolvoTra.Tests.IOLinkIODD
     [Collection(IoddCollection.Name)]
     public class IoddParseTests
     {
-        private static IOLinkDeviceDescription_t ParseTestIodd()
-        {
-            StandardDefinitionsFixture.Load();
-            IOLinkDeviceDescription_t iodd = IODDHandler_t.Parse(StandardDefinitionsFixture.TestIodd, out string error);
-            Assert.True(iodd != null, error);
-            return iodd;
-        }
-
         [Fact]
         public void ParseGivesTheDeviceAsWritten()
         {
-            IOLinkDeviceDescription_t iodd = ParseTestIodd();
+            IOLinkDeviceDescription_t iodd = StandardDefinitionsFixture.ParseTestIodd();
 
             Assert.Equal(888, iodd.DeviceBasicInfo.VendorId);
             Assert.Equal(4660u, iodd.DeviceBasicInfo.DeviceId);
@@ -102,7 +94,7 @@ namespace SolvoTra.Tests.IOLinkIODD
         [Fact]
         public void SetNewLanguageSwitchesTheTexts()
         {
-            IOLinkDeviceDescription_t iodd = ParseTestIodd();
+            IOLinkDeviceDescription_t iodd = StandardDefinitionsFixture.ParseTestIodd();
             Assert.Equal(new[] { Languages.EN, Languages.DE }, IOLinkDeviceDescriptionBase_t.ExternalTextCollection.Languages.Select(x => x.Language));
 
             IOLinkDeviceDescription_t german = IODDHandler_t.SetNewLanguage(Languages.DE, out string error);
@@ -121,7 +113,7 @@ namespace SolvoTra.Tests.IOLinkIODD
         [Fact]
         public void ModelWrittenBackWithToXmlNodeParsesToTheSameValues()
         {
-            IOLinkDeviceDescription_t iodd = ParseTestIodd();
+            IOLinkDeviceDescription_t iodd = StandardDefinitionsFixture.ParseTestIodd();
             IOLinkDeviceDescriptionBase_t.ExternalTextCollection.Languages.RemoveAll(x => x.Language != Languages.EN);
 
             var doc = new XmlDocument();
@@ -150,7 +142,7 @@ namespace SolvoTra.Tests.IOLinkIODD
         [Fact]
         public void CloneGivesAnEqualSeparateCopy()
         {
-            IOLinkDeviceDescription_t iodd = ParseTestIodd();
+            IOLinkDeviceDescription_t iodd = StandardDefinitionsFixture.ParseTestIodd();
 
             IOLinkDeviceDescription_t copy = Utility.Clone(iodd);
 
