@@ -29,9 +29,7 @@ namespace SolvoTra.Tests.AdvancedModuleAccessPlugin
         public ConfigurationJobTests()
         {
             device.Start(0);
-            var settings = new PelnoliaEthernetConnectionConfiguration();
-            settings.Deserialize($"127.0.0.1:{device.Port}:1");
-            driver.ConnectionConfiguration = settings;
+            driver.ConnectionConfiguration = Pelnolia.PelnoliaEthernetInterfaceTests.Settings($"127.0.0.1:{device.Port}:1");
             Assert.Equal(Result_t.SuccessResult, driver.Connect(out _));
             plugin.CommunicationInterface = driver;
             PluginMainBase.ApplicationMessageLogger = logger;
@@ -51,11 +49,7 @@ namespace SolvoTra.Tests.AdvancedModuleAccessPlugin
             var general = new Setting_t("General");
             foreach (var (name, id, enabled) in modes)
             {
-                var mode = new Setting_t("Mode");
-                mode.Attributes.Add(new Attribute_t("name", name));
-                mode.Attributes.Add(new Attribute_t("modeId", id.ToString()));
-                mode.Attributes.Add(new Attribute_t("enabled", enabled.ToString()));
-                general.SubSettings.Add(mode);
+                general.SubSettings.Add(PluginMainTests.Mode(name, id, enabled));
             }
             var saved = new PluginSetting_t();
             saved.Settings.Add(general);

@@ -28,7 +28,7 @@ namespace SolvoTra.Tests.AdvancedModuleAccessPlugin
             Assert.Equal(Flatten(saved), Flatten(second.Serialize()));
         }
 
-        private static Setting_t Mode(string name, byte id, bool enabled)
+        internal static Setting_t Mode(string name, byte id, bool enabled)
         {
             var mode = new Setting_t("Mode");
             mode.Attributes.Add(new Attribute_t("name", name));

@@ -37,7 +37,7 @@ namespace SolvoTra.Tests.Pelnolia
             device.Stop();
         }
 
-        private static PelnoliaEthernetConnectionConfiguration Settings(string text)
+        internal static PelnoliaEthernetConnectionConfiguration Settings(string text)
         {
             var settings = new PelnoliaEthernetConnectionConfiguration();
             settings.Deserialize(text);
