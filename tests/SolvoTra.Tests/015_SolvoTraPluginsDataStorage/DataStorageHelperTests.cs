@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using SolvoTra.ControlTool.SDK.Enumerations;
-using SolvoTra.ControlTool.SDK.Interfaces;
 using SolvoTra.Plugins.DataStorage.Models;
 using Xunit;
 
@@ -13,7 +11,7 @@ namespace SolvoTra.Tests.PluginsDataStorage
         {
             var content = new List<byte> { 0x00, 0x10, 0x00, 0x02, 0xAB, 0xCD, 0x40, 0x01, 0x03, 0x01, 0x07 };
 
-            Assert.True(DataStorageHelper.ProcessDataStorageContent(content, "Master", out List<DataStorageObject_t> objects, new Logger()));
+            Assert.True(DataStorageHelper.ProcessDataStorageContent(content, "Master", out List<DataStorageObject_t> objects, new RecordingLogger()));
 
             Assert.Equal(2, objects.Count);
             Assert.Equal("16/0: AB-CD", $"{objects[0].Index}/{objects[0].Subindex}: {System.BitConverter.ToString(objects[0].Data)}");
@@ -27,23 +25,10 @@ namespace SolvoTra.Tests.PluginsDataStorage
         [InlineData(new byte[] { 0x00, 0x10, 0x00, 0x01, 0xAB, 0x00, 0x11 })]       // a header cut short after an object
         public void ContentOfAWrongLengthIsRefused(byte[] content)
         {
-            var logger = new Logger();
+            var logger = new RecordingLogger();
 
             Assert.False(DataStorageHelper.ProcessDataStorageContent(new List<byte>(content), "Master", out _, logger));
-            Assert.Contains("Master: Can't process the received data storage content", logger.Errors);
-        }
-
-        private class Logger : ILogger
-        {
-            public string Errors = string.Empty;
-
-            public void Log(LogType logType, string message) { }
-
-            public void LogError(string message) { Errors += message; }
-
-            public void LogWarning(string message) { }
-
-            public void LogNotification(string message) { }
+            Assert.Contains(logger.Errors, e => e.Contains("Master: Can't process the received data storage content"));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using DraroTra;
 using GartaroDevice;
@@ -93,28 +92,6 @@ namespace SolvoTra.Tests.AdvancedModuleAccessPlugin
             Assert.Equal(ServiceResult.GeneralError, job.Function().ServiceResult);
             Assert.Contains("Could not configure the mode: Commissioning", logger.Errors.Single());
             Assert.True(plugin.IsConfigurationRequired);
-        }
-
-        private class RecordingLogger : SolvoTra.ControlTool.SDK.Interfaces.ILogger
-        {
-            public List<string> Errors { get; } = new List<string>();
-
-            public void Log(LogType logType, string message)
-            {
-            }
-
-            public void LogError(string message)
-            {
-                Errors.Add(message);
-            }
-
-            public void LogWarning(string message)
-            {
-            }
-
-            public void LogNotification(string message)
-            {
-            }
         }
     }
 }
