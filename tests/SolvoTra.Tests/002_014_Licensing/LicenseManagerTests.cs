@@ -23,9 +23,6 @@ namespace SolvoTra.Tests.Licensing
             manager.LoadAndVerifyLicenseFromBase64(base64);
             Assert.False(manager.LicenseIsValid);
             Assert.Null(manager.CurrentLicense);
-
-            manager.LoadAndVerifyLicenseFromBase64(Convert.ToBase64String(Encoding.UTF8.GetBytes(UnsignedLicence)));
-            Assert.False(manager.LicenseIsValid);
         }
 
         [Fact]
@@ -36,6 +33,7 @@ namespace SolvoTra.Tests.Licensing
             var manager = new LicenseManager(relative, @"SOFTWARE\SolvoTraTests");
 
             manager.LoadAndVerifyLicenseFromBase64(Convert.ToBase64String(Encoding.UTF8.GetBytes(UnsignedLicence)));
+            Assert.False(manager.LicenseIsValid);
             manager.WriteValidLicenseToProgramData();
             Assert.False(File.Exists(path));
 
