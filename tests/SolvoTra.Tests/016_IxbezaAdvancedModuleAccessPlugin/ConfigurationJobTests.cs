@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using DraroTra;
 using GartaroDevice;
@@ -29,9 +28,7 @@ namespace SolvoTra.Tests.AdvancedModuleAccessPlugin
         public ConfigurationJobTests()
         {
             device.Start(0);
-            var settings = new PelnoliaEthernetConnectionConfiguration();
-            settings.Deserialize($"127.0.0.1:{device.Port}:1");
-            driver.ConnectionConfiguration = settings;
+            driver.ConnectionConfiguration = Pelnolia.PelnoliaEthernetInterfaceTests.Settings($"127.0.0.1:{device.Port}:1");
             Assert.Equal(Result_t.SuccessResult, driver.Connect(out _));
             plugin.CommunicationInterface = driver;
             PluginMainBase.ApplicationMessageLogger = logger;
@@ -51,11 +48,7 @@ namespace SolvoTra.Tests.AdvancedModuleAccessPlugin
             var general = new Setting_t("General");
             foreach (var (name, id, enabled) in modes)
             {
-                var mode = new Setting_t("Mode");
-                mode.Attributes.Add(new Attribute_t("name", name));
-                mode.Attributes.Add(new Attribute_t("modeId", id.ToString()));
-                mode.Attributes.Add(new Attribute_t("enabled", enabled.ToString()));
-                general.SubSettings.Add(mode);
+                general.SubSettings.Add(PluginMainTests.Mode(name, id, enabled));
             }
             var saved = new PluginSetting_t();
             saved.Settings.Add(general);
@@ -99,28 +92,6 @@ namespace SolvoTra.Tests.AdvancedModuleAccessPlugin
             Assert.Equal(ServiceResult.GeneralError, job.Function().ServiceResult);
             Assert.Contains("Could not configure the mode: Commissioning", logger.Errors.Single());
             Assert.True(plugin.IsConfigurationRequired);
-        }
-
-        private class RecordingLogger : SolvoTra.ControlTool.SDK.Interfaces.ILogger
-        {
-            public List<string> Errors { get; } = new List<string>();
-
-            public void Log(LogType logType, string message)
-            {
-            }
-
-            public void LogError(string message)
-            {
-                Errors.Add(message);
-            }
-
-            public void LogWarning(string message)
-            {
-            }
-
-            public void LogNotification(string message)
-            {
-            }
         }
     }
 }
