@@ -296,7 +296,18 @@ namespace SolvoTra.IODD_Editor.Views
             }
 
             /* update static lists */
-            RuleChecker_t.ApplySettings(CheckerSettings);
+            DatatypeChecker.CheckerSettings = CheckerSettings;
+            DeviceIdentityChecker.CheckerSettings = CheckerSettings;
+            GenericChecker.CheckerSettings = CheckerSettings;
+            DocumentInfoChecker.CheckerSettings = CheckerSettings;
+            Issue_t.CheckerSettings = CheckerSettings;
+            VariableChecker.CheckerSettings = CheckerSettings;
+            ExternalTextChecker.CheckerSettings = CheckerSettings;
+            MenuChecker.CheckerSettings = CheckerSettings;
+            CommNetworkChecker.CheckerSettings = CheckerSettings;
+            EventChecker.CheckerSettings = CheckerSettings;
+            FeaturesChecker.CheckerSettings = CheckerSettings;
+            ProcessDataCollectionChecker.CheckerSettings = CheckerSettings;
 
             ItemsControlRulesForIssues.ItemsSource = null;
             ItemsControlProperties.ItemsSource = null;

@@ -77,7 +77,24 @@ namespace SolvoTra.IOLink.IODD.Datatypes
 				return false;
 
 			// Only simple datatype can be used in an Array
-			return this.BaseType != null && other.BaseType != null && SimpleDatatype_t.AreEquivalent(this.BaseType, other.BaseType);
+			if (this.BaseType is Boolean_t && other.BaseType is Boolean_t)
+				return ((Boolean_t)this.BaseType).EquivalentTo((Boolean_t)other.BaseType);
+			else if (this.BaseType is UInteger_t && other.BaseType is UInteger_t)
+				return ((UInteger_t)this.BaseType).EquivalentTo((UInteger_t)other.BaseType);
+			else if (this.BaseType is Integer_t && other.BaseType is Integer_t)
+				return ((Integer_t)this.BaseType).EquivalentTo((Integer_t)other.BaseType);
+			else if (this.BaseType is Float32_t && other.BaseType is Float32_t)
+				return ((Float32_t)this.BaseType).EquivalentTo((Float32_t)other.BaseType);
+			else if (this.BaseType is String_t && other.BaseType is String_t)
+				return ((String_t)this.BaseType).EquivalentTo((String_t)other.BaseType);
+			else if (this.BaseType is OctetString_t && other.BaseType is OctetString_t)
+				return ((OctetString_t)this.BaseType).EquivalentTo((OctetString_t)other.BaseType);
+			else if (this.BaseType is Time_t && other.BaseType is Time_t)
+				return ((Time_t)this.BaseType).EquivalentTo((Time_t)other.BaseType);
+			else if (this.BaseType is TimeSpan_t && other.BaseType is TimeSpan_t)
+				return ((TimeSpan_t)this.BaseType).EquivalentTo((TimeSpan_t)other.BaseType);
+			else
+				return false;
 		}
 
 		/// <summary>

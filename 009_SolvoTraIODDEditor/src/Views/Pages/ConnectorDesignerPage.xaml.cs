@@ -113,7 +113,47 @@ namespace SolvoTra.IODD_Editor.Views.Pages
             if (ComboBoxConnectionType.SelectedIndex > -1 && _connectionViewModel != null)
             {
                 _connectionViewModel.Connection.ConnectionType = (ConnectionTypes)ComboBoxConnectionType.SelectedIndex;
-                InitializePinLayout((ConnectionTypes)ComboBoxConnectionType.SelectedIndex);
+
+                switch (ComboBoxConnectionType.SelectedIndex)
+                {
+                    case 0:
+                    case 1:
+                    case 2:
+                        _pins = new ObservableCollection<PinViewModel_t>
+                        {
+                            new PinViewModel_t(CreateWire(WireColor.BN, WireFunction.Power_supply_positive, WireType.Wire1), true, false, false),
+                            new PinViewModel_t(CreateWire(WireColor.WH, WireFunction.Other, WireType.Wire2), true, false, true),
+                            new PinViewModel_t(CreateWire(WireColor.BU, WireFunction.Power_supply_negative, WireType.Wire3), true, false, false),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.CQ, WireType.Wire4), true, false, false)
+                        };
+                        break;
+                    case 3:
+                        _pins = new ObservableCollection<PinViewModel_t>
+                        {
+                            new PinViewModel_t(CreateWire(WireColor.BN, WireFunction.Power_supply_positive, WireType.Wire1), true, false, false),
+                            new PinViewModel_t(CreateWire(WireColor.WH, WireFunction.Other, WireType.Wire2), true, false, true),
+                            new PinViewModel_t(CreateWire(WireColor.BU, WireFunction.Power_supply_negative, WireType.Wire3), true, false, false),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.CQ, WireType.Wire4), true, false, false),
+                            new PinViewModel_t(CreateWire(WireColor.GY, WireFunction.NC, WireType.Wire5), true, false, true)
+                        };
+                        break;
+                    default:
+                        _pins = new ObservableCollection<PinViewModel_t>
+                        {
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire1), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire2), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire3), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire4), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire5), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire6), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire7), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire8), false, true, true),
+                            new PinViewModel_t(CreateWire(WireColor.BK, WireFunction.Other, WireType.Wire9), false, true, true)
+                        };
+                        break;
+                }
+
+                ListViewPinLayout.ItemsSource = _pins;
             }
         }
 
