@@ -517,7 +517,7 @@ namespace CydaLor
          var requestStream = new MemoryStream(request.GetBytes(), false);
          var responseStream = new MemoryStream(new byte[4096], true);
          ComRequest c = new ComRequest(requestStream, responseStream);
-         ComSvc.SendRequest(c);
+         ComSvc.SendRequest(c, (int)ResponseTimeout);
          UInt32 remainingResponseTime = ResponseTimeout;
          UInt32 sleepTime = 10;
 

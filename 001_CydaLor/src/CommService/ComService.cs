@@ -10,6 +10,7 @@ namespace CydaLor.CommService
     {
         private readonly IConnection NodeConnection;
         private readonly ConcurrentQueue<ComRequest> reqQueue = new ConcurrentQueue<ComRequest>();
+        private readonly ConcurrentDictionary<ComRequest, ManualResetEventSlim> doneEvents = new ConcurrentDictionary<ComRequest, ManualResetEventSlim>();
         private readonly Thread SvcThread;
 
         // -------
@@ -26,10 +27,13 @@ namespace CydaLor.CommService
         }
 
         // -------
-        public void SendRequest(ComRequest request)
+        public void SendRequest(ComRequest request, int millisecondsTimeout)
         {
+            var done = new ManualResetEventSlim(false);
+            doneEvents[request] = done;
             reqQueue.Enqueue(request);
-            Thread.Sleep(1); // give comm thread some time
+            done.Wait(millisecondsTimeout); // wait until comm thread has handled the request, at most the response time
+            doneEvents.TryRemove(request, out _);
         }
 
         // -------
@@ -72,6 +76,13 @@ namespace CydaLor.CommService
                     catch (System.IO.IOException ix)
                     {
                         Trace.WriteLine("Communication thread " + svc.NodeConnection.Id() + ": IO exception " + ix.Message);
+                    }
+                    finally
+                    {
+                        if (svc.doneEvents.TryGetValue(request, out ManualResetEventSlim done))
+                        {
+                            done.Set();
+                        }
                     }
                 }
                 else
