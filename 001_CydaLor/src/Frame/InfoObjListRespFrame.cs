@@ -54,6 +54,10 @@ namespace CydaLor.Frame
         {
             var frame = base.ToByte();
             frame.Write((byte) InfoService.INFO_OBJLIST);
+            foreach (var objIdx in _objList)
+            {
+                frame.Write(objIdx);
+            }
 
             return frame;
         }
