@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Xml;
 
 namespace SolvoTra.IODDSimplifier
@@ -37,12 +38,7 @@ namespace SolvoTra.IODDSimplifier
                 var ioddContent = File.ReadAllText(ioddPath);
                 var textIds = GetTextIdCollection(LoadXml(ioddPath));
 
-                var position = 0;
-                foreach (var textId in textIds)
-                {
-                    ioddContent = ioddContent.Replace(textId, $"TI_{position}");
-                    position++;
-                }
+                ioddContent = ReplaceTextIds(ioddContent, textIds);
 
                 return ioddContent;
             }
@@ -82,12 +78,7 @@ namespace SolvoTra.IODDSimplifier
             {
                 var ioddContent = File.ReadAllText(ioddPath);
 
-                var position = 0;
-                foreach (var textId in textIds)
-                {
-                    ioddContent = ioddContent.Replace(textId, $"TI_{position}");
-                    position++;
-                }
+                ioddContent = ReplaceTextIds(ioddContent, textIds);
 
                 return ioddContent;
             }
@@ -114,12 +105,7 @@ namespace SolvoTra.IODDSimplifier
                 throw new ArgumentNullException(nameof(textIds));
             }
 
-            var position = 0;
-            foreach (var textId in textIds)
-            {
-                iodd = iodd.Replace(textId, $"TI_{position}");
-                position++;
-            }
+            iodd = ReplaceTextIds(iodd, textIds);
 
             return iodd;
         }
@@ -201,6 +187,26 @@ namespace SolvoTra.IODDSimplifier
                 xmlDocument.Load(reader);
             }
             return xmlDocument;
+        }
+
+        /// <summary>
+        /// Replaces each attribute value that is one of the text IDs with TI_ and the position of its first occurrence.
+        /// </summary>
+        /// <param name="iodd">The iodd string contents.</param>
+        /// <param name="textIds">The string identifier list.</param>
+        /// <returns>The string contents with the replaced text IDs.</returns>
+        private static string ReplaceTextIds(string iodd, IEnumerable<string> textIds)
+        {
+            var positions = new Dictionary<string, int>();
+            var position = 0;
+            foreach (var textId in textIds)
+            {
+                positions.TryAdd(textId, position);
+                position++;
+            }
+
+            return Regex.Replace(iodd, "(=\\s*\")([^\"]*)(\")",
+                m => positions.TryGetValue(m.Groups[2].Value, out var p) ? $"{m.Groups[1].Value}TI_{p}{m.Groups[3].Value}" : m.Value);
         }
 
         /// <summary>
