@@ -529,10 +529,7 @@ namespace SolvoTra.Common.Utility.Builders
                         AppendEnum(i.ToString(), valueEnum, "", indent + 1);
                         break;
                     default:
-                        if (value.GetValue(i)
-                                 .GetType()
-                                 .IsClass) AppendText(value.GetValue(i)
-                                                           .ToString());
+                        AppendString(i.ToString(), value.GetValue(i)?.ToString() ?? "null", "", indent + 1);
 
                         break;
                 }
