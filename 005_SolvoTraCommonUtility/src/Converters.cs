@@ -19,7 +19,7 @@ namespace SolvoTra.Common.Utility
                 }
                 else if (System.Runtime.InteropServices.Marshal.SizeOf(Enum.GetUnderlyingType(value.GetType())) == 4)
                 {
-                    value = (uint)value;
+                    value = unchecked((uint)Convert.ToInt64(value));
                 }
                 else if (System.Runtime.InteropServices.Marshal.SizeOf(Enum.GetUnderlyingType(value.GetType())) == 8)
                 {
