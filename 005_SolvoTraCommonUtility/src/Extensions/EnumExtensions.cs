@@ -7,8 +7,8 @@ namespace SolvoTra.Common.Utility.Extensions
     {
         public static string GetEnumDescription(this Enum enumValue)
         {
-            DescriptionAttribute[] attributes = (DescriptionAttribute[])enumValue.GetType().GetField(enumValue.ToString()).GetCustomAttributes(typeof(DescriptionAttribute), false);
-            if (attributes.Length == 0)
+            DescriptionAttribute[] attributes = (DescriptionAttribute[])enumValue.GetType().GetField(enumValue.ToString())?.GetCustomAttributes(typeof(DescriptionAttribute), false);
+            if (attributes == null || attributes.Length == 0)
             {
                 return enumValue.ToString();
             }
