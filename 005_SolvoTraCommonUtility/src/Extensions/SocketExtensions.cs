@@ -10,7 +10,7 @@ namespace SolvoTra.Common.Utility.Extensions
         {
             try
             {
-                byte[] inOptionValues = new ByteArrayBuilder_t(Endianness.BIG)
+                byte[] inOptionValues = new ByteArrayBuilder_t(Endianness.LITTLE)
                     .AddUInt(time == 0 || interval == 0 ? 0 : (uint)1)  // turn keep-alive on or off
                     .AddUInt(time)                                      // amount of time without activity before sending a keep-alive message
                     .AddUInt(interval)                                  // interval between the keep-alive messages
