@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows;
 using SolvoTra.Common.WPF.CommunicationServerConfigurationParser;
 using SolvoTra.SMICommunicationInterface.STCSConfigurationViewModels;
@@ -132,7 +133,7 @@ namespace SolvoTra.Common.WPF.ViewModels
             {
                 return;
             }
-            var splitString = argument.Split('-');
+            var splitString = Regex.Split(argument, @"(?:^|\s)-(?=[^\s\d](?:\s|$))");
 
             foreach (string commandLineOption in splitString)
             {
@@ -215,7 +216,8 @@ namespace SolvoTra.Common.WPF.ViewModels
                     configuration.Dependencies.Any(dependency =>
                     {
                         GenericConfigurationViewModelBase_t viewModel;
-                        return _modelViewModelDictionary.TryGetValue(GetConfigurationFromLetter(dependency.Letter), out viewModel) && dependency.Value == viewModel.SelectedValue;
+                        var dependencyConfiguration = GetConfigurationFromLetter(dependency.Letter);
+                        return dependencyConfiguration != null && _modelViewModelDictionary.TryGetValue(dependencyConfiguration, out viewModel) && dependency.Value == viewModel.SelectedValue;
                     })
                      ? Visibility.Visible : Visibility.Collapsed;
 
