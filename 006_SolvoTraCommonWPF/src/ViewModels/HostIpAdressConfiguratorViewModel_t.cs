@@ -28,6 +28,8 @@ namespace SolvoTra.Common.WPF.ViewModels
 
         private List<string> ItemSource = new List<string>();
 
+        private readonly string _defaultValue;
+
         /// <summary>
         /// Constructor.
         /// </summary>
@@ -36,6 +38,7 @@ namespace SolvoTra.Common.WPF.ViewModels
         public HostIpAdressConfiguratorViewModel_t(string name, string defaultValue)
             : base(name, new ObservableCollection<GenericEnumItemViewModel_t>(), defaultValue)
         {
+            _defaultValue = defaultValue;
             HostIpAdressSelectorViewModel = new HostIpAdressSelectorViewModel_t();
             HostIpAdressSelectorViewModel.PropertyChanged += HostIpAdressSelectorViewModel_PropertyChanged;
             Reset();
@@ -59,6 +62,14 @@ namespace SolvoTra.Common.WPF.ViewModels
                 if (HostIpAdressSelectorViewModel.RefreshCommand != null)
                 {
                     HostIpAdressSelectorViewModel.RefreshCommand.Execute(null);
+                }
+
+                foreach (var item in HostIpAdressSelectorViewModel.ItemSource)
+                {
+                    if (item.Value == _defaultValue)
+                    {
+                        HostIpAdressSelectorViewModel.SelectedItem = item;
+                    }
                 }
             }
         }
