@@ -221,7 +221,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                                     issues.Add(new Issue_t(IssueId.BLOB_008, Path, $"The 'V_BLOB_ID' variable's single value: '0' (TN_BLOB_ID_Idle) must have the name: 'Idle, no BLOB transfer active'."));
                                 }
                             }
-                            else if(!singleValue_t.Name.TextId.StartsWith("TN_BLOB_ID_"))
+                            else if(singleValue_t.Name == null || singleValue_t.Name.TextId == null || !singleValue_t.Name.TextId.StartsWith("TN_BLOB_ID_"))
                             {
                                 issues.Add(new Issue_t(IssueId.BLOB_009, Path, $"The single values defined for 'V_BLOB_ID' must have a text id that start with 'TN_BLOB_ID_'."));
                             }
