@@ -423,7 +423,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                                 }
                                 else if (recordItem.GetBitLength() < 8)
                                 {
-                                    if (recordItem.BitOffset % 8 != 0 || (recordItem.BitOffset + recordItem.GetBitLength()) % 8 != 0)
+                                    if ((recordItem.BitOffset % 8) + recordItem.GetBitLength() > 8)
                                     {
                                         result.Add(
                                             new Issue_t()
