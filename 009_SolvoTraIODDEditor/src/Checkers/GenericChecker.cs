@@ -764,7 +764,7 @@ namespace SolvoTra.IODD_Editor.Checkers {
                         }
 
                         if (simpleDatatype != null) {
-                            ValidateDefaultValue(Utility.Combine(path, "Array", "SimpleDatatype"), simpleDatatype, datatypeCollection, defaultValue);
+                            issues.AddRange(ValidateDefaultValue(Utility.Combine(path, "Array", "SimpleDatatype"), simpleDatatype, datatypeCollection, defaultValue));
                         }
                         break;
                     default:
@@ -956,7 +956,7 @@ namespace SolvoTra.IODD_Editor.Checkers {
                         }
                         else {
                             if ((((Integer_t)numericType).SingleValues.Count > 0 || ((Integer_t)numericType).ValueRanges.Count > 0) &&
-                                 !(((Integer_t)numericType).SingleValues.Exists(x => x.ToUInt64() == bvalue) || ((Integer_t)numericType).ValueRanges.Exists(x => x.LowerValueToUInt64() <= bvalue && x.UpperValueToUInt64() >= bvalue))
+                                 !(((Integer_t)numericType).SingleValues.Exists(x => x.ToInt64() == bvalue) || ((Integer_t)numericType).ValueRanges.Exists(x => x.LowerValueToInt64() <= bvalue && x.UpperValueToInt64() >= bvalue))
                                 ) {
                                 issues.Add(new Issue_t() {
                                     Id = IssueId.CON_004,
