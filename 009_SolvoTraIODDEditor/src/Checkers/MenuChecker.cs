@@ -1055,7 +1055,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         return issues;
                     }
 
-                    Datatype_t arrayDt = x;
+                    Datatype_t arrayDt = x.BaseType;
 
                     if (x.DatatypeRef != null)
                     {
