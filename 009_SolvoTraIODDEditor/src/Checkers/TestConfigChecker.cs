@@ -399,6 +399,16 @@ namespace SolvoTra.IODD_Editor.Checkers
                 }
                 else if (tmpVariable != null)
                 {
+                    if (!tmpVariable.AccessRights.Write)
+                    {
+                        issues.Add(new Issue_t
+                        {
+                            Id = IssueId.TC_016,
+                            Module = "Test Config\\Config3",
+                            Message = $"The used variable (index: {testConfig.Index.FormatNumber(ApplicationSettings_t.GetInstance().UserSettings.NumberFormat, true)}) in the Config3 is not writable."
+                        });
+                    }
+
                     if (tmpVariable.DatatypeRef != null)
                     {
                         Datatype_t datatype = datatypeCollection.Items.Find(x => x.Id.Equals(tmpVariable.DatatypeRef.DatatypeId));
