@@ -523,7 +523,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                 }
                 else if (variable.Id.Equals("V_DirectParameters_1"))
                 {
-                    foreach (var elem in variable.StdRecordItemRefs?.FirstOrDefault()?.SingleValues)
+                    foreach (var elem in variable.StdRecordItemRefs.Take(1).SelectMany(x => x.SingleValues))
                     {
                         byte result;
                         if (!byte.TryParse(elem.Value, out result))
@@ -555,7 +555,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 
                     //query duplicated singleValues for VAR_025.
                     var duplicatedSingleValues =
-                        variable.StdRecordItemRefs?.FirstOrDefault()?.SingleValues
+                        variable.StdRecordItemRefs.Take(1).SelectMany(x => x.SingleValues)
                         .GroupBy(x => x.Value)
                         .Where(x => x.Count() > 1).Select(x => x.Key);
 
@@ -570,7 +570,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                     }
 
                     //check if the single values are in the ranges
-                    foreach (var singleVal in variable.StdRecordItemRefs.FirstOrDefault()?.SingleValues)
+                    foreach (var singleVal in variable.StdRecordItemRefs.Take(1).SelectMany(x => x.SingleValues))
                     {
                         byte singleValueAsByte;
                         if (byte.TryParse(singleVal.Value, out singleValueAsByte))
@@ -728,7 +728,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                         byte defaultValueAsByte;
                         if (byte.TryParse(variable.DefaultValue, out defaultValueAsByte))
                         {
-                            if (!variable.StdSingleValueRefs.Exists(x => x.Value.Equals(defaultValueAsByte)) && !variable.SingleValues.Exists(x => x.Value.Equals(defaultValueAsByte)))
+                            if (!variable.StdSingleValueRefs.Exists(x => x.Value.Equals(defaultValueAsByte.ToString())) && !variable.SingleValues.Exists(x => x.Value.Equals(defaultValueAsByte.ToString())))
                             {
 
                                 issues.Add(new Issue_t()
@@ -830,7 +830,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                     //recordItems statics can only exist for the 'V_DirectParameters_1'. 
                     if (!variable.Id.Equals("V_DirectParameters_1"))
                     {
-                        if (stdRecordItemRef.SingleValues != null || stdRecordItemRef.StdSingleValueRefs != null || stdRecordItemRef.ValueRanges != null)
+                        if (stdRecordItemRef.SingleValues.Any() || stdRecordItemRef.StdSingleValueRefs.Any() || stdRecordItemRef.ValueRanges.Any())
                         {
                             issues.Add(new Issue_t()
                             {
