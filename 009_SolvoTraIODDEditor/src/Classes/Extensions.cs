@@ -215,7 +215,7 @@ namespace SolvoTra.IODD_Editor.Classes {
             List<T> targetList = new List<T>(collection);
             targetList.Sort(comparison);
             for(int i = 0; i < targetList.Count; i++) {
-                collection.Move(collection.IndexOf(targetList[i]), i);
+                collection.Move(i + collection.Skip(i).ToList().IndexOf(targetList[i]), i);
             }
         }
 
