@@ -310,6 +310,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
             {
                 if (array.DatatypeRef != null)
                 {
+                    _arrayViewModel = new ArrayViewModel_t(array);
                     _datatypeRefEditor.SetDatatypeRef(array.DatatypeRef);
                     ComboboxDatatypes.SelectedIndex = 8;
                 }
