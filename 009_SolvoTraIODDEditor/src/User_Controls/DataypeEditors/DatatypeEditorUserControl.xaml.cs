@@ -354,7 +354,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
 
         private void ButtonOk_Click(object sender, RoutedEventArgs e)
         {
-            if (ViewModel.EditingType == EditorType.Variable)
+            if (ViewModel.EditingType == EditorType.Datatype)
             {
                 if (string.IsNullOrEmpty(this.DatatypeModel.Id))
                 {
