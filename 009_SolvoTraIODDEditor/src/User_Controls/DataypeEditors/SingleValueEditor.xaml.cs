@@ -220,7 +220,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
                     return;
                 }
 
-                if (!singleValueExists && singleValueInReservedRange)
+                if (singleValueInReservedRange)
                 {
                     //ask for confirmation
                     var result = MessageBox.Show(
@@ -286,7 +286,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
                     return;
                 }
 
-                if (!singleValueExists && singleValueInReservedRange)
+                if (singleValueInReservedRange)
                 {
                     //ask for confirmation
                     var result = MessageBox.Show(
