@@ -646,9 +646,10 @@ namespace SolvoTra.IODD_Editor.User_Controls
 
 			if (fileNameWithoutExtension != null)
 			{
-				int length = fileNameWithoutExtension.IndexOf(Char.Parse("-"), iterator) - iterator;
+				int dashIndex = iterator <= fileNameWithoutExtension.Length ? fileNameWithoutExtension.IndexOf(Char.Parse("-"), iterator) : -1;
+				int length = dashIndex - iterator;
 
-				if (fileNameWithoutExtension.Length - (SchemaVersion.Length + 1) != iterator + length)
+				if (dashIndex >= 0 && fileNameWithoutExtension.Length - (SchemaVersion.Length + 1) != iterator + length)
 				{
 					firmwareDescriptor = fileNameWithoutExtension.Substring(iterator, length);
 				}
@@ -754,9 +755,17 @@ namespace SolvoTra.IODD_Editor.User_Controls
 					Utility.ClearDirectory(userDirectory, out message);
 				}
 
-				using (ZipFile zipFile = new ZipFile(openFileDialog.FileName))
+				try
 				{
-					ExtractPackage(zipFile, userDirectory);
+					using (ZipFile zipFile = new ZipFile(openFileDialog.FileName))
+					{
+						ExtractPackage(zipFile, userDirectory);
+					}
+				}
+				catch (Exception ex)
+				{
+					MessageBox.Show(string.Format("Can not decompress the IOLFW package, error message: {0}.", ex.Message), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+					return;
 				}
 
 				//checks if the extracted zip contains the xml file
