@@ -521,6 +521,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
             set
             {
                 _preoperateModeType = value;
+                PreoperateTypeIndex = (int)value;
                 OnPropertyChanged(nameof(PreoperateType));
                 OnPropertyChanged(nameof(PreoperateTypeIndex));
                 OnPropertyChanged(nameof(MsequenceCapability));
