@@ -73,6 +73,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
                 if (value != _connection)
                 {
                     _connection = value;
+                    ProductRefs.Clear();
 
                     foreach (var item in _connection.ProductRefs)
                     {
