@@ -339,7 +339,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
         /// <returns>The trimmed file name</returns>
         private string TrimIoddFileName(string fileName)
         {
-            string[] sliced = fileName.Replace("-WD", string.Empty).Replace("-WB", string.Empty).Replace("-WBD", string.Empty).Split('-');
+            string[] sliced = fileName.Replace("-WD", string.Empty).Replace("-WBD", string.Empty).Replace("-WB", string.Empty).Split('-');
             string trimmed = string.Empty;
             for (int i = 0; i < sliced.Length - 2; ++i)
             {
