@@ -508,7 +508,8 @@ namespace SolvoTra.IODD_Editor.ViewModels
 
         public void AddProfileId(ushort profileId)
         {
-            if (!ConstainsProfileId(profileId))
+            if (!ConstainsProfileId(profileId) ||
+                (profileId == Profiles.IdentificationAndDiagnosisProfile.Id && !_commonProfileDevice))
             {
                 if (profileId == Profiles.BlobTransferProfile.Id)
                 {
