@@ -128,7 +128,10 @@ namespace SolvoTra.IODD_Editor.ViewModels
 					sb.Append('\n');
 				}
 			}
-			sb.Length -= SeparatorText.Length; // cutting of the last separator
+			if (descriptorModel.Count > 0)
+			{
+				sb.Length -= SeparatorText.Length; // cutting of the last separator
+			}
 			OutputData = sb.ToString();
 		}
 
