@@ -102,7 +102,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.ImageId?.GetHashCode() ?? 0;
         }
 
         /// <summary>
