@@ -113,7 +113,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
                         return;
                     }
                     decimal offset;
-                    if (Offset != value && decimal.TryParse(value.Replace(",", "."), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out offset))
+                    if (Offset != value && decimal.TryParse(value.Replace(",", "."), NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out offset))
                     {
                         _processDataRefModel.Offset = offset;
                     }
@@ -150,7 +150,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
                         return;
                     }
                     decimal gradient;
-                    if (Gradient != value && decimal.TryParse(value.Replace(",", "."), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out gradient))
+                    if (Gradient != value && decimal.TryParse(value.Replace(",", "."), NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out gradient))
                     {
                         _processDataRefModel.Gradient = gradient;
                     }
