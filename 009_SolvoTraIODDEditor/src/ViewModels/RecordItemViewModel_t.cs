@@ -52,7 +52,7 @@ namespace SolvoTra.IODD_Editor.ViewModels
                 {
                     if (byte.TryParse(value, out newSubindex) || byte.TryParse(value.Replace("0x",string.Empty),NumberStyles.HexNumber, CultureInfo.InvariantCulture, out newSubindex))
                     {
-                        _recordItem.Subindex = newSubindex;
+                        Subindex = newSubindex;
                     }
                     else
                     {
