@@ -173,10 +173,9 @@ namespace SolvoTra.IODD_Editor.Views
                         CheckerSettings.JsonSettings = tmpJsonSettings;
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-                    SetNewCheckerSettings(true);
-                    UpdateSettings();
+                    global::IODD_Editor.MainWindow.MessageLogger?.AddNotification(new UnhandledExceptionNotification_t(ex));
                 }
                 finally // update issue rules and paraemeters in UI
                 {
@@ -185,6 +184,7 @@ namespace SolvoTra.IODD_Editor.Views
 
                     foreach (RuleProperty_t r in _issueRuleList)
                     {
+                        if (!tmpUserIssuesList.Exists(x => x.Key.Equals(r.Id))) continue;
                         KeyValuePair<IssueId, string> tmpRule = tmpUserIssuesList.Find(x => x.Key.Equals(r.Id));
                         IssueType tmpIssueType = IssueType.Disabled;
                         switch (tmpRule.Value)
@@ -208,6 +208,7 @@ namespace SolvoTra.IODD_Editor.Views
                     }
                     foreach (BaseProperty_t p in _propertiesList)
                     {
+                        if (!tmpUserPropertiesList.Exists(x => x.Key.Equals(p.PropertyId))) continue;
                         KeyValuePair<PropertyId, string> tmpProperty = tmpUserPropertiesList.Find(x => x.Key.Equals(p.PropertyId));
                         switch (p.GetType().ToString())
                         {
@@ -231,6 +232,7 @@ namespace SolvoTra.IODD_Editor.Views
                                     if (!string.IsNullOrEmpty(range) && !string.IsNullOrWhiteSpace(range))
                                     {
                                         string[] limits = range.Split('-');
+                                        if (limits.Length < 2) continue;
                                         int lower, upper;
                                         int.TryParse(limits[0], out lower);
                                         int.TryParse(limits[1], out upper);
