@@ -145,6 +145,7 @@ namespace SolvoTra.IODD_Editor.Views
                     }
                     _datatypeCollection.Add(datatypeViewModel);
                 }
+                UpdateDatatypeReferences(VariableCollection, ProcessDataCollection);
 
                 // Bind Itemssource after item collection has been create ... much faster :-)
                 ListViewDatatypes.ItemsSource = _datatypeCollection;
@@ -328,8 +329,8 @@ namespace SolvoTra.IODD_Editor.Views
                     deletedId = item.Id;
             
                     _datatypeCollection.Remove(item);
+                    ReferencedDatatypeDeleted?.Invoke(deletedId);
                 }
-                ReferencedDatatypeDeleted?.Invoke(deletedId);
                 CollectionChanged?.Invoke(CheckerEventArgs.EmptyObject, _datatypeCollection.Select(o => o.DatatypeModel));
                 TypeChanged?.Invoke(CheckerEventArgs.EmptyObject, CheckerEventArgs.DatatypeCollectionChangedEventArgs);
                 TextRefCollectionUpdateNeeded?.Invoke(CheckerEventArgs.EmptyObject,
