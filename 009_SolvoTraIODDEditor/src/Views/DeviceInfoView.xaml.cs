@@ -218,6 +218,12 @@ namespace SolvoTra.IODD_Editor.Views
         changed = true;
       }
 
+      if (this.TextBoxDeviceName.TextRef != null && this.TextBoxDeviceName.TextRef.TextId.Equals(textId))
+      {
+        this.TextBoxDeviceName.TextRef.TextId = newValue;
+        changed = true;
+      }
+
       foreach (DeviceVariantViewModel_t variant in _deviceInfoViewModel.DeviceVariantCollection)
       {
         DeviceVariant_t deviceVariant = variant.DeviceVariantModel;
