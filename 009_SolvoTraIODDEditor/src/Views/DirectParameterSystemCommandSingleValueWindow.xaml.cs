@@ -60,6 +60,14 @@ namespace SolvoTra.IODD_Editor.Views
                 }
             }
 
+            if (!SolvoTra.IODD_Editor.Classes.Utility.IsBindingValid(TextBoxValue) ||
+                string.IsNullOrEmpty(TextBoxValue.Text) || value < 0 || value > 255)
+            {
+                MessageBox.Show("The specified value is not valid.", "Error", MessageBoxButton.OK,
+                    MessageBoxImage.Hand);
+                return;
+            }
+
             ViewModel.SingleValue.Name = TextBoxName.TextRef;
             ViewModel.SingleValue.Value = value.ToString();
 
