@@ -321,7 +321,7 @@ namespace SolvoTra.IODD_Editor.Views
                 SearchTextBoxStandardErrors.ClearSearch();
                 foreach (var errorT in errorCollection.ErrorTypes)
                 {
-                    if (Utility.FindItem(_standardErrorTypeCollection, x => x.Code == 0x80 && x.AdditionalCode == errorT.AdditionalCode, out var standardError)) //if it is a standard error type 0x8000 => 0x80: Device Application Error
+                    if (errorT.Code == 0x80 && Utility.FindItem(_standardErrorTypeCollection, x => x.Code == 0x80 && x.AdditionalCode == errorT.AdditionalCode, out var standardError)) //if it is a standard error type 0x8000 => 0x80: Device Application Error
                     {
                         standardError.IsIncluded = true; //we only need to invert the IsIncluded variable of the viewmodel
                     }
@@ -576,7 +576,7 @@ namespace SolvoTra.IODD_Editor.Views
                         hasChanged = !textBox.Text.Equals(editedItem.Name);
                         if (hasChanged)
                         {
-                            if (!string.IsNullOrEmpty(textBox.Text) && TextRefCounter.HasMultiReference(editedItem.ErrorType.Name.TextId))
+                            if (!string.IsNullOrEmpty(textBox.Text) && editedItem.ErrorType.Name != null && TextRefCounter.HasMultiReference(editedItem.ErrorType.Name.TextId))
                                 editedItem.ErrorType.Name.TextId = IOLink.IODD.Helper.Utility.CreateUniqueId("T_");
 
                             hasNameDescriptionChanged = true;
