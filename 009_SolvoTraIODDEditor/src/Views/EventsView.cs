@@ -447,7 +447,7 @@ namespace SolvoTra.IODD_Editor.Views
 
 						if (eventTypeChanged)
 						{
-							if (!string.IsNullOrEmpty(nameTextBox.Text) && TextRefCounter.HasMultiReference(eventViewModel.EventModel.Name.TextId))
+							if (!string.IsNullOrEmpty(nameTextBox.Text) && eventViewModel.EventModel.Name != null && TextRefCounter.HasMultiReference(eventViewModel.EventModel.Name.TextId))
 							{
 								eventViewModel.EventModel.Name.TextId = SolvoTra.IOLink.IODD.Helper.Utility.CreateUniqueId("T_");
 							}
