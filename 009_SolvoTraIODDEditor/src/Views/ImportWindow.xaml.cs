@@ -142,6 +142,13 @@ namespace SolvoTra.IODD_Editor.Views
             this.EventsDataGrid.ItemsSource = null;
             this.MenuDataGrid.ItemsSource = null;
 
+            this.VariablesToImport.Clear();
+            this.DatatypesToImport.Clear();
+            this.ProcessDatasToImport.Clear();
+            this.ErrorsToImport.Clear();
+            this.EventsToImport.Clear();
+            this.MenusToImport.Clear();
+
             string errorMsg = null;
 
             Action action = () =>
