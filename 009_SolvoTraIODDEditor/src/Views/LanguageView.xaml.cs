@@ -551,6 +551,14 @@ namespace SolvoTra.IODD_Editor.Views
                     bool found = false;
                     for (int i = 0; i < rowList.Count; i++)
                     {
+                        string listSeparator = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+                        string rowPrefix = expandableObject.Key + listSeparator + expandableObject.Values["EN"] + listSeparator;
+                        if (rowList[i].StartsWith(rowPrefix, StringComparison.Ordinal))
+                        {
+                            expandableObject.Values.Add(this._lastlyAddedLang, rowList[i].Substring(rowPrefix.Length));
+                            found = true;
+                            break;
+                        }
                         var rowData = rowList[i].Split(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator.ToCharArray());
                         if (rowData.Length >= 3 && expandableObject.Key == rowData[0])
                         {
