@@ -83,10 +83,10 @@ namespace SolvoTra.IODD_Editor.Views.Pages
 
             if (_errorViewModel.AutogenerateTextRefIds)
             {
-                _errorViewModel.ErrorType.Name.TextId = $"TN_Event_{_errorViewModel.ErrorType.Code}";
+                _errorViewModel.ErrorType.Name.TextId = $"TN_Event_{_errorViewModel.AdditionalCode}";
                 if (_errorViewModel.ErrorType.Description != null)
                 {
-                    _errorViewModel.ErrorType.Description.TextId = $"TD_Event_{_errorViewModel.ErrorType.Code}";
+                    _errorViewModel.ErrorType.Description.TextId = $"TD_Event_{_errorViewModel.AdditionalCode}";
                 }
             }
 
