@@ -250,7 +250,7 @@ namespace SolvoTra.IODD_Editor.Views.Pages
                         break;
                     }
                 }
-                if (recordItem != null)
+                if (recordItem != null && recordItem.SimpleDatatype is NumericType_t)
                 {
                     SetSingleValues((NumericType_t)recordItem.SimpleDatatype);
                 }
