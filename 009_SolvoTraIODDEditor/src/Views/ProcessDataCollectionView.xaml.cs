@@ -521,7 +521,7 @@ namespace SolvoTra.IODD_Editor.Views
                     {
                         ProcessDataIdChanged?.Invoke(processDataVM.ProcessDataInId, editor.ProcessDataViewModel.ProcessDataInId);
                     }
-                    else if (editor.ProcessDataOutIdChanged)
+                    if (editor.ProcessDataOutIdChanged)
                     {
                         ProcessDataIdChanged?.Invoke(processDataVM.ProcessDataOutId, editor.ProcessDataViewModel.ProcessDataOutId);
                     }
