@@ -36,7 +36,7 @@ namespace SolvoTra.IODD_Editor.Views
             {
 
             }
-            else if (int.TryParse(TextBoxValue.Text.Replace("0x", string.Empty), out value))
+            else if (!TextBoxValue.Text.Contains("0x") && int.TryParse(TextBoxValue.Text.Replace("0x", string.Empty), out value))
             {
 
             }
