@@ -66,7 +66,7 @@ namespace SolvoTra.IODD_Editor.Views
 
         private void InitializeSingleValues()
         {
-            if (this._variableViewModel.StandardVariableModel.Variable.Index == 2)
+            if (this._variableViewModel.StandardVariableModel.Variable.Index == 2 || this._variableViewModel.StandardVariableModel.Variable.Index == 0)
             {
                 foreach (SingleValue_t singleValue in this._variableViewModel.StandardVariableModel.SingleValues)
                 {
