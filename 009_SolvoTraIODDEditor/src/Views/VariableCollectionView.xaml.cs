@@ -1759,17 +1759,19 @@ namespace SolvoTra.IODD_Editor.Views
 
         private void ListViewVariables_DragAndDropSwapEvent(object sender, DataGridWithDragAndDrop.DragAndDropSwapItemsEventArgs e)
         {
-            _variables.Move(e.DragIndex, e.DropIndex);
+            _variables.Move(_variables.IndexOf(ListViewVariables.Items[e.DragIndex] as VariableViewModel_t), _variables.IndexOf(ListViewVariables.Items[e.DropIndex] as VariableViewModel_t));
         }
         private void ButtonButtonMoveUpVariable_Click(object sender, RoutedEventArgs e)
         {
-            _variables.Move(ListViewVariables.SelectedIndex, ListViewVariables.SelectedIndex - 1);
+            var target = ListViewVariables.Items[ListViewVariables.SelectedIndex - 1] as VariableViewModel_t;
+            _variables.Move(_variables.IndexOf(ListViewVariables.SelectedItem as VariableViewModel_t), _variables.IndexOf(target));
             ListViewVariables_SelectionChanged(null, null);
         }
 
         private void ButtonMoveDownVariable_Click(object sender, RoutedEventArgs e)
         {
-            _variables.Move(ListViewVariables.SelectedIndex, ListViewVariables.SelectedIndex + 1);
+            var target = ListViewVariables.Items[ListViewVariables.SelectedIndex + 1] as VariableViewModel_t;
+            _variables.Move(_variables.IndexOf(ListViewVariables.SelectedItem as VariableViewModel_t), _variables.IndexOf(target));
             ListViewVariables_SelectionChanged(null, null);
         }
 
