@@ -436,8 +436,8 @@ namespace SolvoTra.IODDCatalogWpf.Views
 
                     if (!string.IsNullOrEmpty(ViewModel.ProductId))
                     {
-                        uri = MainWindow.Settings.IoddFinderBaseAddress + string.Format("drivers?vendorId={0}&productId={1}",
-                            ViewModel.VendorId.ToString(), ViewModel.ProductId);
+                        uri = MainWindow.Settings.IoddFinderBaseAddress + string.Format("drivers?vendorId={0}&productId={1}&page={2}",
+                            ViewModel.VendorId.ToString(), ViewModel.ProductId, page.ToString());
                     }
 
                     if (!string.IsNullOrEmpty(ViewModel.ProductName))
