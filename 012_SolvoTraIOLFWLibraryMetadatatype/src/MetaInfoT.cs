@@ -170,6 +170,7 @@ namespace SolvoTra.IOLFWLibrary.Metadata_types
                 {
                     foreach (XmlNode descriptionNode in xn)
                     {
+                        if (descriptionNode.NodeType == XmlNodeType.Comment) continue;
                         FwDescriptionCollection.Add(new FwDescriptionT(descriptionNode));
                     }
                 }
@@ -177,6 +178,7 @@ namespace SolvoTra.IOLFWLibrary.Metadata_types
                 {
                     foreach (XmlNode hwIdKeyNode in xn)
                     {
+                        if (hwIdKeyNode.NodeType == XmlNodeType.Comment) continue;
                         HardwareIdKeyCollection.Add(new HardwareIdKeyT(hwIdKeyNode));
                     }
                 }
@@ -184,6 +186,7 @@ namespace SolvoTra.IOLFWLibrary.Metadata_types
                 {
                     foreach (XmlNode resNode in xn)
                     {
+                        if (resNode.NodeType == XmlNodeType.Comment) continue;
                         AdditionalResourceCollection.Add(new ResourceT(resNode));
                     }
                 }
@@ -191,6 +194,7 @@ namespace SolvoTra.IOLFWLibrary.Metadata_types
                 {
                     foreach (XmlNode infoMessageNode in xn)
                     {
+                        if (infoMessageNode.NodeType == XmlNodeType.Comment) continue;
                         InfoMessageCollection.Add(new InfoMessageT(infoMessageNode));
                     }
                 }
