@@ -214,7 +214,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
 		public override int GetLength()
 		{
 			if (this.BaseType != null)
-				return (Count * BaseType.GetLength());
+				return (GetBitLength() + 7) / 8;
 			else
 				return 0;
 		}
@@ -240,7 +240,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
 		public override void SetRawValue(byte[] value, ReceivedValueType ReceivedValueType = ReceivedValueType.DeviceValue)
 		{
 			Int32 dataLength = GetLength(); // In bytes
-			ushort itemDataLength = (ushort)(BaseType.GetLength() * 8); // In bits
+			ushort itemDataLength = (ushort)BaseType.GetBitLength(); // In bits
 			if (value != null && value.Length == dataLength)
 			{
 				for (int i = 0; i < Count; i++)
@@ -252,7 +252,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
 
 		public override byte[] GetRandomValue()
 		{
-			ushort itemDataLength = (ushort)(BaseType.GetLength() * 8); // In bits
+			ushort itemDataLength = (ushort)BaseType.GetBitLength(); // In bits
 			int bitOffset = (Count - 1) * itemDataLength;
 			var rawArray = new byte[((int)itemDataLength * Count + 7) / 8];
 			for (var i = 0; i < Count; i++)
@@ -267,7 +267,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
 
 		public override byte[] GetRawValue()
 		{
-			ushort itemDataLength = (ushort)(BaseType.GetLength() * 8); // In bits
+			ushort itemDataLength = (ushort)BaseType.GetBitLength(); // In bits
 			int bitOffset = (Count - 1) * itemDataLength;
 			var rawArray = new byte[((int)itemDataLength * Count + 7) / 8];
 			for (var i = 0; i < Count; i++)
@@ -358,7 +358,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
 			byte[] finalRawData = null;
 			
 			// The number of bits defining the item size is needed
-			byte itemBitLength = (byte)arrayItem.SimpleDatatype.GetBitLength();
+			int itemBitLength = arrayItem.SimpleDatatype.GetBitLength();
 
 			// Move the bytes to align to the right side (rotation)
 			while (bitOffset > 0)
@@ -374,10 +374,10 @@ namespace SolvoTra.IOLink.IODD.Datatypes
 			
 			// Get the bit number to define the GetBitLength() for the simple datatype
 			// The ByteCount is the number of complete bytes
-			byte byteCount = (byte)(((byte)itemBitLength) / 8);
+			byte byteCount = (byte)(itemBitLength / 8);
 			
 			// The bitCount is the one being align to the left by the application to the item byte
-			byte bitCount = (byte)(((byte)itemBitLength) % 8);
+			byte bitCount = (byte)(itemBitLength % 8);
 			byte mask = (byte)~BitConverter.GetBytes(0xFF << bitCount)[0];
 			if (byteCount < originalRawData.Length)
 				originalRawData[byteCount] = (byte)(originalRawData[byteCount] & mask);
@@ -465,7 +465,8 @@ namespace SolvoTra.IOLink.IODD.Datatypes
 						throw new MissingMemberException("The 'datatypeId' from the DatatypeRef node is missing.");
 				}
 			}
-			InitializeItems();
+			if (this.BaseType != null)
+				InitializeItems();
 		}
 
 		public Array_t(XmlNode arrayNode) : base(arrayNode)
