@@ -469,7 +469,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
             if (displayFormat == null || displayFormat.Format == DisplayFormats_t.Default ||
                 displayFormat.Format == DisplayFormats_t.Dec)
             {
-                if (offset != 0 || gradient != 1)
+                if ((offset != 0 || gradient != 1) && FitsInDecimal(value))
                 {
                     decimal doubleValue = (decimal)value;
                     return ((doubleValue * gradient) + offset).ToString(System.Globalization.CultureInfo.InvariantCulture);
@@ -478,6 +478,8 @@ namespace SolvoTra.IOLink.IODD.Datatypes
             }
             else if (displayFormat.Format >= DisplayFormats_t.Dec0 && displayFormat.Format <= DisplayFormats_t.Dec9)
             {
+                if (!FitsInDecimal(value))
+                    return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 if (offset != 0 || gradient != 1)
                 {
                     decimal doubleValue = (decimal)value;
@@ -490,6 +492,11 @@ namespace SolvoTra.IOLink.IODD.Datatypes
         #endregion IValueRange implementation
 
         #region private methods
+
+        private static bool FitsInDecimal(float value)
+        {
+            return Math.Abs(value) < (float)decimal.MaxValue;
+        }
 
         private bool IsInRange(float value)
         {
