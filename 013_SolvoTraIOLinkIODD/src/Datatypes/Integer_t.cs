@@ -804,8 +804,8 @@ namespace SolvoTra.IOLink.IODD.Datatypes
         public Integer_t(Integer_t objectToClone)
         {
             _bitlength = objectToClone.BitLength;
-            _singleValues = objectToClone.SingleValues;
-            _valueRanges = objectToClone.ValueRanges;
+            _singleValues = new List<SingleValue_t>(objectToClone.SingleValues);
+            _valueRanges = new List<ValueRange_t>(objectToClone.ValueRanges);
         }
 
         /// <summary>
