@@ -469,7 +469,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
                     //Need to compare each byte
                     for (int i = 0; i < _dsValue.Length; i++)
                     {
-                        if (_dsValue[i] != CurrentValue[i])
+                        if (_dsValue[i] != GetRawValue()[i])
                         {
                             DsValueState = DataStorageValueState.NeedUpdate;
                             return;
