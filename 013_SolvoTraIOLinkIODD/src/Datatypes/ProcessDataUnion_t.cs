@@ -206,7 +206,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
         {
             if (ProcessDataInOut != null)
             {
-                ProcessDataInOut.Datatype.GetSingleValues();
+                return ProcessDataInOut.Datatype.GetSingleValues();
             }
 
             return new List<SingleValue_t>();
@@ -220,7 +220,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
         {
             if (ProcessDataInOut != null)
             {
-                ProcessDataInOut.Datatype.GetValueRanges();
+                return ProcessDataInOut.Datatype.GetValueRanges();
             }
 
             return new List<ValueRange_t>(); 
