@@ -382,7 +382,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
 
             byte[] pRetRecData = null;
 
-            byte bitLength = (byte)recordItem.SimpleDatatype.GetBitLength();
+            int bitLength = recordItem.SimpleDatatype.GetBitLength();
             //Rotate the rawdata area for offset position within record.
             for (int bOffset = 0; bOffset < recordItem.BitOffset; bOffset++)
             {
