@@ -38,8 +38,8 @@ namespace SolvoTra.IOLink.IODD.Types
 
         public int GetBitOffset()
         {
-            var len = SimpleDatatype.GetLength();
-            return ((Subindex - 1) * (len * 8));
+            var len = SimpleDatatype.GetBitLength();
+            return ((Subindex - 1) * len);
         }
 
         public byte[] GetActualRawValue()
