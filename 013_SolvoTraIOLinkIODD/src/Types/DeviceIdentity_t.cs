@@ -299,7 +299,7 @@ namespace SolvoTra.IOLink.IODD.Types
             if (!string.IsNullOrEmpty(this.VendorLogo))
             {
                 XmlNode vendorLogoNode = xDoc.CreateElement(ElementVendorLogoName, namespaceUri);
-                vendorLogoNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, "name", string.Format("{0}-logo.png", this.VendorLogo)));
+                vendorLogoNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, "name", this.VendorLogo.EndsWith(".png", StringComparison.OrdinalIgnoreCase) ? this.VendorLogo : string.Format("{0}-logo.png", this.VendorLogo)));
                 deviceIdentityNode.AppendChild(vendorLogoNode);
             }
 
