@@ -152,12 +152,12 @@ namespace SolvoTra.IOLink.IODD.Types
             deviceVariantNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeProductIdName, this.ProductId));
             if (!string.IsNullOrEmpty(this.DeviceSymbol))
             {
-                deviceVariantNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeDeviceSymbolName, string.Format("{0}-pic.png", this.DeviceSymbol)));
+                deviceVariantNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeDeviceSymbolName, this.DeviceSymbol.EndsWith(".png", StringComparison.OrdinalIgnoreCase) ? this.DeviceSymbol : string.Format("{0}-pic.png", this.DeviceSymbol)));
             }
 
             if (!string.IsNullOrEmpty(this.DeviceIcon))
             {
-                deviceVariantNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeDeviceIconName, string.Format("{0}-icon.png", this.DeviceIcon)));
+                deviceVariantNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeDeviceIconName, this.DeviceIcon.EndsWith(".png", StringComparison.OrdinalIgnoreCase) ? this.DeviceIcon : string.Format("{0}-icon.png", this.DeviceIcon)));
             }
 
             deviceVariantNode.AppendChild(Name.ToXmlNode(xDoc, ioddVersion == IODDVersion.V11 ? ElementName : "ProductName", namespaceUri));
