@@ -50,8 +50,8 @@ namespace SolvoTra.IOLink.IODD.Types
                 }
             }
 
-            if (Name != null) n.AppendChild(Name.ToXmlNode(xDoc, ElementName, "http://www.io-link.com/IODD/2010/10"));
-            if (Description != null) n.AppendChild(Description.ToXmlNode(xDoc, ElementDescription, "http://www.io-link.com/IODD/2010/10"));
+            if (Name != null) n.AppendChild(Name.ToXmlNode(xDoc, ElementName, namespaceUri));
+            if (Description != null) n.AppendChild(Description.ToXmlNode(xDoc, ElementDescription, namespaceUri));
 
             #endregion
 
