@@ -53,6 +53,10 @@ namespace SolvoTra.IOLink.IODD.Types
             {
                 _iolinkWirelessRevision = "V1.1";
             }
+            else if (commNetworkProfileNode.Attributes[AttributeWirelessRevisionName] != null)
+            {
+                _iolinkWirelessRevision = commNetworkProfileNode.Attributes[AttributeWirelessRevisionName].Value;
+            }
 
             foreach (XmlNode subNode in commNetworkProfileNode.ChildNodes)
             {
