@@ -285,10 +285,10 @@ namespace SolvoTra.IOLink.IODD.Types
 
         public XmlNode ToXmlNode(XmlDocument xDoc, string namespaceUri = "http://www.io-link.com/IODD/2010/10")
         {
-            XmlNode physicalLayerNode = xDoc.CreateElement(NodeName);
+            XmlNode physicalLayerNode = xDoc.CreateElement(NodeName, namespaceUri);
             physicalLayerNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeMinCycleTime, this.MinCycleTime.ToString()));
             physicalLayerNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeIsABridge, this.IsBridge.ToString().ToLower()));
-            physicalLayerNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeDoubleSlot, this.DoubleSlot.ToString()));
+            physicalLayerNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeDoubleSlot, this.DoubleSlot.ToString().ToLower()));
 
             foreach (Connection_t connection in Connections)
             {
@@ -331,6 +331,11 @@ namespace SolvoTra.IOLink.IODD.Types
             if (IsLowPowerDevice)
             {
                 physicalLayerNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeIsLowPowerDevice, this.IsLowPowerDevice ? "true" : "false"));
+            }
+
+            if (HasInternalAntenna)
+            {
+                physicalLayerNode.Attributes.Append(XmlHelper.CreateXmlAttribute(xDoc, AttributeHasInternalAntenna, this.HasInternalAntenna ? "true" : "false"));
             }
 
             foreach (Connection_t connection in Connections)
