@@ -789,6 +789,7 @@ namespace Ixbeza.AdvancedModuleAccessPlugin.ViewModels
         public Result_t ApplyModeConfigurations()
         {
             Result_t result = Result_t.SuccessResult;
+            Result_t overallResult = Result_t.SuccessResult;
 
             //Only configure if there are actual changes.
             if (!IsConfigurationActual)
@@ -811,16 +812,18 @@ namespace Ixbeza.AdvancedModuleAccessPlugin.ViewModels
                             if (result != Result_t.SuccessResult)
                             {
                                 PluginMain.ApplicationMessageLogger.LogError($"Could not configure the mode: {operation.Name} to the state: {(operation.IsModeEnabled ? "enabled" : "disabled")}, service result: {result.ServiceResult.ToString()}.");
+                                overallResult = result;
                             }
                         }
                     }
                 }
                 catch (Exception ex)
                 {
+                    overallResult = Result_t.GeneralErrorResult;
                     PluginMain.ApplicationMessageLogger.LogError($"Not handled exception occurred while configuring the Modes, error message is: {ex.Message}.");
                 }
             }
-            return result;
+            return overallResult;
         }
 
         /// <summary>
