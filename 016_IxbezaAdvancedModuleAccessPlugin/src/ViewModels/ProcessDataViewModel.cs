@@ -1084,6 +1084,7 @@ namespace Ixbeza.AdvancedModuleAccessPlugin.ViewModels
             }
             catch (Exception exception)
             {
+                result = Result_t.GeneralErrorResult;
                 PluginMain.ApplicationMessageLogger.LogError(
                     $"Not handled exception occurred while configuring the Mapping, error message is: {exception.Message}.");
             }
