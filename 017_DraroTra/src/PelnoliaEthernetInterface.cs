@@ -237,6 +237,8 @@ namespace DraroTra
             if (masterIdentification == null)
             {
                 Log("Connect failed, no master connection ", MessageType.Error);
+                m_smiHandler.Terminate();
+                NodeManager.Disconnect(m_IolinkMasterNode);
                 return new Result_t(ServiceResult.Failed, "no master connection");
             }
 
