@@ -127,7 +127,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
 							return;
 						}
 					}
-					else if (!isSingleValueExisting && isSingleValueReserved)
+					else if (isSingleValueReserved)
 					{
 						if (MessageBox.Show("The single value is in a reserved value range, do you want to add it anyway?", "Warning", MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
 						{
@@ -163,7 +163,7 @@ namespace SolvoTra.IODD_Editor.User_Controls.DataypeEditors
 						return;
 					}
 				}
-				else if (!isSingleValueExisting && isSingleValueReserved)
+				else if (isSingleValueReserved)
 				{
 					if (MessageBox.Show("The single value is in a reserved value range, do you want to add it anyway?", "Warning", MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes)
 					{
