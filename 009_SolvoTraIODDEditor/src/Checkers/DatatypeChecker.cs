@@ -246,7 +246,7 @@ namespace SolvoTra.IODD_Editor.Checkers
 					string simpleDatatypeModule = Utility.Combine(path, $"SimpleDatatype");
 
 					// Check the array length
-					int arrayLength = array.Count * dt.GetLength();
+					int arrayLength = (array.Count * dt.GetBitLength() + 7) / 8;
 					MaximumValueProperty_t maxDataLength = CheckerSettings.UpperLimits.SetMaxVals.Find(x => x.PropertyId.Equals(PropertyId.MaximumISDULength));
 					if (arrayLength > maxDataLength.MaximumValue)
 					{
