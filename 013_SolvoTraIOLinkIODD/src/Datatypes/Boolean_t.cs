@@ -745,7 +745,7 @@ namespace SolvoTra.IOLink.IODD.Datatypes
 			}
 			else
 			{
-				this._singleValues = objectToClone.SingleValues;
+				this._singleValues = new List<SingleValue_t>(objectToClone.SingleValues);
 			}
 		}
 
