@@ -569,8 +569,8 @@ namespace SolvoTra.IOLink.IODD.Datatypes
         public UInteger_t(UInteger_t objectToClone)
         {
             this._bitlength = objectToClone.BitLength;
-            this._singleValues = objectToClone.SingleValues;
-            this._valueRanges = objectToClone.ValueRanges;
+            this._singleValues = new List<SingleValue_t>(objectToClone.SingleValues);
+            this._valueRanges = new List<ValueRange_t>(objectToClone.ValueRanges);
         }
 
         public UInteger_t(XmlNode uintegerNode)
