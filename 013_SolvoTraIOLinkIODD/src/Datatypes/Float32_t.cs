@@ -31,8 +31,8 @@ namespace SolvoTra.IOLink.IODD.Datatypes
         /// <param name="objectToClone">Another instance of 'Float32T'</param>
         public Float32_t(Float32_t objectToClone)
         {
-            _singleValues = objectToClone.SingleValues;
-            _valueRanges = objectToClone.ValueRanges;
+            _singleValues = new List<SingleValue_t>(objectToClone.SingleValues);
+            _valueRanges = new List<ValueRange_t>(objectToClone.ValueRanges);
         }
 
         /// <summary>
