@@ -300,7 +300,7 @@ namespace SolvoTra.IODD_Editor.Views
                     url = $@"{ioddfinderApiUrl}drivers?vendorId={ViewModel.VendorId.ToString()}&page={number.ToString()}";
                     if (!string.IsNullOrEmpty(ViewModel.ProductId))
                     {
-                        url = $@"{ioddfinderApiUrl}drivers?vendorId={ViewModel.VendorId.ToString()}&productId={ViewModel.ProductId}";
+                        url = $@"{ioddfinderApiUrl}drivers?vendorId={ViewModel.VendorId.ToString()}&productId={ViewModel.ProductId}&page={number.ToString()}";
                     }
                     if (!string.IsNullOrEmpty(ViewModel.ProductName))
                     {
