@@ -178,7 +178,7 @@ namespace SolvoTra.IODD_Editor.Classes
             List<T> sorted = collection.OrderBy(x => x).ToList();
             for (int i = 0; i < sorted.Count; i++)
             {
-                int index = collection.IndexOf(sorted[i]);
+                int index = i + collection.Skip(i).ToList().IndexOf(sorted[i]);
                 if (index != i)
                 {
                     collection.Move(index, i);
