@@ -902,7 +902,7 @@ namespace SolvoTra.IODD_Editor.Views
               TextBox textBox = e.EditingElement as TextBox;
               bindingExpression = textBox.GetBindingExpression(TextBox.TextProperty);
               decimal value = default;
-              if (decimal.TryParse(textBox.Text.Replace(",", "."), System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture, out value)) {
+              if (decimal.TryParse(textBox.Text.Replace(",", "."), System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign, System.Globalization.CultureInfo.InvariantCulture, out value)) {
                 isDirty = value != refViewModel.ProcessDataRefModel.Gradient;
               }
 
@@ -912,7 +912,7 @@ namespace SolvoTra.IODD_Editor.Views
               TextBox textBox = e.EditingElement as TextBox;
               bindingExpression = textBox.GetBindingExpression(TextBox.TextProperty);
               decimal value = default;
-              if (decimal.TryParse(textBox.Text.Replace(",", "."), System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture, out value)) {
+              if (decimal.TryParse(textBox.Text.Replace(",", "."), System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign, System.Globalization.CultureInfo.InvariantCulture, out value)) {
                 isDirty = value != refViewModel.ProcessDataRefModel.Offset;
               }
 
@@ -1065,7 +1065,7 @@ namespace SolvoTra.IODD_Editor.Views
                   TextBox textBox = e.EditingElement as TextBox;
                   bindingExpression = textBox.GetBindingExpression(TextBox.TextProperty);
                   decimal value = default;
-                  if (decimal.TryParse(textBox.Text.Replace(",", "."), System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture, out value)) {
+                  if (decimal.TryParse(textBox.Text.Replace(",", "."), System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign, System.Globalization.CultureInfo.InvariantCulture, out value)) {
                     isDirty = value != paramRef.ParameterReference.Gradient;
                   }
 
@@ -1076,7 +1076,7 @@ namespace SolvoTra.IODD_Editor.Views
                   bindingExpression = textBox.GetBindingExpression(TextBox.TextProperty);
                   decimal value = default;
 
-                  if (decimal.TryParse(textBox.Text.Replace(",", "."), System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture, out value)) {
+                  if (decimal.TryParse(textBox.Text.Replace(",", "."), System.Globalization.NumberStyles.AllowDecimalPoint | System.Globalization.NumberStyles.AllowLeadingSign, System.Globalization.CultureInfo.InvariantCulture, out value)) {
                     isDirty = value != paramRef.ParameterReference.Offset;
                   }
 
