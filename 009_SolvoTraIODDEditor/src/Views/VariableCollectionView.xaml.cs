@@ -1480,7 +1480,7 @@ namespace SolvoTra.IODD_Editor.Views
                             commit = !textBox2.Text.Equals(variableViewModel.Name);
                             if (commit)
                             {
-                                if (!string.IsNullOrEmpty(textBox2.Text) && TextRefCounter.HasMultiReference(variableViewModel.VariableModel.Name.TextId))
+                                if (!string.IsNullOrEmpty(textBox2.Text) && variableViewModel.VariableModel.Name != null && TextRefCounter.HasMultiReference(variableViewModel.VariableModel.Name.TextId))
                                 {
                                     variableViewModel.VariableModel.Name.TextId = SolvoTra.IOLink.IODD.Helper.Utility.CreateUniqueId("T_");
                                 }
