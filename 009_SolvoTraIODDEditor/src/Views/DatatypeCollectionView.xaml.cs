@@ -447,13 +447,15 @@ namespace SolvoTra.IODD_Editor.Views
 
         private void ButtonMoveUpDatatype_Click(object sender, RoutedEventArgs e)
         {
-            _datatypeCollection.Move(ListViewDatatypes.SelectedIndex, ListViewDatatypes.SelectedIndex - 1);
+            var target = ListViewDatatypes.Items[ListViewDatatypes.SelectedIndex - 1] as DatatypeViewModel_t;
+            _datatypeCollection.Move(_datatypeCollection.IndexOf(ListViewDatatypes.SelectedItem as DatatypeViewModel_t), _datatypeCollection.IndexOf(target));
             ListViewDatatypes_SelectionChanged(null, null);
         }
 
         private void ButtonMoveDownDatatype_Click(object sender, RoutedEventArgs e)
         {
-            _datatypeCollection.Move(ListViewDatatypes.SelectedIndex, ListViewDatatypes.SelectedIndex + 1);
+            var target = ListViewDatatypes.Items[ListViewDatatypes.SelectedIndex + 1] as DatatypeViewModel_t;
+            _datatypeCollection.Move(_datatypeCollection.IndexOf(ListViewDatatypes.SelectedItem as DatatypeViewModel_t), _datatypeCollection.IndexOf(target));
             ListViewDatatypes_SelectionChanged(null, null);
         }
 
