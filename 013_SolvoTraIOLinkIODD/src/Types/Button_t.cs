@@ -55,12 +55,12 @@ namespace SolvoTra.IOLink.IODD.Types
 
             if (Description != null)
             {
-                buttonNode.AppendChild(Description.ToXmlNode(xDoc, ElementDescription, "http://www.io-link.com/IODD/2010/10"));
+                buttonNode.AppendChild(Description.ToXmlNode(xDoc, ElementDescription, namespaceUri));
             }
 
             if (ActionStartedMessage != null)
             {
-                buttonNode.AppendChild(ActionStartedMessage.ToXmlNode(xDoc, ElementActionStartedMessage, "http://www.io-link.com/IODD/2010/10"));
+                buttonNode.AppendChild(ActionStartedMessage.ToXmlNode(xDoc, ElementActionStartedMessage, namespaceUri));
             }
             return buttonNode;
         }
