@@ -184,5 +184,24 @@ namespace SolvoTra.Tests.Gartaro
             Assert.False(lonely.Connected());
             Assert.Throws<ConnectionException>(() => NodeManager.CreateGartaroNodeTcp(IPAddress.Loopback, port, 1000, 1));
         }
+
+        [Fact]
+        public void ARequestToANodeThatNeverAnswersTimesOut()
+        {
+            var silent = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                var mute = new GartaroNode(new ConnectionTcp(IPAddress.Loopback, ((IPEndPoint)silent.LocalEndpoint).Port)) { ResponseTimeout = 200 };
+                mute.Connect();
+                var read = System.Threading.Tasks.Task.Run(() => Assert.Throws<ResponseTimeoutException>(() => mute.SdoReadBytes(0x1000, 0)));
+                Assert.True(read.Wait(5000), "the request waits for ever");
+                mute.Disconnect(true);
+            }
+            finally
+            {
+                silent.Stop();
+            }
+        }
     }
 }

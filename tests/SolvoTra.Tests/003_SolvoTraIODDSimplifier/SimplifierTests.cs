@@ -27,6 +27,7 @@ namespace SolvoTra.Tests.IODDSimplifier
             var ids = new List<string> { "TN_DeviceName" };
 
             Assert.Equal("<DeviceName textId=\"TI_0\" />", IODDExtensions.Simplify("<DeviceName textId=\"TN_DeviceName\" />", (IEnumerable<string>)ids));
+            Assert.Equal("<DeviceName textId=\"TI_1\" />", IODDExtensions.Simplify("<DeviceName textId=\"TN_DeviceName_Long\" />", (IEnumerable<string>)new List<string> { "TN_DeviceName", "TN_DeviceName_Long" }));
 
             var doc = new XmlDocument();
             doc.Load(Iodd);

@@ -62,6 +62,7 @@ namespace SolvoTra.Tests.CommonUtility
                 .AppendNumber("Index", (ushort)0x10, "comment")
                 .AppendEnum("Colour", Colour.Red, indent: 1)
                 .AppendEnum("Unknown", (Colour)9)
+                .AppendEnum("Order", Endianness.LITTLE)
                 .AppendBool("Flag", true)
                 .AppendString("Name", "dev")
                 .Build();
@@ -70,8 +71,9 @@ namespace SolvoTra.Tests.CommonUtility
             Assert.Equal("Index: 0x0010 (16) - comment", lines[0]);
             Assert.Equal("    Colour: Bright red || 0x4D (77)", lines[1]);
             Assert.Equal("Unknown: 9 || 0x09 (9)", lines[2]);
-            Assert.StartsWith("Flag: ", lines[3]);
-            Assert.Equal("Name: dev", lines[4]);
+            Assert.Equal("Order: LITTLE || 0x00000001 (1)", lines[3]);
+            Assert.StartsWith("Flag: ", lines[4]);
+            Assert.Equal("Name: dev", lines[5]);
             Assert.Throws<ArgumentNullException>(() => new ToStringBuilder_t().AppendString(null, "x"));
         }
 
@@ -97,6 +99,7 @@ namespace SolvoTra.Tests.CommonUtility
 
             Assert.Equal("Bright red", Colour.Red.GetEnumDescription());
             Assert.Equal("Blue", Colour.Blue.GetEnumDescription());
+            Assert.Equal("9", ((Colour)9).GetEnumDescription());
             Assert.Equal("Strasse Muenchen", "Straße München".LatinizeGermanCharacters());
             Assert.Equal("Cafe", "Café".RemoveDiacritics());
         }

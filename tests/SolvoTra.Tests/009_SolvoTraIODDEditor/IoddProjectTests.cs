@@ -52,6 +52,16 @@ namespace SolvoTra.Tests.IODDEditor
         }
 
         [Fact]
+        public void ThePreoperateTypeChosenIsWrittenIntoTheMSequenceCapability()
+        {
+            var communication = new CommunicationViewModel_t();
+
+            communication.PreoperateType = PreoperateModeType.Type_1_V_8OD;
+
+            Assert.Equal(0x20, communication.MsequenceCapability & 0x30);
+        }
+
+        [Fact]
         public void AFileThatIsNotAnIoddGivesTheErrorMessageAndKeepsTheOpenIodd()
         {
             IoddProject_t project = OpenTestIodd();

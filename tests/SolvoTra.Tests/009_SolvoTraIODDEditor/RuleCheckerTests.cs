@@ -96,6 +96,27 @@ namespace SolvoTra.Tests.IODDEditor
         }
 
         [Fact]
+        public void EntriesWithoutTheirOptionalPartsAreCheckedWithoutFalseIssues()
+        {
+            IOLinkDeviceDescription_t iodd = ParseTestIodd();
+            // V_DirectParameters_1 with a single value but no record item ref, a BLOB id value without a name
+            iodd.VariableCollection.StandardVariables.Find(x => x.Id == "V_DirectParameters_1").SingleValues.Add(new SingleValue_t("128", null));
+            iodd.Features.ProfileCharacteristic.Add(0x0030);
+            Variable_t blobId = NewVariable("V_BLOB_ID", 49);
+            var type = new Integer_t { BitLength = 16 };
+            type.SingleValues.Add(new SingleValue_t("0", new TextRef_t("TN_BLOB_ID_Idle", "Idle")));
+            type.SingleValues.Add(new SingleValue_t("2", null));
+            blobId.Datatype = type;
+            iodd.VariableCollection.Variables.Add(blobId);
+
+            List<Issue_t> issues = RuleChecker_t.Validate(iodd);
+
+            Assert.Contains(issues, x => x.Id == IssueId.BLOB_009);
+            // V_DeviceAccessLocks' record item ref holds no values
+            Assert.DoesNotContain(issues, x => x.Id == IssueId.VAR_027 && x.Module.EndsWith("V_DeviceAccessLocks"));
+        }
+
+        [Fact]
         public void TheUsersSeveritiesAndRangesAreTheOnesUsed()
         {
             IOLinkDeviceDescription_t iodd = ParseTestIodd();

@@ -1,3 +1,4 @@
+using System;
 using System.Xml;
 using SolvoTra.IOLink.IODD.Datatypes;
 using SolvoTra.IOLink.IODD.Types;
@@ -98,6 +99,27 @@ namespace SolvoTra.Tests.IOLinkIODD
             var stamp = (Time_t)collection.GetDatatype("D_Stamp");
             Assert.True(stamp.TrySetValue("2024-01-31 12:00:00", out error));
             Assert.Equal(new byte[] { 0xE9, 0x64, 0xB4, 0xC0, 0, 0, 0, 0 }, stamp.GetRawValue());
+        }
+
+        [Fact]
+        public void SubOctetArrayItemsArePackedAndLongRecordItemsDecoded()
+        {
+            var flags = new Array_t(8, new Boolean_t());
+            flags.SetRawValue(new byte[] { 0x81 });
+            Assert.Equal(new[] { "true", "false", "true" }, new[] { flags.GetValue(1), flags.GetValue(2), flags.GetValue(8) });
+            Assert.Equal(new byte[] { 0x81 }, flags.GetRawValue());
+
+            var record = new Record_t(Fragment(
+                "<Datatype " + Namespaces + " id=\"D_Long\" xsi:type=\"RecordT\" bitLength=\"264\">" +
+                "<RecordItem subindex=\"1\" bitOffset=\"8\"><SimpleDatatype xsi:type=\"StringT\" fixedLength=\"32\" encoding=\"US-ASCII\"/><Name textId=\"TI_Level\"/></RecordItem>" +
+                "<RecordItem subindex=\"2\" bitOffset=\"0\"><SimpleDatatype xsi:type=\"UIntegerT\" bitLength=\"8\"/><Name textId=\"TI_Trim\"/></RecordItem>" +
+                "</Datatype>"), ParseCollection());
+            byte[] raw = new byte[33];
+            Array.Fill(raw, (byte)0x41, 0, 32);
+            raw[32] = 7;
+            record.SetRawValue(raw);
+            Assert.Equal(new string('A', 32), record.GetValue(1));
+            Assert.Equal("7", record.GetValue(2));
         }
 
         [Fact]

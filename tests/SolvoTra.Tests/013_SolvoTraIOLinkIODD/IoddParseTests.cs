@@ -140,6 +140,21 @@ namespace SolvoTra.Tests.IOLinkIODD
         }
 
         [Fact]
+        public void FileNamesWirelessRevisionAndAntennaAreWrittenAsParsed()
+        {
+            var doc = new XmlDocument();
+            var identity = new DeviceIdentity_t { VendorLogo = "Acme-logo.png" };
+            Assert.Equal("Acme-logo.png", ((XmlElement)identity.ToXmlNode(doc, IODDVersion.V11)).GetElementsByTagName("VendorLogo")[0].Attributes["name"].Value);
+            var variant = (XmlElement)new DeviceVariant_t { ProductId = "P1", DeviceSymbol = "Acme-pic.png", DeviceIcon = "Acme" }.ToXmlNode(doc, IODDVersion.V11);
+            Assert.Equal(("Acme-pic.png", "Acme-icon.png"), (variant.GetAttribute("deviceSymbol"), variant.GetAttribute("deviceIcon")));
+
+            doc.LoadXml("<CommNetworkProfile iolinkRevision=\"V1.1\" iolinkWirelessRevision=\"V1.0\"><TransportLayers><PhysicalLayer minCycleTime=\"5000\" maxTxPower=\"10\" doubleSlot=\"false\" hasInternalAntenna=\"true\" /></TransportLayers></CommNetworkProfile>");
+            var written = (XmlElement)new WirelessCommNetworkProfile_t(doc.DocumentElement).ToXmlNode(doc);
+            Assert.Equal("V1.0", written.GetAttribute("iolinkWirelessRevision"));
+            Assert.Equal("true", ((XmlElement)written.GetElementsByTagName("PhysicalLayer")[0]).GetAttribute("hasInternalAntenna"));
+        }
+
+        [Fact]
         public void CloneGivesAnEqualSeparateCopy()
         {
             IOLinkDeviceDescription_t iodd = StandardDefinitionsFixture.ParseTestIodd();

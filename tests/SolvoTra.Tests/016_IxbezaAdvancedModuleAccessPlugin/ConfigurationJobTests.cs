@@ -93,5 +93,16 @@ namespace SolvoTra.Tests.AdvancedModuleAccessPlugin
             Assert.Contains("Could not configure the mode: Commissioning", logger.Errors.Single());
             Assert.True(plugin.IsConfigurationRequired);
         }
+
+        [Fact]
+        public void ModesJobFailsWhenAnEarlierModeFails()
+        {
+            // The driver knows no mode 0, the later Commissioning succeeds.
+            IConfigurationJob job = ModesJob(("Normal", 0, true), ("Commissioning", Commissioning, true));
+
+            Assert.Equal(ServiceResult.GeneralError, job.Function().ServiceResult);
+            Assert.True(Active(Commissioning));
+            Assert.True(plugin.IsConfigurationRequired);
+        }
     }
 }
