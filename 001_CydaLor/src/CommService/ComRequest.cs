@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 
 namespace CydaLor.CommService
 {
@@ -10,6 +11,11 @@ namespace CydaLor.CommService
         public MemoryStream RequestData;
 
         public MemoryStream ResponseData;
+
+        /// <summary>
+        /// set when the comm thread has handled the request
+        /// </summary>
+        public readonly ManualResetEventSlim Done = new ManualResetEventSlim(false);
 
         public ComRequest(in MemoryStream reqData, MemoryStream resData)
         {

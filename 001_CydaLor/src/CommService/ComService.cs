@@ -10,7 +10,6 @@ namespace CydaLor.CommService
     {
         private readonly IConnection NodeConnection;
         private readonly ConcurrentQueue<ComRequest> reqQueue = new ConcurrentQueue<ComRequest>();
-        private readonly ConcurrentDictionary<ComRequest, ManualResetEventSlim> doneEvents = new ConcurrentDictionary<ComRequest, ManualResetEventSlim>();
         private readonly Thread SvcThread;
 
         // -------
@@ -29,11 +28,8 @@ namespace CydaLor.CommService
         // -------
         public void SendRequest(ComRequest request, int millisecondsTimeout)
         {
-            var done = new ManualResetEventSlim(false);
-            doneEvents[request] = done;
             reqQueue.Enqueue(request);
-            done.Wait(millisecondsTimeout); // wait until comm thread has handled the request, at most the response time
-            doneEvents.TryRemove(request, out _);
+            request.Done.Wait(millisecondsTimeout); // wait until comm thread has handled the request, at most the response time
         }
 
         // -------
@@ -79,10 +75,7 @@ namespace CydaLor.CommService
                     }
                     finally
                     {
-                        if (svc.doneEvents.TryGetValue(request, out ManualResetEventSlim done))
-                        {
-                            done.Set();
-                        }
+                        request.Done.Set();
                     }
                 }
                 else
