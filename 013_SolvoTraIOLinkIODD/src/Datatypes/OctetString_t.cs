@@ -467,9 +467,10 @@ namespace SolvoTra.IOLink.IODD.Datatypes
                 if (_dsValue != null)
                 {
                     //Need to compare each byte
+                    byte[] rawValue = GetRawValue();
                     for (int i = 0; i < _dsValue.Length; i++)
                     {
-                        if (_dsValue[i] != GetRawValue()[i])
+                        if (_dsValue[i] != rawValue[i])
                         {
                             DsValueState = DataStorageValueState.NeedUpdate;
                             return;
