@@ -36,10 +36,6 @@ namespace SolvoTra.IODD_Editor.Views
             {
 
             }
-            else if (!TextBoxValue.Text.Contains("0x") && int.TryParse(TextBoxValue.Text.Replace("0x", string.Empty), out value))
-            {
-
-            }
             else
             {
                 TextBoxValue.Text.Replace("0x", string.Empty);
