@@ -145,7 +145,6 @@ namespace SolvoTra.IODD_Editor.Views
                     }
                     _datatypeCollection.Add(datatypeViewModel);
                 }
-                UpdateDatatypeReferences(VariableCollection, ProcessDataCollection);
 
                 // Bind Itemssource after item collection has been create ... much faster :-)
                 ListViewDatatypes.ItemsSource = _datatypeCollection;
