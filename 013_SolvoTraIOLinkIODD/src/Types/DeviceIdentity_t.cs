@@ -303,7 +303,7 @@ namespace SolvoTra.IOLink.IODD.Types
                 deviceIdentityNode.AppendChild(vendorLogoNode);
             }
 
-            if (this.DeviceName != null && ioddVersion == IODDVersion.V11)
+            if (this.DeviceName != null)
             {
                 deviceIdentityNode.AppendChild(this.DeviceName.ToXmlNode(xDoc, ElementDeviceName, namespaceUri));
             }

@@ -145,6 +145,8 @@ namespace SolvoTra.Tests.IOLinkIODD
             var doc = new XmlDocument();
             var identity = new DeviceIdentity_t { VendorLogo = "Acme-logo.png" };
             Assert.Equal("Acme-logo.png", ((XmlElement)identity.ToXmlNode(doc, IODDVersion.V11)).GetElementsByTagName("VendorLogo")[0].Attributes["name"].Value);
+            identity.DeviceName = new TextRef_t("TN_DeviceName", "Sensor");
+            Assert.Single(((XmlElement)identity.ToXmlNode(doc, IODDVersion.V10)).GetElementsByTagName("DeviceName"));
             var variant = (XmlElement)new DeviceVariant_t { ProductId = "P1", DeviceSymbol = "Acme-pic.png", DeviceIcon = "Acme" }.ToXmlNode(doc, IODDVersion.V11);
             Assert.Equal(("Acme-pic.png", "Acme-icon.png"), (variant.GetAttribute("deviceSymbol"), variant.GetAttribute("deviceIcon")));
 
