@@ -664,7 +664,7 @@ namespace SolvoTra.IODD_Editor.Checkers
                             });
                         }
 
-                        foreach (var singleValue in variable.SingleValues)
+                        foreach (var singleValue in variable.StdSingleValueRefs)
                         {
                             byte singleValueAsByte;
                             if (byte.TryParse(singleValue.Value, out singleValueAsByte))

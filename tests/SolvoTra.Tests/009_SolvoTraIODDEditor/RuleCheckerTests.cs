@@ -117,6 +117,22 @@ namespace SolvoTra.Tests.IODDEditor
         }
 
         [Fact]
+        public void DirectParametersTakeTheStandardCommandsAsReferencesAndOwnCommandsAsSingleValues()
+        {
+            IOLinkDeviceDescription_t iodd = ParseTestIodd();
+            StdVariableRef_t directParameters = iodd.VariableCollection.StandardVariables.Find(x => x.Id == "V_DirectParameters_1");
+            directParameters.DefaultValue = "128";
+            directParameters.StdRecordItemRefs.Add(new StdRecordItemRef_t { Subindex = 16 });
+            directParameters.StdSingleValueRefs.Add(new StdSingleValueRef_t("128"));
+            directParameters.SingleValues.Add(new SingleValue_t("160", new TextRef_t("TI_SystemCommand_Teach", "Teach")));
+
+            Assert.DoesNotContain(RuleChecker_t.Validate(iodd), x => x.Id == IssueId.VAR_027 && x.Module.EndsWith("V_DirectParameters_1"));
+
+            directParameters.StdSingleValueRefs.Add(new StdSingleValueRef_t("132"));
+            Assert.Contains(RuleChecker_t.Validate(iodd), x => x.Id == IssueId.VAR_027 && x.Module.EndsWith("V_DirectParameters_1"));
+        }
+
+        [Fact]
         public void TheUsersSeveritiesAndRangesAreTheOnesUsed()
         {
             IOLinkDeviceDescription_t iodd = ParseTestIodd();
