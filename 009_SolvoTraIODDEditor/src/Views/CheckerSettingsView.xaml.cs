@@ -441,6 +441,10 @@ namespace SolvoTra.IODD_Editor.Views
                 {
                     if (CheckerSettings.RegularExpressions.LookupTable.ContainsKey(item.Key))
                         CheckerSettings.RegularExpressions.LookupTable[item.Key] = item.Value;
+                    else if (CheckerSettings.UpperLimits.LookupTable.ContainsKey(item.Key) && int.TryParse(item.Value, out int maximumValue))
+                        CheckerSettings.UpperLimits.LookupTable[item.Key] = maximumValue;
+                    else if (CheckerSettings.AllowedEventRanges.LookupTable.ContainsKey(item.Key))
+                        CheckerSettings.AllowedEventRanges.LookupTable[item.Key] = new ObservableCollection<Range_t<int>>(item.Value.Split(']', '[').Select(x => x.Split('-')).Where(x => x.Length == 2).Select(x => new Range_t<int>(int.Parse(x[0]), int.Parse(x[1]))));
                 }
             }
             RefreshSettings();
