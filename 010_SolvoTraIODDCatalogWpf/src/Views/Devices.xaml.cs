@@ -779,7 +779,7 @@ namespace SolvoTra.IODDCatalogWpf.Views
                     }
                 }
             }
-            BuildIoddTree();
+            this.Dispatcher.Invoke(new Action(BuildIoddTree)); // the first load imports on a worker thread
         }
 
         /// <summary>
